@@ -17,6 +17,7 @@ public class EndlessModeManager : GameManager {
         SaveData.instance.data.endressScore = score.currentValue;
     }
     void OpenResult() {
+        SaveData.instance.ScoreSave(score.currentValue);
         resultWindow.Open();
         blockManager.stopFlag = true;
     }

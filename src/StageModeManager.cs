@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using ObveZa.MonoBehaviour.WWW.Json;
 
 /// <summary>
 /// ステージ遷移クラス

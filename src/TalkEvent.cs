@@ -335,7 +335,7 @@ public class TalkEvent : MonoBehaviour
 		indexOriginal.gameObject.SetActive( false );
 		stageModeManager.blockManager.enabled = false;
 		//イベントデータが存在しているかステージ番号とクリアイベント判定で調べる
-		if ( WorldManager.worldMode == WorldManager.WorldMode.World )
+		if ( WorldManager.worldMode == WorldManager.Mode.Normal )
 		{
 			// If eventDatas were empty this loop would never run, and the method would fall
 			// through to CreateIndex while eventData is null or still holds the previous entry.

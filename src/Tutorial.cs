@@ -24,7 +24,7 @@ public class Tutorial : MonoBehaviour {
 	public void Init () {
 		updateFunc = UpdateDummy;
 		messageWindow.openFlag = false;
-		if(WorldManager.worldMode == WorldManager.WorldMode.World)
+		if(WorldManager.worldMode == WorldManager.Mode.Normal)
 		{
 			InitTutorial001();
 			InitTutorial002();

@@ -1,0 +1,123 @@
+// The start's `show`: prints the active object tree as a person would see the screen here:
+// names, screen positions, label texts, sprite names, alpha, rotation and scale, and which components are on or off.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Start
+{
+	public static class Show
+	{
+		public static void Print(TextWriter output, string name)
+		{
+			output.WriteLine("scene " + Application.loadedLevelName + ", frame " + EngineHost.frameCount + ", timeScale " + Time.timeScale);
+			IEnumerable<GameObject> roots;
+			if (name != null)
+			{
+				GameObject go = GameObject.Find(name);
+				if (go == null)
+				{
+					output.WriteLine("(no active object named " + name + ")");
+					return;
+				}
+				roots = new[] { go };
+			}
+			else
+			{
+				roots = EngineHost.SceneObjects.Where(g => g != null && g.transform.parent == null).ToList();
+			}
+			foreach (GameObject go in roots)
+			{
+				Print(output, go, 0);
+			}
+		}
+
+		private static void Print(TextWriter output, GameObject go, int depth)
+		{
+			if (!go.activeSelf)
+			{
+				return;
+			}
+			output.WriteLine(new string(' ', depth * 2) + Describe(go));
+			for (int i = 0; i < go.transform.childCount; i++)
+			{
+				Print(output, go.transform.GetChild(i).gameObject, depth + 1);
+			}
+		}
+
+		public static string Describe(GameObject go)
+		{
+			var sb = new StringBuilder(go.name);
+			Camera cam = Camera.main;
+			Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
+			sb.Append(" (" + (int)System.Math.Round(p.x) + "," + (int)System.Math.Round(p.y) + ")");
+			Vector3 s = go.transform.localScale;
+			if (s.x != 1f || s.y != 1f)
+			{
+				sb.Append(" scale=" + F(s.x) + "," + F(s.y));
+			}
+			float angle = go.transform.localEulerAngles.z;
+			if (System.Math.Abs(angle) > 0.01f)
+			{
+				sb.Append(" angle=" + F(angle));
+			}
+			var names = new List<string>();
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c == null || c is Transform)
+				{
+					continue;
+				}
+				string n = c.GetType().Name;
+				Behaviour b = c as Behaviour;
+				if (b != null && !b.enabled)
+				{
+					n += "(off)";
+				}
+				names.Add(n);
+				UILabel label = c as UILabel;
+				if (label != null)
+				{
+					sb.Append(" text=\"" + (label.text ?? "").Replace("\n", "\\n") + "\"");
+				}
+				UISprite sprite = c as UISprite;
+				if (sprite != null)
+				{
+					sb.Append(" sprite=" + sprite.spriteName);
+				}
+				UIWidget widget = c as UIWidget;
+				if (widget != null && System.Math.Abs(widget.alpha - 1f) > 0.001f)
+				{
+					sb.Append(" alpha=" + F(widget.alpha));
+				}
+				UIPanel panel = c as UIPanel;
+				if (panel != null)
+				{
+					sb.Append(" alpha=" + F(panel.alpha));
+				}
+				UIInput input = c as UIInput;
+				if (input != null)
+				{
+					sb.Append(" input=\"" + input.text + "\"");
+				}
+				AudioSource audio = c as AudioSource;
+				if (audio != null && audio.isPlaying)
+				{
+					sb.Append(" playing");
+				}
+			}
+			if (names.Count > 0)
+			{
+				sb.Append(" [" + string.Join(", ", names) + "]");
+			}
+			return sb.ToString();
+		}
+
+		private static string F(float v)
+		{
+			return v.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+		}
+	}
+}
