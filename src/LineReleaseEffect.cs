@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// BlockManager の lineXReleaseEffect（行）と lineYReleaseEffect（列）の二つのテンプレートがあり、
 /// それぞれのプールに BlockEffectManager.Start が複製を入れ、Block がテンプレートの Create で再生する
 /// </summary>
-public class LineReleaseEffect : MonoBehaviour
+public class LineReleaseEffect : BlockEffect
 {
 	/// <summary>
 	/// 生成済みエフェクトのプール（テンプレート側のみ使用）
@@ -19,35 +19,14 @@ public class LineReleaseEffect : MonoBehaviour
 	int nextIndex;
 
 	/// <summary>
-	/// 再生時間（秒）
-	/// </summary>
-	const float lifeTime = 0.5f;
-
-	/// <summary>
-	/// 残り再生時間（0以下で非表示になる）
-	/// </summary>
-	float lifeTimer;
-
-	/// <summary>
 	/// プールから次のエフェクトを取り出し、ブロックの行（X）または列（Y）の中央で再生する
 	/// </summary>
 	public void Create(Block block)
 	{
-		if (block == null || effectList.Count == 0)
+		LineReleaseEffect effect = Next(effectList, ref nextIndex);
+		if (block != null && effect != null)
 		{
-			return;
-		}
-		Vector3 position = GetLinePosition(block);
-		// 破棄済みのものは飛ばして順番に探す
-		for (int i = 0; i < effectList.Count; i++)
-		{
-			LineReleaseEffect effect = effectList[nextIndex % effectList.Count];
-			nextIndex = (nextIndex + 1) % effectList.Count;
-			if (effect != null)
-			{
-				effect.Play(position);
-				return;
-			}
+			effect.Play(GetLinePosition(block));
 		}
 	}
 
@@ -82,33 +61,5 @@ public class LineReleaseEffect : MonoBehaviour
 			position.y = center.y;
 		}
 		return position;
-	}
-
-	/// <summary>
-	/// 指定位置に移動して再生
-	/// </summary>
-	void Play(Vector3 position)
-	{
-		transform.position = position;
-		lifeTimer = lifeTime;
-		if (!gameObject.activeSelf)
-		{
-			gameObject.SetActive(true);
-		}
-		ParticleSystem particle = GetComponent<ParticleSystem>();
-		if (particle != null)
-		{
-			particle.Play();
-		}
-	}
-
-	void Update()
-	{
-		// 再生時間が過ぎたら（待機中のものやテンプレートも含めて）非表示にする
-		lifeTimer -= Time.deltaTime;
-		if (lifeTimer <= 0)
-		{
-			gameObject.SetActive(false);
-		}
 	}
 }

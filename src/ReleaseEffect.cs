@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// ブロック解放時のエフェクト（プール管理）
 /// BlockEffectManager.Start がプールを作り直し、Block / BlockManager が Create で再生する
 /// </summary>
-public class ReleaseEffect : MonoBehaviour
+public class ReleaseEffect : BlockEffect
 {
 	/// <summary>
 	/// 生成済みエフェクトのプール（シーンをまたぐため BlockEffectManager.Start で毎回クリアされる）
@@ -23,62 +23,14 @@ public class ReleaseEffect : MonoBehaviour
 	static int nextIndex;
 
 	/// <summary>
-	/// 再生時間（秒）
-	/// </summary>
-	const float lifeTime = 0.5f;
-
-	/// <summary>
-	/// 残り再生時間（0以下で非表示になる）
-	/// </summary>
-	float lifeTimer;
-
-	/// <summary>
 	/// プールから次のエフェクトを取り出し、ブロックの位置で再生する
 	/// </summary>
 	public static void Create(Block block)
 	{
-		if (block == null || effectList.Count == 0)
+		ReleaseEffect effect = Next(effectList, ref nextIndex);
+		if (block != null && effect != null)
 		{
-			return;
-		}
-		// 破棄済みのものは飛ばして順番に探す
-		for (int i = 0; i < effectList.Count; i++)
-		{
-			ReleaseEffect effect = effectList[nextIndex % effectList.Count];
-			nextIndex = (nextIndex + 1) % effectList.Count;
-			if (effect != null)
-			{
-				effect.Play(block.transform.position);
-				return;
-			}
-		}
-	}
-
-	/// <summary>
-	/// 指定位置に移動して再生
-	/// </summary>
-	void Play(Vector3 position)
-	{
-		transform.position = position;
-		lifeTimer = lifeTime;
-		if (!gameObject.activeSelf)
-		{
-			gameObject.SetActive(true);
-		}
-		ParticleSystem particle = GetComponent<ParticleSystem>();
-		if (particle != null)
-		{
-			particle.Play();
-		}
-	}
-
-	void Update()
-	{
-		// 再生時間が過ぎたら（待機中のものも含めて）非表示にする
-		lifeTimer -= Time.deltaTime;
-		if (lifeTimer <= 0)
-		{
-			gameObject.SetActive(false);
+			effect.Play(block.transform.position);
 		}
 	}
 }
