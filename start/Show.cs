@@ -102,6 +102,11 @@ namespace Start
 				{
 					sb.Append(" input=\"" + input.text + "\"");
 				}
+				SkinnedMeshRenderer skin = c as SkinnedMeshRenderer;
+				if (skin != null && skin.sharedMesh != null)
+				{
+					sb.Append(" vertices=" + skin.sharedMesh.vertices.Length + " bones=" + skin.bones.Length);
+				}
 				AudioSource audio = c as AudioSource;
 				if (audio != null && audio.isPlaying)
 				{
