@@ -23,6 +23,7 @@ public class TitleManager : MonoBehaviour {
 	void Start () {
 		InitStageData();
 		InitTitleLogo();
+		InitIcon();
 	}
 
 	/// <summary>

@@ -2,7 +2,8 @@
 // client and FacebookSessionDefaultAudience). There is no Facebook here: logging in signs in a local user from
 // the small table below, graph requests are answered from that table in the shapes the graph API returns
 // (Dictionary/List trees), posted scores are kept in memory, dialogs complete with a url while signed in, and
-// logout ends the session. Results are reported at once through the events. Each call is printed.
+// logout ends the session. Login and dialog results are reported at once through the events; graph replies
+// arrive on the next frame, as the plugin's do through its callback object. Each call is printed.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -129,7 +130,7 @@ public class Facebook
 		if (!FacebookAndroid.isSessionValid()) error = "no session";
 		else if (Find(id) == null) error = "unknown user " + id;
 		else result = Node(Find(id), fields, appId.ToString());
-		if (completionHandler != null) completionHandler(error, result);
+		if (completionHandler != null) FacebookCallbacks.Later(() => completionHandler(error, result));
 	}
 
 	public void postScore(string userId, int score, Action<bool> completionHandler)
@@ -184,5 +185,31 @@ public class Facebook
 			}
 		}
 		return node;
+	}
+}
+
+// The plugin's callback object: runs graph replies on the next frame.
+public class FacebookCallbacks : MonoBehaviour
+{
+	static FacebookCallbacks runner;
+	readonly Queue<Action> pending = new Queue<Action>();
+
+	internal static void Later(Action action)
+	{
+		if (runner == null)
+		{
+			GameObject go = new GameObject("FacebookCallbacks");
+			DontDestroyOnLoad(go);
+			runner = go.AddComponent<FacebookCallbacks>();
+		}
+		runner.pending.Enqueue(action);
+	}
+
+	void Update()
+	{
+		for (int n = pending.Count; n > 0; n--)
+		{
+			pending.Dequeue()();
+		}
 	}
 }
