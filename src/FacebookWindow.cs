@@ -72,6 +72,7 @@ public class FacebookWindow : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
+		for (int i = 0; i < SimpleFacebookManager.instance.friendsGraph.Count; i++) CreateFriendIndex(i);
 	}
 
     private void InitCheckWindow()
@@ -170,7 +171,7 @@ public class FacebookWindow : MonoBehaviour
 
 		// Placed by i, so a skipped duplicate leaves a 120-unit gap.
 		instance.transform.localPosition = friendIndexOriginal.transform.localPosition + Vector3.down * i * 120f;
-		instance.icon.material = friendIconMaterialList[i];
+		instance.icon.material = SimpleFacebookManager.instance.friendIconMaterialList[i];
 		friendIndexList.Add(instance);
 	}
 	

@@ -347,6 +347,7 @@ public class MainManager:MonoBehaviour
 			startTime = (int)Time.realtimeSinceStartup;
 			InitPlayTime();
 			InitChancePoint();
+			InitStagePlayLockTimer();
 			InitNotification();
 		}
 	}

@@ -193,17 +193,20 @@ public class RankingManager : MonoBehaviour
 								if (localFlag)
 										return;
 								localFlag = true;
+								starRankingFlag = false;
 								break;
 						case "Star":  //スターランキング
 								//すでにtrueなら処理しない
-								if (starRankingFlag)
+								if (starRankingFlag && !localFlag)
 										return;
+								localFlag = false;
 								starRankingFlag = true;
 								break;
 						case "World":   //ワールドランキング
 								//すでにワールドなら処理しない
-								if (!starRankingFlag)
+								if (!starRankingFlag && !localFlag)
 										return;
+								localFlag = false;
 								starRankingFlag = false;
 								break;
 						case "Yesterday":

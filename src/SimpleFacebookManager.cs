@@ -125,6 +125,7 @@ public class SimpleFacebookManager : MonoBehaviour {
 		}
 		
 		friendIconMaterialList.Clear();
+		friendsGraph.Clear(); friendCounter = 0;
 		
 		Login_FriendGraphRequest(string.Empty, null);
 		

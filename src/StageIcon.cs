@@ -68,11 +68,11 @@ public class StageIcon : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 未解放のステージかどうか
+	/// 未解放のステージ、またはこのモードにないステージかどうか
 	/// </summary>
 	bool IsLocked()
 	{
-		return stageNumber > WorldManager.GetStageStarsCount() + 1;
+		return stageNumber > WorldManager.GetStageStarsCount() + 1 || stageNumber > WorldManager.GetStageTotal();
 	}
 
 	/// <summary>

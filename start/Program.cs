@@ -106,6 +106,7 @@ namespace Start
 			}
 			if (EngineHost.QuitRequested)
 			{
+				EngineHost.ApplicationQuit();
 				output.WriteLine("[Start] the game quit");
 				return false;
 			}

@@ -31,6 +31,8 @@ namespace Start
 			Kit.Label(endless.gameObject, "Label", "ENDLESS");
 			TouchMessage ranking = Kit.Button(manager.defaultButtons, "RankingButton", managerObject, "SetRankingToTitle", "", "Ranking", 0, -150);
 			Kit.Label(ranking.gameObject, "Label", "RANKING");
+			TouchMessage record = Kit.Button(manager.defaultButtons, "RecordButton", null, null, "", "Record", 0, -450);
+			Kit.Label(record.gameObject, "Label", "RECORD");
 
 			manager.loginButtons = Kit.Obj("LoginButtons", modeWindow);
 			TouchMessage facebook = Kit.Button(manager.loginButtons, "FacebookLoginButton", managerObject, "FacebookLoginStart", "", null, 0, -300);
