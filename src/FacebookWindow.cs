@@ -72,7 +72,10 @@ public class FacebookWindow : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		for (int i = 0; i < SimpleFacebookManager.instance.friendsGraph.Count; i++) CreateFriendIndex(i);
+		for (int i = 0; i < SimpleFacebookManager.instance.friendsGraph.Count; i++)
+		{
+			CreateFriendIndex(i);
+		}
 	}
 
     private void InitCheckWindow()

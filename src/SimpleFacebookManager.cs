@@ -125,7 +125,8 @@ public class SimpleFacebookManager : MonoBehaviour {
 		}
 		
 		friendIconMaterialList.Clear();
-		friendsGraph.Clear(); friendCounter = 0;
+		friendsGraph.Clear();
+		friendCounter = 0;
 		
 		Login_FriendGraphRequest(string.Empty, null);
 		

@@ -86,6 +86,10 @@ namespace Start
 				if (sprite != null)
 				{
 					sb.Append(" sprite=" + sprite.spriteName);
+					if (sprite.fillAmount < 1f)
+					{
+						sb.Append(" fill=" + F(sprite.fillAmount));
+					}
 				}
 				UIWidget widget = c as UIWidget;
 				if (widget != null && System.Math.Abs(widget.alpha - 1f) > 0.001f)

@@ -1,20 +1,12 @@
 // Stand-in for NGUI 2.x's UITweener and its TweenScale, TweenPosition, TweenAlpha and TweenColor:
 // while enabled, a tweener moves its factor from 0 to 1 over `duration` seconds and applies
-// from→to (linear curve); at the end it disables itself (style Once) or loops/ping-pongs.
+// from→to (linear curve); at the end it disables itself.
 // As in NGUI 2.x, tweens ignore Time.timeScale by default (ignoreTimeScale), so slow motion does
 // not slow UI pop-ups.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style
-	{
-		Once,
-		Loop,
-		PingPong,
-	}
-
-	public Style style = Style.Once;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
 
@@ -43,29 +35,7 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		mFactor += amountPerDelta * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor -= (float)System.Math.Floor(mFactor);
-			}
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= (float)System.Math.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
-			}
-		}
-
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
+		if (mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = mFactor > 1f ? 1f : 0f;
 			OnUpdate(mFactor, true);

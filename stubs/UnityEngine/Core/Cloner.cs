@@ -45,7 +45,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(source.name);
 			go.activeSelfValue = source.activeSelfValue;
-			go.layer = source.layer;
 			go.tag = source.tag;
 			map[source] = go;
 			map[source.transform] = go.transform;

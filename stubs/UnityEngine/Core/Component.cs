@@ -90,11 +90,6 @@ namespace UnityEngine
 		{
 			owner.SendMessage(methodName, value, options);
 		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			owner.BroadcastMessage(methodName, parameter, options);
-		}
 	}
 
 	public class Behaviour : Component
@@ -127,11 +122,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return EngineHost.StartCoroutine(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineHost.StopCoroutines(this);
 		}
 	}
 

@@ -42,8 +42,6 @@ namespace UnityEngine
 			get { return this; }
 		}
 
-		public int layer { get; set; }
-
 		public string tag { get; set; } = "Untagged";
 
 		public bool activeSelf
@@ -198,21 +196,6 @@ namespace UnityEngine
 			EngineHost.SendMessage(this, methodName, true, value, options);
 		}
 
-		/// <summary>
-		/// SendMessage to this object and every active descendant.
-		/// </summary>
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			List<GameObject> targets = new List<GameObject>();
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(false))
-			{
-				targets.Add(t.gameObject);
-			}
-			foreach (GameObject go in targets)
-			{
-				EngineHost.SendMessage(go, methodName, true, parameter, SendMessageOptions.DontRequireReceiver);
-			}
-		}
 
 		/// <summary>
 		/// The first active scene object with that name; a path "A/B/C" starts at a root object.

@@ -43,25 +43,6 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			lock (gate)
-			{
-				object value;
-				return Values().TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
-			}
-		}
-
-		public static void SetString(string key, string value)
-		{
-			Set(key, value ?? "");
-		}
-
 		public static void Save()
 		{
 			lock (gate)
