@@ -493,24 +493,7 @@ namespace Start
 			rw.asterTargets = new List<AsterTarget>();
 			rw.directTapTargets = new List<DirectTapIconTarget>();
 			rw.nendAdIconTarget = new List<NendAdIconTarget>();
-			for (int i = 0; i < 6; i++)
-			{
-				GameObject slot = Kit.Obj("AdIcon" + (i + 1), resultObj, -250 + 100 * i, -330);
-				slot.transform.localScale = new Vector3(80, 80, 1);
-				AsterTarget aster = slot.AddComponent<AsterTarget>();
-				aster.autoDestroy = true;
-				rw.asterTargets.Add(aster);
-				DirectTapIconTarget directTap = slot.AddComponent<DirectTapIconTarget>();
-				directTap.autoStart = true;
-				directTap.autoDestroy = true;
-				directTap.enabled = false;
-				rw.directTapTargets.Add(directTap);
-				NendAdIconTarget nend = slot.AddComponent<NendAdIconTarget>();
-				nend.autoStart = true;
-				nend.autoDestroy = true;
-				nend.enabled = false;
-				rw.nendAdIconTarget.Add(nend);
-			}
+			AdIconSlots(resultObj, -330, rw.asterTargets, rw.directTapTargets, rw.nendAdIconTarget);
 			parts.resultWindow = rw;
 			parts.resultInner = window;
 

@@ -152,7 +152,7 @@ namespace Start
 			m.unlockWindow.openFinishMethodList.Add(new CallMethod(unlock, "OnActiveTweenAll", ""));
 			Kit.Button(unlock, "UnlockCloseButton", unlock, "Close", "", null, 0, -250);
 
-			m.loginBonusWindow = StageSelectLoginBonus(root);
+			m.loginBonusWindow = BuildLoginBonus(root);
 			StageSelectEventWindow(root, managerObject);
 			StageSelectGift(root, header);
 			StageSelectSetting(root, header);
@@ -289,37 +289,6 @@ namespace Start
 			prices.velue6 = labels[5];
 			Kit.Button(go, "DiamondShopCloseButton", go, "Close", "", null, 250, 380);
 			return window;
-		}
-
-		/// <summary>
-		/// The login bonus: the logo, the window with the day grid built from bonusBase, its particle and labels.
-		/// </summary>
-		private static LoginBonus StageSelectLoginBonus(GameObject root)
-		{
-			GameObject go = Kit.Obj("LoginBonus", root);
-			LoginBonus bonus = go.AddComponent<LoginBonus>();
-			bonus.loginBonusLogo = Kit.Sprite(go, "LoginBonusLogo", "login_bonus_logo", 0, 300);
-			GameObject windowObject = Kit.Obj("Window", go);
-			bonus.window = windowObject.AddComponent<Window>();
-			bonus.window.openCloseTime = 0.3f;
-			Kit.Obj("BonusParticle", windowObject).SetActive(false);
-			bonus.totalLabel = Kit.Label(windowObject, "TotalLabel", "", 0, 150);
-			bonus.continueLabel = Kit.Label(windowObject, "ContinueLabel", "", 0, 200);
-			bonus.bonusBase = Kit.Obj("BonusBase", windowObject);
-			UISprite icon = Kit.Sprite(bonus.bonusBase, "BonusIcon");
-			BreathMove iconBreath = icon.gameObject.AddComponent<BreathMove>();
-			iconBreath.sclMoveRadius = new Vector3(0.1f, 0.1f, 0);
-			iconBreath.sclMoveSpeed = new Vector3(4, 4, 0);
-			Kit.Sprite(bonus.bonusBase, "BonusFilter", "black");
-			Kit.Sprite(bonus.bonusBase, "BonusCheck", "check");
-			Kit.Sprite(bonus.bonusBase, "BonusFrame", "login_bonus_frame_1");
-			bonus.offsetPos = new Vector3(110, 110, 0);
-			bonus.bonusTotalY = 1;
-			bonus.items = new List<LoginBonus.Items> { LoginBonus.Items.Heart, LoginBonus.Items.Continue, LoginBonus.Items.Heart, LoginBonus.Items.Heart, LoginBonus.Items.Continue };
-			bonus.Filter = Kit.Button(root, "LoginBonusFilter", go, "close").gameObject;
-			bonus.Filter.SetActive(false);
-			go.SetActive(false);
-			return bonus;
 		}
 
 		/// <summary>

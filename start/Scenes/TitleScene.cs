@@ -43,24 +43,7 @@ namespace Start
 			manager.asterTargets = new List<AsterTarget>();
 			manager.directTapTargets = new List<DirectTapIconTarget>();
 			manager.nendAdIconTarget = new List<NendAdIconTarget>();
-			for (int i = 0; i < 6; i++)
-			{
-				GameObject slot = Kit.Obj("AdIcon" + (i + 1), manager.aster, -250 + 100 * i, 0);
-				slot.transform.localScale = new Vector3(80, 80, 1);
-				AsterTarget aster = slot.AddComponent<AsterTarget>();
-				aster.autoDestroy = true;
-				manager.asterTargets.Add(aster);
-				DirectTapIconTarget directTap = slot.AddComponent<DirectTapIconTarget>();
-				directTap.autoStart = true;
-				directTap.autoDestroy = true;
-				directTap.enabled = false;
-				manager.directTapTargets.Add(directTap);
-				NendAdIconTarget nend = slot.AddComponent<NendAdIconTarget>();
-				nend.autoStart = true;
-				nend.autoDestroy = true;
-				nend.enabled = false;
-				manager.nendAdIconTarget.Add(nend);
-			}
+			AdIconSlots(manager.aster, 0, manager.asterTargets, manager.directTapTargets, manager.nendAdIconTarget);
 
 			// The more-games icon: off until the More.txt reply switches on its button or the GameFeat icon.
 			GameObject more = Kit.Obj("MoreGamesIcon", root, 240, 400);
@@ -74,6 +57,31 @@ namespace Start
 			TouchMessage play = Kit.Button(root, "PlayButton", null, null, "", "ModeSelect", 0, -120);
 			Kit.Label(play.gameObject, "Label", "PLAY");
 			play.gameObject.AddComponent<AnalyticsButton>();
+		}
+
+		/// <summary>
+		/// Six icon ad slots in a row, each with the three networks' targets (Aster on, the others off) in the lists.
+		/// </summary>
+		internal static void AdIconSlots(GameObject parent, float y, List<AsterTarget> asterTargets, List<DirectTapIconTarget> directTapTargets, List<NendAdIconTarget> nendTargets)
+		{
+			for (int i = 0; i < 6; i++)
+			{
+				GameObject slot = Kit.Obj("AdIcon" + (i + 1), parent, -250 + 100 * i, y);
+				slot.transform.localScale = new Vector3(80, 80, 1);
+				AsterTarget aster = slot.AddComponent<AsterTarget>();
+				aster.autoDestroy = true;
+				asterTargets.Add(aster);
+				DirectTapIconTarget directTap = slot.AddComponent<DirectTapIconTarget>();
+				directTap.autoStart = true;
+				directTap.autoDestroy = true;
+				directTap.enabled = false;
+				directTapTargets.Add(directTap);
+				NendAdIconTarget nend = slot.AddComponent<NendAdIconTarget>();
+				nend.autoStart = true;
+				nend.autoDestroy = true;
+				nend.enabled = false;
+				nendTargets.Add(nend);
+			}
 		}
 	}
 }
