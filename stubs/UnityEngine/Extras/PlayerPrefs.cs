@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: int and string values kept in one JSON file,
+// Stand-in for Unity's UnityEngine.PlayerPrefs: int values kept in one JSON file,
 // PlayerPrefs.json in EngineHost.DataPath. The file is rewritten on every set (so a later process sees
 // the values at once) and read again whenever the data folder changes.
 using System.Collections.Generic;
