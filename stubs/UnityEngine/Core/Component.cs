@@ -27,17 +27,17 @@ namespace UnityEngine
 
 		public Renderer renderer
 		{
-			get { return GetComponent<Renderer>(); }
+			get { return owner.renderer; }
 		}
 
 		public Collider collider
 		{
-			get { return GetComponent<Collider>(); }
+			get { return owner.collider; }
 		}
 
 		public ParticleSystem particleSystem
 		{
-			get { return GetComponent<ParticleSystem>(); }
+			get { return owner.particleSystem; }
 		}
 
 		public string tag
