@@ -29,6 +29,7 @@ public class Window : MonoBehaviour {
         // Y scale is set just above zero, not to zero, presumably to avoid a degenerate zero-scale
         // transform while staying invisible.
         transform.localScale = new Vector3(1, 0.00001f, 1);
+        openFlag = false;
 
         //特定のオブジェクトを非表示
         for (int i = 0; i < tweenInvisibleObjects.Count; ++i) {

@@ -236,6 +236,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EndlessResultOpensAgainAfterItWasClosedAndPlayGoesOn()
+		{
+			using var s = new Session();
+			s.Run("wait\nclick PlayButton\nwait\nclick EndlessButton\nwait\nframes 30\nclick EndButton\nframes 60\nclick ResultCloseButton\nframes 10");
+			Assert.True(s.PlayHint());
+			string output = s.Run("frames 60\nclick EndButton\nframes 60\nshow ResultWindow\nshow Score");
+			string score = Regex.Match(output, "Number \\(520,920\\) text=\"(\\d+)\"").Groups[1].Value;
+			Assert.NotEqual("0", score);
+			Assert.Contains("ResultInner (320,480) [Window]", output);
+			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
+			s.Run("click ResultCloseButton\nframes 200");
+			Assert.True(s.PlayHint());
+		}
+
+		[Fact]
 		public void StageStartInformationDialogGrantsItsHammer()
 		{
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
