@@ -1,5 +1,6 @@
 // The start's `show`: prints the active object tree as a person would see the screen here:
-// names, screen positions, label texts, sprite names, alpha, rotation and scale, and which components are on or off.
+// names, screen positions, label texts, sprite names, alpha, rotation and scale, and which components (behaviours,
+// colliders, renderers) are on or off.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -72,7 +73,9 @@ namespace Start
 				}
 				string n = c.GetType().Name;
 				Behaviour b = c as Behaviour;
-				if (b != null && !b.enabled)
+				Collider collider = c as Collider;
+				Renderer renderer = c as Renderer;
+				if ((b != null && !b.enabled) || (collider != null && !collider.enabled) || (renderer != null && !renderer.enabled))
 				{
 					n += "(off)";
 				}

@@ -39,6 +39,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void MoreTxtTwoShowsTheGameFeatIcon()
+		{
+			string file = Path.Combine(StartRunner.NewDataDir(), "server.json");
+			File.WriteAllText(file, "{ \"moreText\": \"2\" }");
+			using var server = GameServer.Start(0, file, null, TextWriter.Null);
+			string output = StartRunner.Run("wait\nframes 3\nshow MoreGamesIcon\nquit\n", null, "http://127.0.0.1:" + server.Port);
+			Assert.Contains("MoreGamesIcon (560,880) [BoxCollider, MoreButton(off), MeshRenderer]", output);
+			Assert.DoesNotContain("[Error]", output);
+		}
+
+		[Fact]
 		public void WithoutServerTheMoreButtonIsStillSwitchedOnAndNoIconAdIsMade()
 		{
 			string output = StartRunner.Run("wait\nframes 3\nshow MoreGamesIcon\nquit\n");

@@ -17,14 +17,15 @@ namespace ObveZa.MonoBehaviour.Singleton
 		/// </summary>
 		protected void Awake()
 		{
-			// The first instance is kept across scene loads. A later duplicate removes only its own
-			// component, so other components sharing its GameObject keep running.
+			// The first instance is kept across scene loads. A later enabled duplicate removes only its
+			// own component, so other components sharing its GameObject keep running; a disabled one is
+			// left for its own class to handle once it is enabled (GameFeatManager.Init does).
 			if (Instance == null)
 			{
 				Instance = this as T;
 				DontDestroyOnLoad(gameObject);
 			}
-			else if (Instance != this)
+			else if (Instance != this && enabled)
 			{
 				Destroy(this);
 			}
