@@ -115,15 +115,17 @@ namespace Tests
 		public void EventShowsRankingWithOwnRankRewardsAndHowTo()
 		{
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
-			// What clearing Event1 stages posts (EventWindow.SaveUserEventData).
+			string dir = StartRunner.NewDataDir();
+			File.WriteAllText(Path.Combine(dir, "device-id"), "player-1");
+			// What clearing Event1 stages posts (EventWindow.SaveUserEventData) for this player's device.
 			using (var http = new HttpClient())
 			{
-				var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "device_id", "123456789" }, { "user_value04", "30" } });
+				var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "device_id", "player-1" }, { "user_value04", "30" } });
 				Assert.True(http.PostAsync(Server(server) + "/jewels10freeweb/rest/battle/insertEventUserScore", form).Result.IsSuccessStatusCode);
 			}
 			string output = StartRunner.Run("wait\nsend SceneManager2 Load Event\nwait\nshow EventRankingList\nclick GiftTab\nwait\n"
 				+ "show RewardWindow\nclick HowToTab\nwait\nshow InformationWindow\nshow EventRankingList\nclick EventBackButton\nwait\nquit\n",
-				null, Server(server));
+				dir, Server(server));
 			string ranking = After(output, "show EventRankingList");
 			Assert.Contains("現在の順位 : [2222FF]1位", ranking);
 			Assert.Contains("text=\"★30\"", ranking);

@@ -23,11 +23,12 @@ namespace Tests
 			string dir = StartRunner.NewDataDir();
 			string output = StartRunner.Run("wait\nshow InformationDialog\nclick InformationNGButton\nshow InformationDialog\npause\nwait\nresume\nseed 0\nkey Escape\nsend AndroidManager Positive\nwait\n", dir, url);
 
-			// updateUserStatus carries the device's id and country; its reply names the user.
+			// updateUserStatus carries the device's own id (kept in the data folder) and country; its reply names the user.
+			string deviceId = System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "device-id"));
 			ServerRequest status = Posts(server, "user/updateUserStatus")[0];
-			Assert.Equal("123456789", status.Form["device_id"]);
+			Assert.Equal(deviceId, status.Form["device_id"]);
 			Assert.Equal("JP", status.Form["country_code"]);
-			Assert.Contains("\"deviceId\":\"123456789\"", status.ReplyBody);
+			Assert.Contains("\"deviceId\":\"" + deviceId + "\"", status.ReplyBody);
 			// The information dialog of the data file (launch, once per user) opens with its texts.
 			Assert.Contains("Title (320,640) text=\"Welcome!\"", output);
 			Assert.Contains("Text (320,480) text=\"Thank you for playing. Take a continue ticket as a gift.\"", output);
@@ -48,9 +49,22 @@ namespace Tests
 			// The next start on the same data folder posts the kept id, its login count of 1 sends the first-login action,
 			// and the dialog declined with NG opens again.
 			Assert.Contains("text=\"Welcome!\"", StartRunner.Run("wait\nshow InformationDialog\nquit\n", dir, url));
-			Assert.Equal("123456789", Posts(server, "user/updateUserStatus")[3].Form["device_id"]);
+			Assert.Equal(deviceId, Posts(server, "user/updateUserStatus")[3].Form["device_id"]);
 			ServerRequest action = Assert.Single(Posts(server, "history/insertUserAction"));
 			Assert.Equal("0", action.Form["action_category"]);
+		}
+
+		[Fact]
+		public void TwoDataFoldersAreTwoUsersEachWithItsOwnLoginBonus()
+		{
+			using GameServer server = GameServer.Start(0, null, null, System.IO.TextWriter.Null);
+			string url = "http://127.0.0.1:" + server.Port;
+			const string toModeSelect = "wait\nclick PlayButton\nwait\nshow LoginBonus\nquit\n";
+			Assert.Contains("LoginBonus (", StartRunner.Run(toModeSelect, null, url));
+			Assert.Contains("LoginBonus (", StartRunner.Run(toModeSelect, null, url));
+			string[] ids = Posts(server, "user/updateUserStatus").Select(r => r.Form["device_id"]).Distinct().ToArray();
+			Assert.Equal(2, ids.Length);
+			Assert.DoesNotContain("123456789", ids);
 		}
 
 		[Fact]
@@ -72,7 +86,8 @@ namespace Tests
 		{
 			string output = StartRunner.Run("wait\nshow MainManager\npause\nwait\nresume\nkey Escape\nframes 20\nkey Menu\nsend AndroidMenuButton Positive\n");
 			Assert.Contains("[Log] LoadIncentiveFlagFailure", output);
-			Assert.Contains("url = http://203.0.113.10:8080/jewels10freeweb/rest/user/loadAdStatus\nfields = device_id=123456789, country_code=JP\nerror = Connection refused", output);
+			Assert.Contains("url = http://203.0.113.10:8080/jewels10freeweb/rest/user/loadAdStatus\nfields = device_id=", output);
+			Assert.Contains(", country_code=JP\nerror = Connection refused", output);
 			Assert.Contains("[Engine] scene Title", output);
 			// No dialog opened, the BGM plays; without the ad list the back key does nothing.
 			Assert.Contains("MainManager (320,480) playing [AudioSource, MainManager]\n  TouchSound", output);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (UnityEngine.AndroidJavaObject, UnityEngine.AndroidJavaClass) and
 // UnityEngine.Handheld. There is no Android here: every call is printed ("[Android] CallStatic
-// com.x.Y.method(args)") and answers the default value. A static field of object type
+// com.x.Y.method(args)") and answers the default value, but getDeviceID, which answers the device's own id
+// (made once and kept in the data folder, file device-id). A static field of object type
 // (GetStatic<AndroidJavaObject>("currentActivity")) answers an inert object named after the field.
 using System.Globalization;
 using System.Text;
@@ -42,7 +43,22 @@ namespace UnityEngine
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
 			Print("CallStatic", className + "." + methodName, args);
+			if (methodName == "getDeviceID" && typeof(ReturnType) == typeof(string))
+			{
+				return (ReturnType)(object)DeviceId();
+			}
 			return default(ReturnType);
+		}
+
+		// This device's own id: made once for the data folder (one install) and kept there.
+		private static string DeviceId()
+		{
+			string file = System.IO.Path.Combine(EngineHost.DataPath, "device-id");
+			if (!System.IO.File.Exists(file))
+			{
+				System.IO.File.WriteAllText(file, System.Guid.NewGuid().ToString("N"));
+			}
+			return System.IO.File.ReadAllText(file);
 		}
 
 		public FieldType GetStatic<FieldType>(string fieldName)
