@@ -182,11 +182,11 @@ namespace Tests
 			string friends = After(output, "show FriendWindow");
 			Assert.Contains("text=\"Friend One\"", friends);
 			Assert.Contains("text=\"Friend Two\"", friends);
-			Assert.Equal(2, friends.Split("InviteButtonText").Length - 1);
+			Assert.Equal(1, friends.Split("InviteButtonText").Length - 1);
 			Assert.Contains("showDialog stream.publish to 100000000000002", output);
 			Assert.Single(server.Requests, r => r.Endpoint == "history/insertUserAction" && r.Form["action_category"] == "6");
 			string signedInAgain = output.Substring(output.LastIndexOf("> show FriendWindow"));
-			Assert.Equal(1, signedInAgain.Split("InvitedCheckMark").Length - 1);
+			Assert.Equal(2, signedInAgain.Split("InvitedCheckMark").Length - 1);
 			Assert.DoesNotContain("[Error]", output);
 			using var db = new SQLiteConnection(Path.Combine(data, "savedata.db"));
 			Assert.Equal(1, db.Find<Tbl_Data_Int>(12).Data);

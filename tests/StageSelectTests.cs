@@ -65,6 +65,7 @@ namespace Tests
 			Assert.Contains("060 (120,1280) [StageIcon, BoxCollider]", output);
 			Assert.Contains("(no active object named ReadyWindow)", output);
 			Assert.Contains("  PlayButton (320,280) sprite=button_play", After(output, "show ReadyWindow"));
+			Assert.Contains("  NendAdIconTarget (320,160) scale=80,80", After(output, "show ReadyWindow"));
 			Assert.Contains("Title (395,370) text=\" \"", output);
 			// Six lives (the day's login bonus) show as +1; the heart plays, then a life goes and the stage loads.
 			Assert.Contains("LifePlusText (160,900) text=\"+1\"", After(output, "show LifePlusText", true));

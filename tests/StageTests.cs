@@ -171,13 +171,20 @@ namespace Tests
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
 			string output = StartRunner.Run(ToDefaultStage + Repeat(EmptyMove, 20) + "show ContinueWindow\nclick ContinueYesButton\nframes 10\nshow RestTouch\nshow RestContinue\n"
 				+ Repeat(EmptyMove, 5) + "click ContinueYesButton\nframes 20\nshow TicketBuyWindow\nclick TicketBuyWindowOKButton\nframes 20\nshow DiamondShopWindow\n"
-				+ "click DiamondShopCloseButton\nclick TicketBuyWindowCancelButton\nclick ContinueNoButton\nframes 90\nshow ResultWindow\nclick RetryButton\nwait\nshow HUD\nquit\n",
+				+ "click DiamondPack2\nframes 20\nclick DiamondBuyOKButton\nframes 10\nclick DiamondShopCloseButton\nclick TicketBuyWindowCancelButton\nclick ContinueNoButton\nframes 90\nshow ResultWindow\n"
+				+ "click FacebookButton\nwait\nshow FriendWindow\nclick FriendWindowCloseButton\nclick RetryButton\nwait\nshow HUD\nquit\n",
 				null, "http://127.0.0.1:" + server.Port);
 			Assert.Contains("Text (320,480) text=\"コンティニューしますか？\"", output);
 			Assert.Contains("RestTouch (320,920) text=\"5\"", output);
 			Assert.Contains("RestContinue (120,870) text=\"x0\"", output);
 			Assert.Contains("Title (320,630) text=\"コンティニューチケット\"", output);
 			Assert.Contains("Price (420,680) text=\"￥99\"", output);
+			// The stage's packs read and request what BuyButton grants, as the map's do.
+			Assert.Contains("Name (220,610) text=\"x6\"", output);
+			Assert.Contains("purchaseProduct diamond_02 (unpaid)", output);
+			// The result's Facebook button opens the friend list: one friend plays the app, one can be invited.
+			Assert.Matches("FriendName .* text=\"Friend One\" \\[UILabel\\]\n +InviteButton .*\n +InviteButtonText", output);
+			Assert.Matches("FriendName .* text=\"Friend Two\" \\[UILabel\\]\n +InviteButton .*\n +InvitedCheckMark", output);
 			Assert.Contains("GameOverLogo (320,780) sprite=logo_gameover [UISprite]", output);
 			Assert.Contains("RetryLogo (220,280) sprite=logo_19", output);
 			Assert.Contains("RestLife (220,870) text=\"x4\"", output);

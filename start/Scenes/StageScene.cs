@@ -92,7 +92,7 @@ namespace Start
 			TouchMessage menuBack = Kit.Button(menu, "MenuBackButton", null, null, "", null, 0, -80);
 			Kit.Label(menuBack.gameObject, "Label", "Map");
 
-			// the result window's buttons: retry (becomes "next" after a clear), back to the map, a life shop
+			// the result window's buttons: retry (becomes "next" after a clear), back to the map, a life shop, the Facebook friend list
 			GameObject result = parts.resultInner.gameObject;
 			TouchMessage retryButton = Kit.Button(result, "RetryButton", manager, "Retry", "", null, -100, -200);
 			UISprite retryLogo = Kit.Sprite(retryButton.gameObject, "RetryLogo", "logo_19");
@@ -104,6 +104,10 @@ namespace Start
 			resultBack.GetComponent<BoxCollider>().size = new Vector3(160, 60, 1);
 			parts.resultWindow.retryButton = retryButton;
 			parts.resultWindow.retryLogo = retryLogo;
+			GameObject facebookButton = Kit.Obj("FacebookButton", result, 0, -280);
+			facebookButton.AddComponent<BoxCollider>();
+			parts.resultWindow.facebookButton = facebookButton.AddComponent<FacebookButton>();
+			Kit.Label(facebookButton, "Label", "Facebook");
 			BuyDiamondButton lifeBuyButton = ItemButton(Kit.Obj("LifeBuyButton", result, 200, -120), BuyDiamondButton.ItemType.LifeUp, ticketBuyWindow, true);
 			lifeBuyButton.gameObject.AddComponent<BoxCollider>();
 			Kit.Sprite(lifeBuyButton.gameObject, "Sprite", "life_plus");
@@ -279,7 +283,7 @@ namespace Start
 			Kit.Label(Kit.Button(confirm.gameObject, "DiamondBuyCancelButton", confirm.gameObject, "Close", "", null, 100, -150).gameObject, "Label", "Cancel");
 			DiamondShop prices = go.AddComponent<DiamondShop>();
 			UILabel[] labels = new UILabel[6];
-			int[] amounts = { 1, 5, 10, 25, 50, 70 };
+			int[] amounts = { 1, 6, 12, 30, 60, 90 };
 			for (int i = 0; i < 6; i++)
 			{
 				GameObject pack = Kit.Obj("DiamondPack" + (i + 1), go, 0, 200 - 70 * i);
@@ -287,7 +291,7 @@ namespace Start
 				BuyButton button = pack.AddComponent<BuyButton>();
 				button.buyWindow = buyWindow;
 				button.buySuccessMethodName = "BuySuccessDiamond" + (i + 1);
-				button.itemId = "diamond" + (i + 1);
+				button.itemId = "diamond_" + (i + 1).ToString("00");
 				button.titleJp = "にんじん x" + amounts[i];
 				button.titleEn = "Carrot x" + amounts[i];
 				button.itemSpriteName = "diamond";

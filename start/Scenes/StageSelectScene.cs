@@ -111,7 +111,9 @@ namespace Start
 			m.treasureNum = Kit.Label(m.treasureWindow, "TreasureNum", "x1", 96, 0);
 			m.treasureWindow.SetActive(false);
 			m.directTapIconTarget = Kit.Child<DirectTapIconTarget>(ready, "DirectTapIconTarget", 0, -320);
+			m.directTapIconTarget.transform.localScale = new Vector3(80, 80, 1);
 			m.nendAdIconTarget = Kit.Child<NendAdIconTarget>(ready, "NendAdIconTarget", 0, -320);
+			m.nendAdIconTarget.transform.localScale = new Vector3(80, 80, 1);
 
 			// The play lock over the play button; a tap on it shows the lock window with the ways to lift it
 			m.playLockWindow = Kit.Window(root, "PlayLockWindow");

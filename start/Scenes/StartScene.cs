@@ -54,7 +54,7 @@ namespace Start
 
 			GameObject facebook = Kit.Obj("SimpleFacebookManager", system);
 			SimpleFacebookManager simpleFacebook = facebook.AddComponent<SimpleFacebookManager>();
-			simpleFacebook.appId = "000000000000000";
+			simpleFacebook.appId = FacebookWindow.appId;
 			simpleFacebook.friendIconMaterialOriginal = new Material((Material)null);
 			BuildFacebookWindow();
 		}

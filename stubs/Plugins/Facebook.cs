@@ -101,11 +101,12 @@ public class Facebook
 
 	internal const string LocalUserId = "100000000000001";
 
-	// The local user and friends: id, name, score. Scores change through postScore.
+	// The local user and friends: id, name, score in the app asking (null: none, a friend who does not play it yet).
+	// Scores change through postScore.
 	static readonly string[][] users =
 	{
 		new[] { LocalUserId, "Local Player", "0" },
-		new[] { "100000000000002", "Friend One", "12" },
+		new[] { "100000000000002", "Friend One", null },
 		new[] { "100000000000003", "Friend Two", "5" },
 	};
 	static Dictionary<string, int> scores;
@@ -151,7 +152,7 @@ public class Facebook
 		if (scores == null)
 		{
 			scores = new Dictionary<string, int>();
-			foreach (string[] u in users) scores[u[0]] = int.Parse(u[2]);
+			foreach (string[] u in users) if (u[2] != null) scores[u[0]] = int.Parse(u[2]);
 		}
 		return scores;
 	}
@@ -167,7 +168,7 @@ public class Facebook
 				node["picture"] = new Dictionary<string, object> { { "data", new Dictionary<string, object> {
 					{ "url", "http://localhost/facebook/" + user[0] + "/picture" }, { "is_silhouette", false } } } };
 			}
-			else if (field == "score" || field == "scores")
+			else if ((field == "score" || field == "scores") && Scores().ContainsKey(user[0]))
 			{
 				node["scores"] = new Dictionary<string, object> { { "data", new List<object> { new Dictionary<string, object> {
 					{ "score", Scores()[user[0]] },
