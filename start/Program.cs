@@ -144,7 +144,10 @@ namespace Start
 		}
 
 		/// <summary>
-		/// An on-screen tap on the named active object: it gets OnClick, as the UI kit sends it.
+		/// An on-screen tap at the named active object's screen position: as the UI kit does, the nearest enabled
+		/// collider under that point gets OnClick, first through the main (UI) camera, which lies over the others, then
+		/// through the camera that shows the object. A cover in front of the object takes the tap; with no collider
+		/// under the point, nothing is tapped.
 		/// </summary>
 		public void Click(string name)
 		{
@@ -154,7 +157,21 @@ namespace Start
 				output.WriteLine("[Start] no active object named " + name);
 				return;
 			}
-			go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			Camera camera = Kit.CameraOf(go);
+			Vector3 point = camera.WorldToScreenPoint(go.transform.position);
+			string at = name + " (" + (int)System.Math.Round(point.x) + "," + (int)System.Math.Round(point.y) + ")";
+			RaycastHit hit = default(RaycastHit);
+			bool onTop = camera != Camera.main && Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit);
+			if (!onTop && !Physics.Raycast(camera.ScreenPointToRay(point), out hit))
+			{
+				output.WriteLine("[Start] nothing to tap at " + at);
+				return;
+			}
+			if (hit.collider.gameObject != go)
+			{
+				output.WriteLine("[Start] the tap at " + at + " lands on " + hit.collider.gameObject.name);
+			}
+			hit.collider.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			Frames(1);
 		}
 

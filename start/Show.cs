@@ -51,7 +51,7 @@ namespace Start
 		public static string Describe(GameObject go)
 		{
 			var sb = new StringBuilder(go.name);
-			Camera cam = Camera.main;
+			Camera cam = Kit.CameraOf(go);
 			Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
 			sb.Append(" (" + (int)System.Math.Round(p.x) + "," + (int)System.Math.Round(p.y) + ")");
 			Vector3 s = go.transform.localScale;

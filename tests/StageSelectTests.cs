@@ -79,7 +79,7 @@ namespace Tests
 			string clears = "";
 			for (int i = 1; i <= 4; i++)
 			{
-				clears += "click 00" + i + "\nclick PlayButton\nwait\nsend StageModeManager OpenClear\nsend StageModeManager StageBack\nwait\n";
+				clears += "click 00" + i + "\nclick PlayButton\nwait\nsend StageModeManager OpenClear\nsend StageModeManager StageBack\nwait\nframes 60\n";
 			}
 			string output = Run(clears + "frames 60\nshow UnlockWindow\nshow BombBlock\nclick BombBlock\nshow DraggablePanel\nclick BombBlock\nshow Panel\nshow StageStarNum\n", out _);
 			string unlock = After(output, "show UnlockWindow");
@@ -129,23 +129,28 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PlayLockAtStageFiftyShowsItsCountdownAndADiamondLiftsIt()
+		public void PlayLockAtStageFiftyHoldsAgainstATapOnPlayShowsItsCountdownAndADiamondLiftsIt()
 		{
-			string output = Run(Claim50 + "click 051\nshow PlayLock\nclick PlayLock\nshow PlayLockWindow\nclick UnlockByCarrotButton\nclick ExchangeButton\nframes 40\nshow PlayLockWindow\nclick ReadyCloseButton\nclick 051\nshow PlayLock\n", out var requests, Data(2));
+			string output = Run(Claim50 + "click 051\nshow PlayLock\nclick PlayButton\nwait\nshow PlayLockWindow\nclick UnlockByCarrotButton\nclick ExchangeButton\nframes 40\nshow PlayLockWindow\nclick ReadyCloseButton\nclick 051\nshow PlayLock\nclick PlayButton\nwait\n", out var requests, Data(2));
 			Assert.Contains("PlayLock (320,280) sprite=frame_6_lock", After(output, "show PlayLock", true));
+			// The lock lies over Play: the tap opens the lock window and the stage does not start.
+			Assert.Contains("> click PlayButton\n[Start] the tap at PlayButton (320,280) lands on PlayLock\n", output);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, @"\[Engine\] scene Stage\n"));
 			string window = After(output, "show PlayLockWindow", true);
 			Assert.Contains("時間でアンロック[FFFFFF]\\n47:59:5", window);
 			Assert.Contains("スターでアンロック[FFFFFF]\\n100/120", window);
 			Assert.Contains("(no active object named PlayLockWindow)", After(output, "show PlayLockWindow"));
 			Assert.Contains("(no active object named PlayLock)", After(output, "show PlayLock"));
+			Assert.Contains("[Engine] scene Stage\n", After(output, "wait"));
 			Assert.Equal("17", requests.Single(r => r.Endpoint == "history/insertUserItems").Form["item_category"]);
 		}
 
 		[Fact]
 		public void EnoughStarsLiftThePlayLockWhenTheStageIsChosen()
 		{
-			string output = Run(Claim50 + "click 051\nshow PlayLock\n", out var requests, Data(3));
+			string output = Run(Claim50 + "click 051\nshow PlayLock\nclick PlayButton\nwait\n", out var requests, Data(3));
 			Assert.Contains("(no active object named PlayLock)", After(output, "show PlayLock"));
+			Assert.Contains("[Engine] scene Stage\n", After(output, "wait"));
 			var action = requests.Single(r => r.Endpoint == "history/insertUserAction");
 			Assert.Equal(new[] { "50", "100", "51" }, new[] { "action_state01", "action_state02", "action_state03" }.Select(k => action.Form[k]));
 		}
@@ -168,7 +173,11 @@ namespace Tests
 		[Fact]
 		public void EventWindowUnlocksTodaysWeekdayButtonWhichOpensThatWorld()
 		{
-			string output = Run(Claim50 + "show EventWorldButton\nclick EventWorldButton\nframes 2\nshow EventWindow\nclick MondayButton\nwait\nshow Header\n", out _, Data(2), new DateTime(2026, 12, 14, 10, 0, 0));
+			string output = Run("show EventWorldButton\nclick EventWorldButton\nframes 2\nshow EventWindow\n" + Claim50 + "show EventWorldButton\nclick EventWorldButton\nframes 2\nshow EventWindow\nclick MondayButton\nwait\nshow Header\n", out _, Data(2), new DateTime(2026, 12, 14, 10, 0, 0));
+			// Before 14 cleared stages the event world is locked, its collider off: a tap there opens nothing.
+			Assert.Contains("EventWorldButton (50,300) sprite=frame_9_2 [BoxCollider(off)", output);
+			Assert.Contains("[Start] nothing to tap at EventWorldButton (50,300)", output);
+			Assert.Contains("(no active object named EventWindow)", After(output, "show EventWindow", true));
 			Assert.Contains("EventWorldButton (50,300) sprite=stage_icon_3", output);
 			string window = After(output, "show EventWindow");
 			// Monday 10:00 by the server: only Monday's button and the running event stay, the event on top.

@@ -160,7 +160,7 @@ namespace Tests
 			Assert.Contains(server.Requests, r => r.Endpoint == "history/insertUserAction" && r.Form["action_category"] == "4" && r.Form["action_state02"] == "3");
 			Assert.Contains(server.Requests, r => r.Endpoint == "user/loadIncentiveFlgResource" && r.Form["disp_type"] == "2");
 			output = s.Run("click RetryButton\nwait\nshow 001\nframes 100\nclick PlayButton\nwait\nshow StageNumber\nshow Tutorial");
-			Assert.Contains("Star3 (140,150) sprite=star", output);
+			Assert.Contains("Star3 (140,450) sprite=star", output);
 			Assert.Contains("StageNumber (120,920) text=\"2\"", output);
 			Assert.Contains("text=\"後ろのパネルを壊そう\"", output);
 		}
@@ -196,7 +196,7 @@ namespace Tests
 		[Fact]
 		public void RetryWithNoLifeLeftOpensTheLifeShopAndTheMenuLeadsBackToTheMap()
 		{
-			string output = StartRunner.Run(ToDefaultStage + Repeat("click MenuRetryButton\nwait\n", 5) + "show RestLife\nclick MenuRetryButton\nframes 20\nshow TicketBuyWindow\nclick TicketBuyWindowCancelButton\nclick MenuButton\nclick MenuBackButton\nwait\nquit\n");
+			string output = StartRunner.Run(ToDefaultStage + Repeat("click MenuRetryButton\nwait\n", 5) + "show RestLife\nclick MenuRetryButton\nframes 20\nshow TicketBuyWindow\nclick TicketBuyWindowCancelButton\nclick MenuButton\nframes 20\nclick MenuBackButton\nwait\nquit\n");
 			Assert.Contains("RestLife (220,870) text=\"x0\"", output);
 			Assert.Contains("Title (320,630) text=\"ライフポイントx5\"", output);
 			Assert.Equal(6, Regex.Matches(output, @"\[Engine\] scene Stage\n").Count);

@@ -60,6 +60,9 @@ namespace Start
 			GameObject go = Kit.Obj("LoginBonus", parent);
 			LoginBonus bonus = go.AddComponent<LoginBonus>();
 			bonus.Filter = Kit.Button(parent, "LoginBonusFilter", go, "close").gameObject;
+			// In front of the screen it opens over, the window in front of its filter
+			Kit.InFront(bonus.Filter, 5);
+			Kit.InFront(go, 6);
 			bonus.loginBonusLogo = Kit.Sprite(go, "LoginBonusLogo", "login_bonus_logo", 0, 320);
 
 			GameObject windowObject = Kit.Obj("Window", go);

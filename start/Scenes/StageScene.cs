@@ -271,7 +271,9 @@ namespace Start
 		{
 			MessageWindow shop = Kit.Window(root, "DiamondShopWindow");
 			GameObject go = shop.gameObject;
+			Kit.InFront(go, 1);
 			MessageWindow confirm = Kit.Window(root, "DiamondBuyWindow");
+			Kit.InFront(confirm.gameObject, 2);
 			GameObject buyObj = Kit.Obj("DiamondBuyOKButton", confirm.gameObject, -100, -150);
 			buyObj.AddComponent<BoxCollider>();
 			BuyWindow buyWindow = buyObj.AddComponent<BuyWindow>();

@@ -26,17 +26,25 @@ namespace Start
 			m.background = Kit.Sprite(root, "Background", "bg_3");
 			m.animeFilter = Kit.Obj("AnimeFilter", root);
 			m.animeFilter.AddComponent<BoxCollider>();
+			// While worlds switch it covers the whole screen in front of everything
+			m.animeFilter.transform.localScale = new Vector3(640, 960, 1);
+			Kit.InFront(m.animeFilter, 10);
 			m.animeFilter.SetActive(false);
 
-			// The stage map: a dragged camera over rows of icons cloned from ten templates
-			GameObject cameraObject = Kit.Obj("StageIconCamera", root);
+			// The stage map: a dragged camera over rows of icons cloned from ten templates. The map and its camera lie
+			// apart from the UI (as their own layer keeps them), so a tap through one camera meets only its colliders.
+			GameObject cameraObject = Kit.Obj("StageIconCamera", root, 2000, 0);
 			Camera stageIconCamera = cameraObject.AddComponent<Camera>();
+			Kit.ShownBy(cameraObject, stageIconCamera);
 			m.dragCamera = cameraObject.AddComponent<UIDraggableCamera>();
-			m.cameraDragCollider = Kit.Child<UIDragCamera>(root, "CameraDragCollider");
+			GameObject map = Kit.Obj("Map", root, 2000, 0);
+			// The drag area lies behind the icons, so it takes only the taps that miss them
+			m.cameraDragCollider = Kit.Child<UIDragCamera>(map, "CameraDragCollider");
 			m.cameraDragCollider.draggableCamera = m.dragCamera;
 			m.cameraDragCollider.gameObject.AddComponent<BoxCollider>();
 			m.cameraDragCollider.transform.localScale = new Vector3(640, 960, 1);
-			GameObject map = Kit.Obj("Map", root);
+			m.cameraDragCollider.transform.localPosition = new Vector3(0, 0, 10);
+			Kit.ShownBy(map, stageIconCamera);
 			m.copyOffsetY = 200;
 			m.stageIcons = new List<StageIcon>();
 			m.stageIconsAll = new List<StageIcon>();
@@ -115,10 +123,13 @@ namespace Start
 			m.nendAdIconTarget = Kit.Child<NendAdIconTarget>(ready, "NendAdIconTarget", 0, -320);
 			m.nendAdIconTarget.transform.localScale = new Vector3(80, 80, 1);
 
-			// The play lock over the play button; a tap on it shows the lock window with the ways to lift it
+			// The play lock in front of the play button takes its taps; one shows the lock window (in front of the ready
+			// window) with the ways to lift it
 			m.playLockWindow = Kit.Window(root, "PlayLockWindow");
 			m.playLock = Kit.Button(ready, "PlayLock", m.playLockWindow.gameObject, "Open", "", null, 0, -200).gameObject;
 			m.playLock.AddComponent<UISprite>().spriteName = "frame_6_lock";
+			Kit.InFront(m.playLock, 1);
+			Kit.InFront(m.playLockWindow.gameObject, 1);
 			m.playLock.SetActive(false);
 			StageSelectBuyDiamondButton(m.playLockWindow.gameObject, "UnlockByCarrotButton", BuyDiamondButton.ItemType.StagePlayUnlock, buyDiamond, 0, -250);
 			Kit.Button(m.playLockWindow.gameObject, "PlayLockCloseButton", m.playLockWindow.gameObject, "Close", "", null, 250, 300);
@@ -231,6 +242,7 @@ namespace Start
 		{
 			MessageWindow window = Kit.Window(root, "BuyDiamondWindow");
 			GameObject go = window.gameObject;
+			Kit.InFront(go, 2);
 			GameObject exchange = Kit.Obj("ExchangeButton", go, 0, -200);
 			exchange.AddComponent<BoxCollider>();
 			BuyDiamondWindow buy = exchange.AddComponent<BuyDiamondWindow>();
@@ -254,8 +266,10 @@ namespace Start
 		{
 			MessageWindow window = Kit.Window(root, "DiamondShopWindow");
 			GameObject go = window.gameObject;
+			Kit.InFront(go, 3);
 			DiamondShop prices = go.AddComponent<DiamondShop>();
 			MessageWindow buyWindow = Kit.Window(root, "BuyWindow");
+			Kit.InFront(buyWindow.gameObject, 4);
 			GameObject purchase = Kit.Obj("PurchaseButton", buyWindow.gameObject, 0, -200);
 			purchase.AddComponent<BoxCollider>();
 			BuyWindow buy = purchase.AddComponent<BuyWindow>();
