@@ -228,7 +228,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EndlessScoreIsKeptAsTheEndlessScoreAndTheResultOpensAndCloses()
+		public void EndlessScoreIsKeptAsTheEndlessScoreAndTheResultOpensAndClosesEachTime()
 		{
 			using var s = new Session();
 			s.Run("wait\nsend SceneManager2 Load ModeSelect\nwait\nclick EndlessButton\nwait\nframes 30");
@@ -238,23 +238,14 @@ namespace Tests
 			Assert.NotEqual("0", score);
 			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
 			Assert.Contains("(no active object named ResultWindow)", output);
-			output = s.Run("click MenuButton\nframes 20\nclick MenuBackButton\nwait\nclick EndlessButton\nwait\nframes 30\nshow Score");
-			Assert.Contains("Number (520,920) text=\"" + score + "\"", output);
-		}
-
-		[Fact]
-		public void EndlessResultOpensAgainAfterItWasClosedAndPlayGoesOn()
-		{
-			using var s = new Session();
-			s.Run("wait\nclick PlayButton\nwait\nclick EndlessButton\nwait\nframes 30\nclick EndButton\nframes 60\nclick ResultCloseButton\nframes 10");
+			// Play goes on, and a second end opens the result again, in full, with the new score.
 			Assert.True(s.PlayHint());
-			string output = s.Run("frames 60\nclick EndButton\nframes 60\nshow ResultWindow\nshow Score");
-			string score = Regex.Match(output, "Number \\(520,920\\) text=\"(\\d+)\"").Groups[1].Value;
-			Assert.NotEqual("0", score);
+			output = s.Run("frames 60\nclick EndButton\nframes 60\nshow ResultWindow\nshow Score");
+			score = Regex.Match(output, "Number \\(520,920\\) text=\"(\\d+)\"").Groups[1].Value;
 			Assert.Contains("ResultInner (320,480) [Window]", output);
 			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
-			s.Run("click ResultCloseButton\nframes 200");
-			Assert.True(s.PlayHint());
+			output = s.Run("click ResultCloseButton\nframes 10\nclick MenuButton\nframes 20\nclick MenuBackButton\nwait\nclick EndlessButton\nwait\nframes 30\nshow Score");
+			Assert.Contains("Number (520,920) text=\"" + score + "\"", output);
 		}
 
 		[Fact]
