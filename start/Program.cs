@@ -159,7 +159,7 @@ namespace Start
 			}
 			Camera camera = Kit.CameraOf(go);
 			Vector3 point = camera.WorldToScreenPoint(go.transform.position);
-			string at = name + " (" + (int)System.Math.Round(point.x) + "," + (int)System.Math.Round(point.y) + ")";
+			string at = name + " " + Show.Pixels(point);
 			RaycastHit hit = default(RaycastHit);
 			bool onTop = camera != Camera.main && Physics.Raycast(Camera.main.ScreenPointToRay(point), out hit);
 			if (!onTop && !Physics.Raycast(camera.ScreenPointToRay(point), out hit))

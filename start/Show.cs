@@ -53,7 +53,7 @@ namespace Start
 			var sb = new StringBuilder(go.name);
 			Camera cam = Kit.CameraOf(go);
 			Vector3 p = cam != null ? cam.WorldToScreenPoint(go.transform.position) : go.transform.position;
-			sb.Append(" (" + (int)System.Math.Round(p.x) + "," + (int)System.Math.Round(p.y) + ")");
+			sb.Append(" " + Pixels(p));
 			Vector3 s = go.transform.localScale;
 			if (s.x != 1f || s.y != 1f)
 			{
@@ -125,6 +125,14 @@ namespace Start
 				sb.Append(" [" + string.Join(", ", names) + "]");
 			}
 			return sb.ToString();
+		}
+
+		/// <summary>
+		/// A screen point as "(x,y)" in whole pixels.
+		/// </summary>
+		public static string Pixels(Vector3 p)
+		{
+			return "(" + (int)System.Math.Round(p.x) + "," + (int)System.Math.Round(p.y) + ")";
 		}
 
 		private static string F(float v)

@@ -285,19 +285,12 @@ namespace Start
 			Kit.Label(Kit.Button(confirm.gameObject, "DiamondBuyCancelButton", confirm.gameObject, "Close", "", null, 100, -150).gameObject, "Label", "Cancel");
 			DiamondShop prices = go.AddComponent<DiamondShop>();
 			UILabel[] labels = new UILabel[6];
-			int[] amounts = { 1, 6, 12, 30, 60, 90 };
 			for (int i = 0; i < 6; i++)
 			{
 				GameObject pack = Kit.Obj("DiamondPack" + (i + 1), go, 0, 200 - 70 * i);
 				pack.AddComponent<BoxCollider>();
-				BuyButton button = pack.AddComponent<BuyButton>();
-				button.buyWindow = buyWindow;
-				button.buySuccessMethodName = "BuySuccessDiamond" + (i + 1);
-				button.itemId = "diamond_" + (i + 1).ToString("00");
-				button.titleJp = "にんじん x" + amounts[i];
-				button.titleEn = "Carrot x" + amounts[i];
-				button.itemSpriteName = "diamond";
-				Kit.Label(pack, "Name", "x" + amounts[i], -100, 0);
+				DiamondPackButton(pack, buyWindow, i, "diamond");
+				Kit.Label(pack, "Name", "x" + DiamondPacks[i], -100, 0);
 				labels[i] = Kit.Label(pack, "Price", "", 100, 0);
 			}
 			prices.velue1 = labels[0];

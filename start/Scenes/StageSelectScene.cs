@@ -279,22 +279,15 @@ namespace Start
 			buy.text = Kit.Label(buyWindow.gameObject, "PackText", "", 0, 50);
 			buy.text2 = Kit.Label(buyWindow.gameObject, "PackAskText", "", 0, -50);
 			Kit.Button(buyWindow.gameObject, "BuyCloseButton", buyWindow.gameObject, "Close", "", null, 250, 300);
-			int[] packs = { 1, 6, 12, 30, 60, 90 };
 			UILabel[] labels = new UILabel[6];
 			for (int i = 0; i < 6; i++)
 			{
 				GameObject pack = Kit.Obj("Diamond" + (i + 1) + "Button", go, -100, 250 - i * 100);
 				pack.AddComponent<BoxCollider>();
 				pack.AddComponent<UISprite>().spriteName = "diamond_3";
-				BuyButton button = pack.AddComponent<BuyButton>();
-				button.buyWindow = buy;
-				button.buySuccessMethodName = "BuySuccessDiamond" + (i + 1);
-				button.itemId = "diamond_" + (i + 1).ToString("00");
-				button.titleJp = "にんじん x" + packs[i];
-				button.titleEn = "Carrot x" + packs[i];
-				button.itemSpriteName = "diamond_3";
-				button.textJp = "にんじんを" + packs[i] + "本購入します";
-				button.textEn = packs[i] + " carrots";
+				BuyButton button = DiamondPackButton(pack, buy, i, "diamond_3");
+				button.textJp = "にんじんを" + DiamondPacks[i] + "本購入します";
+				button.textEn = DiamondPacks[i] + " carrots";
 				labels[i] = Kit.Label(go, "Price" + (i + 1), "", 100, 250 - i * 100);
 			}
 			prices.velue1 = labels[0];
@@ -305,6 +298,27 @@ namespace Start
 			prices.velue6 = labels[5];
 			Kit.Button(go, "DiamondShopCloseButton", go, "Close", "", null, 250, 380);
 			return window;
+		}
+
+		/// <summary>
+		/// The diamonds in each of the six packs, as BuyButton.BuySuccessDiamond1..6 grant them.
+		/// </summary>
+		private static readonly int[] DiamondPacks = { 1, 6, 12, 30, 60, 90 };
+
+		/// <summary>
+		/// The BuyButton of pack i (0-5), shared by the map's and the stage's diamond shops: the product id the billing
+		/// plugin is asked for, the grant to call on success and the pack's title.
+		/// </summary>
+		private static BuyButton DiamondPackButton(GameObject pack, BuyWindow buyWindow, int i, string spriteName)
+		{
+			BuyButton button = pack.AddComponent<BuyButton>();
+			button.buyWindow = buyWindow;
+			button.buySuccessMethodName = "BuySuccessDiamond" + (i + 1);
+			button.itemId = "diamond_" + (i + 1).ToString("00");
+			button.titleJp = "にんじん x" + DiamondPacks[i];
+			button.titleEn = "Carrot x" + DiamondPacks[i];
+			button.itemSpriteName = spriteName;
+			return button;
 		}
 
 		/// <summary>
