@@ -90,7 +90,7 @@ public class Setting : MonoBehaviour {
 		SaveData.instance.data.notificationFlag = !SaveData.instance.data.notificationFlag;
 		
 		//スプライトの更新
-		this.MuteButtonSpriteUpdate();
+		this.NotificationSpriteUpdate();
 	}
 	
 	//通知ブデートンのスプライト更新
@@ -167,7 +167,7 @@ public class Setting : MonoBehaviour {
 			MainManager.instance.messageWindow.openFlag = true;
 
 			//ログイン
-			SimpleFacebookManager.instance.Login(LoginFacebookFinish, null);
+			SimpleFacebookManager.instance.Login(LoginFacebookFinish, LoginFacebookFinish);
 		}
 
 		//スプライトの更新
@@ -183,6 +183,8 @@ public class Setting : MonoBehaviour {
 	{
 		//ロード中終了
 		MainManager.instance.messageWindow.openFlag = false;
+		//スプライトの更新
+		InitFacebook();
 	}
 
 	void OpenPlivacyPolicy()

@@ -98,7 +98,6 @@ public class SimpleFacebookManager : MonoBehaviour {
 	void Login_GetAppAccessTokenSuccess (string result) {
 		Dictionary<string, object> parrameters = new Dictionary<string, object>(){
 			{"client_id", appId},
-			{"client_secret", appSecret},
 			{"app_access_token", Facebook.instance.appAccessToken},
 			{"access_token", Facebook.instance.accessToken}
 		};
@@ -115,6 +114,7 @@ public class SimpleFacebookManager : MonoBehaviour {
 	
 	void Login_GraphRequestSuccess (string error, object result) {
 		if (string.IsNullOrEmpty(error) == false) {
+			Login_Failure(error);
 			return;
 		}
 		string tempJson = JsonFx.Json.JsonWriter.Serialize(result);
@@ -124,6 +124,7 @@ public class SimpleFacebookManager : MonoBehaviour {
 			Destroy(friendIconMaterialList[i]);
 		}
 		
+		StopAllCoroutines();
 		friendIconMaterialList.Clear();
 		friendsGraph.Clear();
 		friendCounter = 0;
@@ -149,7 +150,6 @@ public class SimpleFacebookManager : MonoBehaviour {
 		if (friendCounter < userGraph.friends.data.Length) {
 			Dictionary<string, object> parrameters = new Dictionary<string, object>(){
 				{"client_id", appId},
-				{"client_secret", appSecret},
 				{"app_access_token", Facebook.instance.appAccessToken},
 				{"access_token", Facebook.instance.accessToken}
 			};
@@ -180,6 +180,11 @@ public class SimpleFacebookManager : MonoBehaviour {
 	}
 	
 	void Login_Failure (string result) {
+		FacebookManager.preLoginSucceededEvent -= Login_LoginSuccess;
+		FacebookManager.loginFailedEvent -= Login_Failure;
+		FacebookManager.reauthorizationSucceededEvent -= Login_PublishPermissionsSuccess;
+		FacebookManager.reauthorizationFailedEvent -= Login_Failure;
+		
 		if (loginFailureMethod != null) {
 			loginFailureMethod();
 		}
@@ -204,7 +209,6 @@ public class SimpleFacebookManager : MonoBehaviour {
 		FacebookManager.dialogCompletedWithUrlEvent += AppRequestSuccess;
 		Dictionary<string, string> parrameters = new Dictionary<string, string>(){
 			{"client_id", appId},
-			{"client_secret", appSecret},
 			{"app_access_token", Facebook.instance.appAccessToken},
 			{"access_token", Facebook.instance.appAccessToken},
 			{"link", appLink},

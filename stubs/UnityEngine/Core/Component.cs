@@ -123,6 +123,11 @@ namespace UnityEngine
 		{
 			return EngineHost.StartCoroutine(this, routine);
 		}
+
+		public void StopAllCoroutines()
+		{
+			EngineHost.StopCoroutines(this);
+		}
 	}
 
 	/// <summary>
