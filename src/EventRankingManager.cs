@@ -139,14 +139,13 @@ public class EventRankingManager : MonoBehaviour
 						indexOriginal.gameObject.SetActive (true);
 				
 				//表示する上限をRankListの数で決める
-				if (rankMax > rankList.EventUserRankDtoList.Length) {
-						// rankMax only ever shrinks. For example, with 150 entries received it
-						// becomes 150 and stays 150 on later loads, even if more entries arrive.
-						rankMax = rankList.EventUserRankDtoList.Length;
+				int showMax = rankMax;
+				if (showMax > rankList.EventUserRankDtoList.Length) {
+						showMax = rankList.EventUserRankDtoList.Length;
 				}
 				
 				//表示する上限人数分だけ表示する
-				for (int i = 0; i < rankMax; i++) {
+				for (int i = 0; i < showMax; i++) {
 						//データ量が少なければ表示しない
 						if(rankList.EventUserRankDtoList[i].userValue == 0)
 							continue;
@@ -158,30 +157,31 @@ public class EventRankingManager : MonoBehaviour
 						clone.transform.localScale = indexOriginal.transform.localScale;
 						
 						indexList.Add (clone.GetComponent<RankingIndex> ());
+						int row = indexList.Count - 1;
 		
 						if (rankList.EventUserRankDtoList [i] != null) {
 								//名前は必ず表示
-								indexList [i].playerName.text = rankList.EventUserRankDtoList [i].userName;
+								indexList [row].playerName.text = rankList.EventUserRankDtoList [i].userName;
 								// The rank text comes from the list position, not from userRank,
 								// so index 0 shows "1th".
-								indexList [i].rank.text = (i + 1).ToString () + "th";
+								indexList [row].rank.text = (i + 1).ToString () + "th";
 								//日付
-								indexList [i].date.text = string.Empty;
-								indexList [i].point.text = "★" + rankList.EventUserRankDtoList [i].userValue.ToString ();
+								indexList [row].date.text = string.Empty;
+								indexList [row].point.text = "★" + rankList.EventUserRankDtoList [i].userValue.ToString ();
 								//国
-								indexList [i].country.text = rankList.EventUserRankDtoList [i].countryCode;
+								indexList [row].country.text = rankList.EventUserRankDtoList [i].countryCode;
 										
 								// The sprite name is the lower-cased country code, so the atlas
 								// needs one sprite per code.
-								indexList [i].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
+								indexList [row].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
 						}
 						
-						vecTemp = indexList [i].transform.localPosition;
+						vecTemp = indexList [row].transform.localPosition;
 						// Rows stack downward from the template in indexHeight steps, so row 3
 						// sits 270 units below it.
-						vecTemp.y = indexOriginal.transform.localPosition.y - (i * indexHeight);
+						vecTemp.y = indexOriginal.transform.localPosition.y - (row * indexHeight);
 						
-						indexList [i].transform.localPosition = vecTemp;
+						indexList [row].transform.localPosition = vecTemp;
 				}
 		
 				//元となるindexは非アクティブにする
@@ -279,9 +279,11 @@ public class EventRankingManager : MonoBehaviour
 		//ランキングのWebアクセス成功
 		private void LoadWebDataSuccess ()
 		{
-				//データがNULLなら処理しない
-				if (operation.GetJson<RankList> () == null)
+				//データがNULLなら通信失敗として扱う
+				if (operation.GetJson<RankList> () == null) {
+						LoadWebDataFailure ();
 						return;
+				}
 				
 				rankList = operation.GetJson<RankList> ();
 			
@@ -375,9 +377,11 @@ public class EventRankingManager : MonoBehaviour
 		//イベント情報のWebアクセス成功
 		private void LoadWebDataInformationSuccess ()
 		{
-				//データがNULLなら処理しない
-				if (operationInformation.GetJson<EventInformation> () == null)
+				//データがNULLなら通信失敗として扱う
+				if (operationInformation.GetJson<EventInformation> () == null) {
+						LoadWebDataInformationFailure ();
 						return;
+				}
 				
 				EventInfo = operationInformation.GetJson<EventInformation> ();
 				operationInformation = null;
@@ -443,12 +447,14 @@ public class EventRankingManager : MonoBehaviour
 		//イベント報酬のWebアクセス成功
 		private void LoadWebDataRewardSuccess ()
 		{
-				//データがNULLなら処理しない
-				if (operationReward.GetJson<EventReward> () == null)
+				//データがNULLなら通信失敗として扱う
+				if (operationReward.GetJson<EventReward> () == null) {
+						LoadWebDataRewardFailure ();
 						return;
+				}
 				
 				eventReward = operationReward.GetJson<EventReward> ();
-				operationInformation = null;
+				operationReward = null;
 				
 				CloseMessageWindow ();
 				
@@ -554,9 +560,11 @@ public class EventRankingManager : MonoBehaviour
 	//参加情報があった時
 	private void CheckEventSuccess()
 	{
-				//データがNULLなら処理しない
-				if (operationCheckEvent.GetJson<EventInformation> () == null)
+				//データがNULLなら通信失敗として扱う
+				if (operationCheckEvent.GetJson<EventInformation> () == null) {
+						CheckEventFailure ();
 						return;
+				}
 				
 				EventInformation tmpInfo = operationCheckEvent.GetJson<EventInformation> ();
 

@@ -149,21 +149,22 @@ public class RankingManager : MonoBehaviour
 						clone.transform.localScale = indexOriginal.transform.localScale;
 						
 						indexList.Add (clone.GetComponent<RankingIndex> ());
+						int row = indexList.Count - 1;
 		
 						if (rankList.rankList [i] != null) {
 							//名前は必ず表示
-							indexList [i].playerName.text = rankList.rankList [i].userName;
-							indexList [i].rank.text = (i + 1).ToString () + "th";
-							indexList [i].date.text = rankList.rankList[i].insertTime;
-							indexList [i].point.text = word + rankList.rankList[i].point.ToString () + word2;
-							indexList [i].country.text = rankList.rankList[i].countryCode;
-							indexList[i].countrySprite.spriteName = rankList.rankList[i].countryCode.ToLower();
+							indexList [row].playerName.text = rankList.rankList [i].userName;
+							indexList [row].rank.text = (i + 1).ToString () + "th";
+							indexList [row].date.text = rankList.rankList[i].insertTime;
+							indexList [row].point.text = word + rankList.rankList[i].point.ToString () + word2;
+							indexList [row].country.text = rankList.rankList[i].countryCode;
+							indexList[row].countrySprite.spriteName = rankList.rankList[i].countryCode.ToLower();
 						}
 						
-						vecTemp = indexList [i].transform.localPosition;
-						vecTemp.y = indexOriginal.transform.localPosition.y - (i * indexHeight);
+						vecTemp = indexList [row].transform.localPosition;
+						vecTemp.y = indexOriginal.transform.localPosition.y - (row * indexHeight);
 						
-						indexList [i].transform.localPosition = vecTemp;
+						indexList [row].transform.localPosition = vecTemp;
 				}
 		
 				//元となるindexは非アクティブにする
@@ -316,9 +317,11 @@ public class RankingManager : MonoBehaviour
 		//ランキングのWebアクセス成功
 		private void LoadWebDataSuccess ()
 		{
-				//データがNULLなら処理しない
-				if (operation.GetJson<RankList> () == null)
+				//データがNULLなら通信失敗として扱う
+				if (operation.GetJson<RankList> () == null) {
+						LoadWebDataFailure ();
 						return;
+				}
 				
 				rankList = operation.GetJson<RankList> ();
 				

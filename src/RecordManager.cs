@@ -27,8 +27,7 @@ public class RecordManager : MonoBehaviour {
   private float          cameraDragColliderDefHeight;
 
   /// <summary>
-  /// Order matters: the collider's default height must be read before either list resizes it, and
-  /// the tab flag must be set before InitRecord so its resize goes to the record collider.
+  /// Order matters: the collider's default height must be read before either list resizes it.
   /// </summary>
   void Start() {
     InitCameraDragCollider();
@@ -118,8 +117,7 @@ public class RecordManager : MonoBehaviour {
       recordIndexList[i].transform.localPosition = tempVec;
     }
 
-    // Called while the record tab is active, so this stretches the record collider.
-    UpdateCameraDragColliderHeight(recordIndexList.Count);
+    UpdateCameraDragColliderHeight(recordIndexList.Count, true);
   }
 
   /// <summary>
@@ -212,14 +210,11 @@ public class RecordManager : MonoBehaviour {
     // リストを縦に並べていく
     for (int i = 0; i < trophyIndexList.Count; i++) {
       tempVec = trophyIndexList[i].transform.localPosition;
-      // Trophy rows are spaced by recordIndexHeight, not trophyIndexHeight.
-      tempVec.y = trophyIndexOriginal.transform.localPosition.y - (recordIndexHeight * i);
+      tempVec.y = trophyIndexOriginal.transform.localPosition.y - (trophyIndexHeight * i);
       trophyIndexList[i].transform.localPosition = tempVec;
     }
 
-    // Runs while the record tab is active, so the flag in UpdateCameraDragColliderHeight selects
-    // the record collider here too.
-    UpdateCameraDragColliderHeight(trophyIndexList.Count);
+    UpdateCameraDragColliderHeight(trophyIndexList.Count, false);
   }
 
   /// <summary>
@@ -251,10 +246,9 @@ public class RecordManager : MonoBehaviour {
   /// カメラドラッグコライダーの縦幅を調整する
   /// </summary>
   /// <param name="indexCount">追加したリスト項目数</param>
-  void UpdateCameraDragColliderHeight(int indexCount) {
-    // The collider changed depends on which tab is active at the time of the call, not on which
-    // list was built.
-    if (recordWindowFlag) {
+  /// <param name="recordFlag">記録リストかどうか</param>
+  void UpdateCameraDragColliderHeight(int indexCount, bool recordFlag) {
+    if (recordFlag) {
       tempVec = cameraDragCollider_record.transform.localScale;
       tempVec.y = cameraDragColliderDefHeight + (indexCount * recordIndexOriginal.transform.localScale.y);
       cameraDragCollider_record.transform.localScale = tempVec;

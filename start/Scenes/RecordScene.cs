@@ -28,7 +28,7 @@ namespace Start
 			manager.draggableCamera = Kit.Child<Camera>(root, "DraggableCamera");
 			manager.draggableCamera.gameObject.AddComponent<UIDraggableCamera>();
 			manager.recordIndexHeight = 90;
-			manager.trophyIndexHeight = 90;
+			manager.trophyIndexHeight = 100;
 
 			manager.recordWindow = Kit.Obj("RecordWindow", root);
 			manager.cameraDragCollider_record = RecordDragCollider(manager.recordWindow, "RecordDragCollider", manager.draggableCamera);
