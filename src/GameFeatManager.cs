@@ -102,6 +102,7 @@ public class GameFeatManager : DontDestroyAndroidSingleton<GameFeatManager> {
 		// A new controller is created on each call.
 		AndroidJavaObject adController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
 		adController.Call("show",activity);
+		adController.Dispose();
 	}
 
 	/// <summary>

@@ -515,7 +515,6 @@ public class MainManager:MonoBehaviour
 		if (operationList.Count == 1)
 		{
 			operationList[0].Start();
-			operationList.Remove(operationList[0]);
 		}
 	}
 
@@ -524,10 +523,10 @@ public class MainManager:MonoBehaviour
 	/// </summary>
 	private void JsonOperationFinish()
 	{
+		operationList.Remove(operationList[0]);
 		if (operationList.Count > 0)
 		{
 			JsonOperation operation = operationList[0];
-			operationList.Remove(operationList[0]);
 			operation.Start();
 		}
 	}
@@ -643,16 +642,16 @@ public class MainManager:MonoBehaviour
 					InterstitialAdManager.Instance.AutoShowCreate();
 				}
 				
-				else if (Random.Range(0, 100 - tempAd.percentage) < MainManager.instance.GetAdFlag(7).percentage)
+				else if (Random.Range(0, 100 - tempAd.percentage) < (MainManager.instance.GetAdFlag(7)?.percentage ?? 0))
 				{
 					ExchangerPluginAndroid.ShowFullScreen(false, false);
 				}
 				
-				else if (Random.Range(0, 100 - tempAd.percentage - MainManager.instance.GetAdFlag(7).percentage) < MainManager.instance.GetAdFlag(10).percentage)
+				else if (Random.Range(0, 100 - tempAd.percentage - (MainManager.instance.GetAdFlag(7)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(10)?.percentage ?? 0))
 				{
 					AppExTradeManager.Show();
 				}
-				else if (Random.Range(0, 100 - tempAd.percentage - MainManager.instance.GetAdFlag(7).percentage - MainManager.instance.GetAdFlag(10).percentage) < MainManager.instance.GetAdFlag(26).percentage)
+				else if (Random.Range(0, 100 - tempAd.percentage - (MainManager.instance.GetAdFlag(7)?.percentage ?? 0) - (MainManager.instance.GetAdFlag(10)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(26)?.percentage ?? 0))
 				{
 					if (UserDataManager.GetCountry().ToLower () ==  "jp") 
 					{

@@ -34,10 +34,10 @@ public class ModeSelectManager : MonoBehaviour {
 		// GameFeatTarget
 		bool flag = UserDataManager.GetCountry() == "JP" && 
 			MainManager.instance.GetAdFlag(15) != null && 
-				MainManager.instance.GetAdFlag(15).percentage >= Random.Range(0, 100);
+				MainManager.instance.GetAdFlag(15).percentage > Random.Range(0, 100);
 		
-		// The roll has to meet or beat Random.Range(0, 100), which yields 0 to 99, so a percentage
-		// of 0 still wins 1 time in 100 and 99 or more always wins.
+		// The roll has to beat Random.Range(0, 100), which yields 0 to 99, so a percentage
+		// of 0 never wins and 100 always wins.
 		if(flag)
 		{
 			GameFeatManager.instance.VisibleIconAd();
@@ -46,7 +46,7 @@ public class ModeSelectManager : MonoBehaviour {
 
 		bool flag2 = UserDataManager.GetCountry() == "JP" && 
 						MainManager.instance.GetAdFlag(16) != null &&
-							MainManager.instance.GetAdFlag(16).percentage >= Random.Range(0, 100);
+							MainManager.instance.GetAdFlag(16).percentage > Random.Range(0, 100);
 		
 		gameFeatTarget.gameObject.SetActive(flag2);
 	}

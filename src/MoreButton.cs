@@ -15,7 +15,7 @@ public class MoreButton : MonoBehaviour {
 	{
 		if( enabled && gameObject.activeSelf )
 		{
-			if(Global.country == "JP" && Random.Range(0,100) <= MainManager.instance.GetAdFlag(18).percentage)
+			if(Global.country == "JP" && MainManager.instance.GetAdFlag(18) != null && Random.Range(0,100) < MainManager.instance.GetAdFlag(18).percentage)
 			{
 				GameFeatManager.instance.OpenOfferWall();
 			}

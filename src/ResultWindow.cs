@@ -124,25 +124,26 @@ public class ResultWindow : MonoBehaviour
 			if (InterstitialAdManager.Instance != null)
 			{
 				// The ad != null test repeats the one above and is always true at this point.
-				if (ad != null && UnityEngine.Random.Range(0, 100) <= ad.percentage)
+				if (ad != null && UnityEngine.Random.Range(0, 100) < ad.percentage)
 				{
 					// インタースティシャル広告の表示.
 					InterstitialAdManager.Instance.AutoShowCreate();
 				}
 				else{
 					// Each later tier rolls over the range left by the tiers before it. With ad at
-					// 30 and flag 9 at 20, the roll is 0 to 69, compared with 20 or less.
-					if(UnityEngine.Random.Range(0, 100-ad.percentage) <= MainManager.instance.GetAdFlag(9).percentage)
+					// 30 and flag 9 at 20, the roll is 0 to 69, compared with less than 20; a missing
+					// flag counts as 0.
+					if(UnityEngine.Random.Range(0, 100-ad.percentage) < (MainManager.instance.GetAdFlag(9)?.percentage ?? 0))
 					{
 						ExchangerPluginAndroid.ShowFullScreen(false, false);
 					}
 					else 
-					if(UnityEngine.Random.Range(0, 100-ad.percentage-MainManager.instance.GetAdFlag(9).percentage) <= MainManager.instance.GetAdFlag(11).percentage)
+					if(UnityEngine.Random.Range(0, 100-ad.percentage-(MainManager.instance.GetAdFlag(9)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(11)?.percentage ?? 0))
 					{
 						AppExTradeManager.Show();
 					}
 					else 
-					if(UnityEngine.Random.Range(0, 100-ad.percentage-MainManager.instance.GetAdFlag(9).percentage-MainManager.instance.GetAdFlag(11).percentage) <= MainManager.instance.GetAdFlag(25).percentage)
+					if(UnityEngine.Random.Range(0, 100-ad.percentage-(MainManager.instance.GetAdFlag(9)?.percentage ?? 0)-(MainManager.instance.GetAdFlag(11)?.percentage ?? 0)) < (MainManager.instance.GetAdFlag(25)?.percentage ?? 0))
 					{
 						if(UserDataManager.GetCountry().ToLower()=="jp")
 						{
@@ -207,7 +208,7 @@ public class ResultWindow : MonoBehaviour
 
 		MainManager.AdList.Ad ad = MainManager.instance.GetAdFlag(13);
 
-		if (ad != null && ad.percentage >= UnityEngine.Random.Range(0, 100))
+		if (ad != null && ad.percentage > UnityEngine.Random.Range(0, 100))
 		{
 			// Declared before it is assigned so the lambda can call itself (case 3 calls show(2,
 			// ...)).

@@ -60,9 +60,9 @@ public class TitleManager : MonoBehaviour {
 	{
 		bool isJP = (ObveZa.Android.UserDataManager.GetCountry().ToLower() == "jp");
 		MainManager.AdList.Ad ad = MainManager.instance.GetAdFlag(12);
-		// The ad placements are shown only with the flag's percentage chance; Range(0,100) with <=
-		// lets 100 always pass.
-		if (ad != null && UnityEngine.Random.Range(0,100) <= ad.percentage)
+		// The ad placements are shown only with the flag's percentage chance; Range(0,100) with <
+		// lets 100 always pass and 0 never.
+		if (ad != null && UnityEngine.Random.Range(0,100) < ad.percentage)
 		{
 			Action<int,int> show = null;
 			// state picks the network for slot index: 1 and 2 use other targets, 3 uses the nend
@@ -161,9 +161,10 @@ public class TitleManager : MonoBehaviour {
 				if(string.IsNullOrEmpty(www.error))
 				{
 					string newflg = www.text;
-					// The reply must be a plain integer; any other text makes int.Parse throw and
-					// ends the coroutine without enabling an icon.
-					switch(int.Parse(newflg)){
+					// Text that is not a plain integer reads as 0 and enables MoreButton.
+					int flg;
+					int.TryParse(newflg, out flg);
+					switch(flg){
 					case 1:
 						editIcon1.GetComponent<MoreButton>().enabled = true;
 						break;

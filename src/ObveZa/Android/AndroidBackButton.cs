@@ -80,8 +80,8 @@ namespace ObveZa.Android
 				}
 				
 				// Random.Range with ints excludes the maximum, so the roll runs from 0 to offset-1
-				// and <= lets a percentage of 0 still match when the roll is 0.
-				if (Random.Range(0, offset) <= ad.percentage)
+				// and < lets a percentage of 0 never match.
+				if (Random.Range(0, offset) < ad.percentage)
 				{
 					ExchangerPluginAndroid.ShowFinishScreen(false, false);
 					return;
@@ -95,7 +95,7 @@ namespace ObveZa.Android
 					return;
 				}
 				
-				if (Random.Range(0, offset) <= ad.percentage)
+				if (Random.Range(0, offset) < ad.percentage)
 				{
 					AppExitDialog.Instance.Open(positiveText, gameObject.name, "Positive", string.Empty, 
 						neutralText, negativeText, MainManager.instance.backButtonNeutralUrl);
@@ -110,7 +110,7 @@ namespace ObveZa.Android
 					return;
 				}
 				
-				if (Random.Range(0, offset) <= ad.percentage)
+				if (Random.Range(0, offset) < ad.percentage)
 				{
 					NendAppExitDialog.Instance.Open(positiveText, gameObject.name, "Positive", string.Empty, 
 						string.Empty, negativeText, string.Empty);

@@ -63,8 +63,7 @@ namespace ObveZa.Android.Ad
 			// 自動破棄の場合
 			if( autoDestroy == true )
 			{
-				// Goes through Judge, so if the manager is gone or isShow is off, nothing is
-				// removed here.
+				// If the manager is gone, nothing is removed here.
 				AllDestroy();
 			}
 		}
@@ -132,8 +131,8 @@ namespace ObveZa.Android.Ad
 		/// </summary>
 		public void AllDestroy()
 		{
-			// 判定
-			if( DirectTapIconManager.Judge() == false )
+			// インスタンスが無い場合
+			if( (ObveZa.MonoBehaviour.Singleton.DontDestroyAndroidSingleton<DirectTapIconManager>.Instance) == null )
 				return ;
 			
 			// 破棄

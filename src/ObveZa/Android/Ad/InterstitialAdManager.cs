@@ -24,7 +24,10 @@ namespace ObveZa.Android.Ad
 		/// Defers AutoShowCreate to LateUpdate, then clears itself so each request sends only once.
 		/// </summary>
 		private bool isCreate = false;
-		private bool autoStart = false;
+		/// <summary>
+		/// When set, Start and OnEnable request AutoShowCreate for the next LateUpdate.
+		/// </summary>
+		public bool autoStart = false;
 	
 		/// <summary>
 		/// 初期化

@@ -130,9 +130,8 @@ namespace ObveZa.Android.Ad
 		/// </summary>
 		public void AllDestroy()
 		{
-			// Destroying also goes through Judge, so icons are not removed once the settings make
-			// Judge fail.
-			if (!NendAdIconManager.Judge())
+			// Instanceが存在しないなら中断
+			if (NendAdIconManager.Instance == null)
 			{
 				return;
 			}
