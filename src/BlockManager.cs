@@ -2188,8 +2188,8 @@ public class BlockManager : MonoBehaviour
 					clearBlockCExist++;
 					break;
 				}
+				clearBlockExist++;
 			}
-			clearBlockExist++;
 		}
 	}
 

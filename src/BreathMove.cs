@@ -141,9 +141,8 @@ public class BreathMove : MonoBehaviour {
   }
 
   void UpdateMove() {
-    // curve grows by elapsed seconds and wraps from π to −π, so it cycles every 2π seconds, which
-    // may cut a wave short when the speed is not an integer.
-    curve = (curve < Mathf.PI) ? curve + Time.deltaTime : -Mathf.PI;
+    // curve grows by elapsed seconds without wrapping, so a wave of any speed runs on smoothly.
+    curve += Time.deltaTime;
 
     tempVec = transform.localPosition;
     tempVec.x = updatePosX(tempVec.x, posDef.x, posMoveRadius.x, posMoveSpeed.x);

@@ -221,14 +221,14 @@ public class Dog : MonoBehaviour {
             movePosition *= 0.8f;
 
             if (actionType == ActionType.StageSelectNeutral) {
-                // Distance is to the icon itself, not the offset target 0.15 above and right, so
-                // this threshold may be met only loosely.
-                if (Vector3.Distance(transform.position, currentStageIcon.transform.position) > 0.01f) {
+                // Distance is to the offset target 0.15 above and right of the icon, where the
+                // dog comes to rest.
+                if (Vector3.Distance(transform.position, stagePosition) > 0.01f) {
                     SetActionType(ActionType.Walk);
                 }
             }
             if (actionType == ActionType.Walk) {
-                if (Vector3.Distance(transform.position, currentStageIcon.transform.position) <= 0.01f) {
+                if (Vector3.Distance(transform.position, stagePosition) <= 0.01f) {
                     SetActionType(ActionType.StageSelectNeutral);
                 }
             }

@@ -30,13 +30,13 @@ public class Effect : MonoBehaviour {
 
         for(int i=0;i< effectLevel.Count - 1;i++) {
             if(effectLevel[i]!=null && effectLevel[i+1]!=null) {
-                // The last pair also matches when combo reaches the final threshold, yet still
-                // shows entry i's sprite.
+                // The last pair also matches when combo reaches the final threshold, and then
+                // shows the final entry's sprite.
                 if((effectLevel[i].combo <= combo && combo < effectLevel[i + 1].combo) || (i == effectLevel.Count - 2 && effectLevel[i + 1].combo <= combo)) {
                     if (sprite != null) {
                         color.Reset();
                         color.enabled = false;
-                        sprite.spriteName = effectLevel[i].spriteName;
+                        sprite.spriteName = effectLevel[i + 1].combo <= combo ? effectLevel[i + 1].spriteName : effectLevel[i].spriteName;
                         // Resizes to the atlas sprite's pixel size so frames of different sizes
                         // display unstretched.
                         sprite.gameObject.transform.localScale = new Vector3(sprite.outerUV.width * sprite.mainTexture.width, sprite.outerUV.height * sprite.mainTexture.height, sprite.gameObject.transform.localScale.z);

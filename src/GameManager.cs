@@ -13,6 +13,7 @@ public class GameManager : MonoBehaviour {
 	
 //stop
 	bool timeStopTemp;
+	bool stopping;
 	
 	//time gauge
 	public TimeGauge timeGauge;
@@ -24,10 +25,6 @@ public class GameManager : MonoBehaviour {
 	public Effect effect;
 	
 	public float timeBonus = 0.175f;
-	
-	void OnEnable () {
-		Init();
-	}
 	
 	void Start () {
 		Init();
@@ -79,7 +76,10 @@ public class GameManager : MonoBehaviour {
 		//blockscripot
 		blockManager.stopFlag = true;
 		
-		timeStopTemp = timeGauge.stop;
+		if (!stopping) {
+			timeStopTemp = timeGauge.stop;
+		}
+		stopping = true;
 		timeGauge.stop = true;
 	}
 	
@@ -88,6 +88,7 @@ public class GameManager : MonoBehaviour {
 		blockManager.stopFlag = false;
 		
 		timeGauge.stop = timeStopTemp;
+		stopping = false;
 	}
 	
 	void OnApplicationPause () {
@@ -130,13 +131,13 @@ public class GameManager : MonoBehaviour {
 	void InitAdmob () {
 		MainManager.AdList.Ad showAdFlag = MainManager.instance.GetAdFlag(6);
 		if (showAdFlag != null) {
-			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) <= showAdFlag.percentage) {
+			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < showAdFlag.percentage) {
 				InterstitialAdManager.Instance.AutoShowCreate();
 			}
 		}
 		else {
 			var temp = 10;	//10%
-			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) <= temp) {
+			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < temp) {
 				InterstitialAdManager.Instance.AutoShowCreate();
 			}
 		}

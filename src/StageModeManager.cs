@@ -1179,7 +1179,7 @@ public class StageModeManager : GameManager {
 				hammerIcon.GetComponentInChildren<BreathMove>().rotMoveRadius.z = 20;
 				// Both power-up modes freeze normal block input while active, so a tap on the
 				// board goes to the item rather than to a move. Clearing the flag re-enables
-				// input.
+				// input unless the other mode is still on.
 				blockManager.stopFlag = true;//ブロック操作を停止
 				
 				//設置している盤面分回す
@@ -1199,7 +1199,7 @@ public class StageModeManager : GameManager {
 			else {
 				// 0.1 rather than 0 keeps the ring barely moving instead of fully still.
 				hammerIcon.GetComponentInChildren<BreathMove>().rotMoveRadius.z = 0.1f;	//ハンマー回りのエフェクトリングを停止
-				blockManager.stopFlag = false;//ブロック操作を再開
+				blockManager.stopFlag = useRainbowFlag;//ブロック操作を再開
 				
 				//設置している盤面分回す
 				for( int y = 0, yMax = blockManager.blockTotalY; y < yMax; y ++ ) {
@@ -1384,8 +1384,8 @@ public class StageModeManager : GameManager {
 			if( value ) {
 				//レインボーハートのスプライトが回りだし
 				rainbowSprite.rotMoveRadius.z = 20;
-				// Mirrors the hammer setter. Turning both modes on and one off restores input
-				// while the other is still active.
+				// Mirrors the hammer setter. Turning both modes on and one off keeps input
+				// stopped while the other is still active.
 				blockManager.stopFlag = true;//ブロック操作を停止
 				
 				//設置している盤面分だけ
@@ -1406,7 +1406,7 @@ public class StageModeManager : GameManager {
 			else {
 				// Low spin instead of 0, matching the hammer ring.
 				rainbowSprite.rotMoveRadius.z = 0.1f;	//レインボーハートのスプライト回りのエフェクトを停止
-				blockManager.stopFlag = false;//ブロック操作を再開
+				blockManager.stopFlag = useHammerFlag;//ブロック操作を再開
 				
 				//設置している盤面分だけ
 				for( int y = 0, yMax = blockManager.blockTotalY; y < yMax; y ++ ) {

@@ -29,6 +29,7 @@ public class Tutorial : MonoBehaviour {
 			InitTutorial001();
 			InitTutorial002();
 			InitTutorial003();
+			InitTutorial004();
 		}
 	}
 	

@@ -447,11 +447,12 @@ public class Block : MonoBehaviour
 		// here instead of recursing forever.
 		if (releaseFlag || !blockManager.blockAttributeList[type].releasePossible || status != Status.Wait) return;
 		AddLife(-1);
-		// With hit points left the block only takes damage. Setting Fall makes it land again,
-		// which raises judgeFlag so the board is rechecked.
+		// With hit points left the block only takes damage. Setting Fall, counted in fallTotal
+		// as every fall is, makes it land again, which raises judgeFlag so the board is rechecked.
 		if (lifePoint > 0)  //ライフがまだ残っている場合
 		{
 			blockManager.damageEffect.Create(this);
+			blockManager.fallTotal++;
 			status = Status.Fall;
 			return;
 		}
