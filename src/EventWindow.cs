@@ -333,6 +333,8 @@ public class EventWindow : MonoBehaviour
 			int d = int.Parse(eventEndTime.Substring(3, 2));
 			int h = int.Parse(eventEndTime.Substring(6, 2));
 			DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), m, d);
+			// An open event that ends before today ends in the next year.
+			if (time < dateTime) time = time.AddYears(1);
 
 			var span = time - dateTime;
 			int days = span.Days;
@@ -593,14 +595,20 @@ public class EventWindow : MonoBehaviour
         DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), s_m, s_d);
         DateTime time2 = new DateTime(int.Parse(serverDateTime.dt_y), s_m2, s_d2);
         DateTime time4 = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        // An event over the new year ends before it starts: in December its end is in the next year,
+        // in January its start in the last one.
+        if (time < time2)
+        {
+            if (time4 >= time2) time = time.AddYears(1); else time2 = time2.AddYears(-1);
+        }
 
         if (time4 >= time2 && time4 <= time)
         {
-            if(s_d2 == int.Parse(serverDateTime.dt_d) && s_h2 > int.Parse(serverDateTime.dt_h))
+            if(time4 == time2 && s_h2 > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (s_d == int.Parse(serverDateTime.dt_d) && s_h <= int.Parse(serverDateTime.dt_h))
+            if (time4 == time && s_h <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
@@ -628,14 +636,20 @@ public class EventWindow : MonoBehaviour
         DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), s_m, s_d);
         DateTime time2 = new DateTime(int.Parse(serverDateTime.dt_y), s_m2, s_d2);
         DateTime time4 = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        // An event over the new year ends before it starts: in December its end is in the next year,
+        // in January its start in the last one.
+        if (time < time2)
+        {
+            if (time4 >= time2) time = time.AddYears(1); else time2 = time2.AddYears(-1);
+        }
 
         if (time4 >= time2 && time4 <= time)
         {
-            if (s_d2 == int.Parse(serverDateTime.dt_d) && s_h2 > int.Parse(serverDateTime.dt_h))
+            if (time4 == time2 && s_h2 > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (s_d == int.Parse(serverDateTime.dt_d) && s_h <= int.Parse(serverDateTime.dt_h))
+            if (time4 == time && s_h <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }

@@ -35,7 +35,10 @@ public class GiftIndex : MonoBehaviour {
 	}
 	
 	void OnClick () {
-		GetGift();
+		// The present is granted once the server has taken the claim, so a failed claim grants nothing
+		// and the present stays on the list.
+		jsonOperation = JsonManager.Create("http://203.0.113.1:8080/jewels10freeweb/rest/user/requestPresentItem", GetGift, "device_id", Global.deviceId, "present_id", id.ToString());
+		jsonOperation.Start();
 		Hide();
 	}
 	
@@ -99,9 +102,6 @@ public class GiftIndex : MonoBehaviour {
 			SceneManager2.instance.Load(Application.loadedLevelName);
 			break;
 		}
-		
-		jsonOperation = JsonManager.Create("http://203.0.113.1:8080/jewels10freeweb/rest/user/requestPresentItem", "device_id", Global.deviceId, "present_id", id.ToString());
-		jsonOperation.Start();
 	}
 	
 	public void Hide () {

@@ -234,9 +234,9 @@ public class LoginBonus : MonoBehaviour
 		GameObject frame;
 		GameObject filter;
 		
-		// Columns per row. Integer division: with 7 items and bonusTotalY of 2 this gives 3, so
-		// only 6 cells are built and the 7th item never shows.
-		int yx = items.Count / bonusTotalY;
+		// Columns per row, rounded up: with 7 items and bonusTotalY of 2 this gives 4, so every
+		// item gets a cell and the 8th cell stays empty.
+		int yx = (items.Count + bonusTotalY - 1) / bonusTotalY;
 		
 		particleFlag = false;
 		
@@ -361,7 +361,8 @@ public class LoginBonus : MonoBehaviour
 					GameObject.Destroy(icon.gameObject.GetComponent<BreathMove>());
 				}
 				
-				// Guards items[index] for grids that would hold more cells than there are items.
+				// Guards items[index] for grids that would hold more cells than there are items; such a
+				// cell shows no icon.
 				if(index < items.Count)
 				{
 					if(items[index] == LoginBonus.Items.None)
@@ -385,6 +386,10 @@ public class LoginBonus : MonoBehaviour
 					
 					}
 				
+				}
+				else if(icon.activeSelf)
+				{
+					icon.SetActive(false);
 				}
 				
 			}

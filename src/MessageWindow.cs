@@ -102,8 +102,8 @@ public class MessageWindow : MonoBehaviour {
 				endMyFillter.gameObject.SetActive(true);
 			}
 
-			// While a tween is still running no new one starts, so the completion callback of the
-			// running tween decides the final state.
+			// While a tween is still running no new one starts; the open tween's completion closes
+			// the window when a close was requested meanwhile.
 			if(window.GetComponent<iTween>() != null) {
 				return;
 			}
@@ -227,6 +227,11 @@ public class MessageWindow : MonoBehaviour {
 		window.transform.localPosition = defaultPosition;
 		if(endMyFillter != null) {
 			endMyFillter.SetActive(false);
+		}
+		// A close requested while the open tween ran ends it closed.
+		if(!openFlagValue) {
+			CloseTweenComplete();
+			return;
 		}
 
 		//終わったら実行.

@@ -333,13 +333,13 @@ public class SaveData : MonoBehaviour
 				break;
 				
 			case 2:
-				// Parse uses the current culture, the same as ToString in Save; a decimal
-				// separator that differs between the two would throw.
-				dat.playTime = double.Parse(rr2[i].Data);
+				// The invariant culture, as in Save, so a change of the device's locale reads the
+				// same number.
+				dat.playTime = double.Parse(rr2[i].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
 			case 3:
-				dat.addChanceTimer = float.Parse(rr2[i].Data);
+				dat.addChanceTimer = float.Parse(rr2[i].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
 			case 4:
@@ -506,10 +506,10 @@ public class SaveData : MonoBehaviour
 				break;
 				
 			case tbl_data_str_index.playTime:
-				oRMAccess.UpdateDataStr(i, instance.data.playTime.ToString());
+				oRMAccess.UpdateDataStr(i, instance.data.playTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case tbl_data_str_index.addChanceTimer:
-				oRMAccess.UpdateDataStr(i, instance.data.addChanceTimer.ToString());
+				oRMAccess.UpdateDataStr(i, instance.data.addChanceTimer.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				break;
 			case tbl_data_str_index.logoutTime:
 				oRMAccess.UpdateDataStr(i, System.DateTime.Now.Ticks.ToString());

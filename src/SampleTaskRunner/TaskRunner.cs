@@ -15,7 +15,8 @@ namespace SampleTaskRunner
 		
 		public void Update ()
 		{
-			foreach (var task in _runningTasks)
+			// A copy, so that a task may queue another while it runs; the new one runs from the next tick.
+			foreach (var task in _runningTasks.ToArray())
 			{
 				if (! task.MoveNext())
 				{
@@ -23,8 +24,7 @@ namespace SampleTaskRunner
 				}
 			}
 			
-			// Removal waits until the loop ends, because changing _runningTasks inside its own
-			// foreach throws InvalidOperationException.
+			// Removal waits until the loop ends.
 			foreach (var task in _toBeRemoved)
 			{
 				_runningTasks.Remove(task);
