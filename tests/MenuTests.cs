@@ -50,6 +50,17 @@ namespace Tests
 		}
 
 		[Fact]
+		public void MoreGamesOpensThePageOfAnAdListWithoutTheOfferWallAndLaterInterstitialEntries()
+		{
+			string file = Path.Combine(StartRunner.NewDataDir(), "server.json");
+			File.WriteAllText(file, "{ \"adList\": [ { \"id\": 1 }, { \"id\": 4, \"string02\": \"http://publisher.example/list/\" } ] }");
+			using var server = GameServer.Start(0, file, null, TextWriter.Null);
+			string output = StartRunner.Run("wait\nframes 3\nclick MoreGamesIcon\nquit\n", null, "http://127.0.0.1:" + server.Port);
+			Assert.Contains("[Application] OpenURL http://publisher.example/list/", output);
+			Assert.DoesNotContain("[Error]", output);
+		}
+
+		[Fact]
 		public void WithoutServerTheMoreButtonIsStillSwitchedOnAndNoIconAdIsMade()
 		{
 			string output = StartRunner.Run("wait\nframes 3\nshow MoreGamesIcon\nquit\n");

@@ -159,6 +159,10 @@ namespace Tests
 			Assert.Null(Record(output, trophies, "3 stage clear"));
 			Assert.Equal("0.3", Record(output, trophies, "5 stage clear"));
 			Assert.DoesNotContain("RecordWindow (", trophies);
+			// Each list stretches its own drag collider, and trophy rows are spaced by the trophy row height.
+			Assert.Contains("RecordDragCollider (320,480) scale=600,604", records);
+			Assert.Contains("TrophyDragCollider (320,480) scale=600,645", trophies);
+			Assert.Contains("TrophyIndex(Clone) (320,630)", trophies);
 		}
 
 		/// <summary>

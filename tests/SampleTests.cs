@@ -24,5 +24,22 @@ namespace Tests
 			}
 			Assert.Equal("frame: 0\nframe: 1\nframe: 2\ncontinue\nframe: 0\nframe: 1\ndone\n", output.ToString().Replace("\r", ""));
 		}
+
+		[Fact]
+		public void ATaskStartedByARunningTaskRunsFromTheNextTick()
+		{
+			var runner = new SampleTaskRunner.TaskRunner();
+			var second = new Aiming.IteratorTasks.Task(() => Step(null));
+			var first = new Aiming.IteratorTasks.Task(() => Step(() => second.Start(runner)));
+			first.Start(runner);
+			runner.Update(3);
+			Assert.True(second.IsCompleted);
+
+			static System.Collections.IEnumerator Step(Action action)
+			{
+				action?.Invoke();
+				yield return null;
+			}
+		}
 	}
 }

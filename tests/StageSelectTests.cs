@@ -74,6 +74,13 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheDogWalksToTheCurrentStageIconAndStandsThere()
+		{
+			string output = Run("click 001\nframes 4000\nshow Dog\n", out _);
+			Assert.Contains("Sprite (120,180) sprite=frame_6_9", After(output, "show Dog"));
+		}
+
+		[Fact]
 		public void FirstClearOfStageFourOpensStageFiveAndUnlocksTheBombForTheReadyWindow()
 		{
 			string clears = "";
@@ -108,6 +115,36 @@ namespace Tests
 			Assert.DoesNotContain("GetButton", history);
 			Assert.DoesNotContain("Hammer", history);
 			Assert.Contains("LifePlusText (160,900) text=\"+3\"", After(output, "show LifePlusText"));
+		}
+
+		[Fact]
+		public void APresentWhoseClaimFailsIsNotGranted()
+		{
+			using var server = GameServer.Start(0, null, null, TextWriter.Null);
+			var info = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
+			info.Environment["GAME_DATA_DIR"] = StartRunner.NewDataDir();
+			info.Environment["GAME_SERVER"] = "http://127.0.0.1:" + server.Port;
+			using var p = System.Diagnostics.Process.Start(info);
+			// The list is read, then the server goes away before the lives are claimed.
+			p.StandardInput.Write(ToStageSelect + "click GiftButton\nframes 2\nshow Listed\n");
+			p.StandardInput.Flush();
+			string line;
+			while ((line = p.StandardOutput.ReadLine()) != null && line != "(no active object named Listed)") { }
+			server.Stop();
+			p.StandardInput.Write("click GetButton\nclick GetButton\nwait\nshow LifePlusText\nquit\n");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			Assert.Contains("LifePlusText (160,900) text=\"+1\"", output);
+		}
+
+		[Fact]
+		public void AnEventOverTheNewYearIsOpenInDecember()
+		{
+			string data = Data(2).Replace("-7 00:00", "12-20 00:00").Replace("+7 23:00", "01-05 23:00").Replace("+6 23:00", "01-05 23:00");
+			string output = Run(Claim50 + "click EventWorldButton\nframes 2\nshow EventWindow\n", out _, data, new DateTime(2026, 12, 28, 10, 0, 0));
+			Assert.Contains("Date (470,590) text=\"残り8日\"", After(output, "show EventWindow"));
 		}
 
 		[Fact]
@@ -200,6 +237,14 @@ namespace Tests
 			Assert.DoesNotContain("SoundCheck", After(output, "show SettingWindow"));
 			Assert.DoesNotContain("NotificationCheck", After(output, "show SettingWindow"));
 			Assert.Contains("[Application] OpenURL http://www.gamestudio.example/policy.html", output);
+		}
+
+		[Fact]
+		public void SettingsFacebookLinkedAgainWhileTheFriendIconsLoad()
+		{
+			// Linked, unlinked and linked again: the first login's icon loading must not index the new, emptied lists.
+			string output = Run("click SettingButton\nclick FacebookToggleButton\nframes 1\nclick FacebookToggleButton\nclick FacebookToggleButton\nwait\nshow SettingWindow\n", out _);
+			Assert.Contains("FacebookCheck (470,480) sprite=check", After(output, "show SettingWindow"));
 		}
 
 		[Fact]

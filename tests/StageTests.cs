@@ -194,6 +194,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ContinueWindowClosedWhileItPopsInStaysClosed()
+		{
+			string output = StartRunner.Run(ToDefaultStage + Repeat(EmptyMove, 19) + EmptyMove.Replace("frames 30", "frames 2")
+				+ "show ContinueWindow\nclick ContinueNoButton\nframes 30\nshow ContinueWindow\nquit\n");
+			// The window was still scaling in when No was tapped; the game over shows without it.
+			Assert.Contains("ContinueWindow (320,480) scale=", output);
+			Assert.Contains("(no active object named ContinueWindow)", output.Substring(output.LastIndexOf("> show ContinueWindow")));
+		}
+
+		[Fact]
 		public void RetryWithNoLifeLeftOpensTheLifeShopAndTheMenuLeadsBackToTheMap()
 		{
 			string output = StartRunner.Run(ToDefaultStage + Repeat("click MenuRetryButton\nwait\n", 5) + "show RestLife\nclick MenuRetryButton\nframes 20\nshow TicketBuyWindow\nclick TicketBuyWindowCancelButton\nclick MenuButton\nframes 20\nclick MenuBackButton\nwait\nquit\n");
@@ -221,10 +231,40 @@ namespace Tests
 			string output = StartRunner.Run(ToStage(7) + "show Tutorial\nshow Board\nquit\n");
 			Assert.Contains("text=\"アイテムを一番下に落とそう\"", output);
 			Assert.Contains("sprite=block_8_1", output);
-			output = StartRunner.Run(ToStage(20) + "show TalkEvent\nclick TalkOKButton\nclick TalkOKButton\nclick TalkOKButton\nframes 2\nshow BossGauge(Clone)\nquit\n");
+			output = StartRunner.Run(ToStage(20) + "show TalkEvent\nclick TalkOKButton\nclick TalkOKButton\nclick TalkOKButton\nframes 2\nshow BossGauge(Clone)\n"
+				+ "click HammerButton\ndown 320 380\nup\nframes 30\nquit\n");
 			Assert.Contains("Face (80,780) sprite=chara_normal2_1", output);
+			// The hammered boss only takes damage: its fall back into place is counted like any other.
+			Assert.DoesNotContain("fallTotal = -1", output);
 			Assert.Contains("text=\"ピョッ!?お前が最近俺の島を\\n荒らしている\\nキャプテン・ラビットだな！？\"", output);
 			Assert.Contains("Face (240,750) sprite=chara_1", output);
+		}
+
+		[Fact]
+		public void StageTenTeachesToBreakTheBlocksNextToTheEnemy()
+		{
+			string output = StartRunner.Run(ToStage(10) + "show Tutorial\nquit\n");
+			Assert.Contains("text=\"敵の隣のブロックを壊そう\"", output);
+		}
+
+		[Fact]
+		public void TurningTheRainbowOffWhileTheHammerIsOnKeepsTheBoardStill()
+		{
+			using var server = GameServer.Start(0, null, null, TextWriter.Null);
+			string output = StartRunner.Run("wait\nclick PlayButton\nwait\nclick StageButton\nwait\nclick GiftButton\nframes 2\n" + Repeat("click GetButton\n", 4)
+				+ "wait\nsend SceneManager2 Load Stage\nwait\nframes 60\nclick InformationOKButton\nframes 5\nclick HammerButton\nclick RainbowButton\nclick RainbowButton\n"
+				+ EmptyMove + "show RestTouch\nshow RestHammer\nquit\n", null, "http://127.0.0.1:" + server.Port);
+			Assert.Contains("RestTouch (320,920) text=\"20\"", output);
+			Assert.Contains("RestHammer (110,720) text=\"x2\"", output);
+		}
+
+		[Fact]
+		public void EndlessTimeRunsOnAfterTheBackKeyIsPressedTwiceOverTheMenu()
+		{
+			string output = StartRunner.Run("wait\nsend SceneManager2 Load Endress\nwait\nclick MenuButton\nframes 20\nclick MenuResumeButton\nframes 30\n"
+				+ "key Escape\nkey Escape\nframes 20\nclick MenuResumeButton\nframes 20\nshow RestTime\nframes 90\nshow RestTime\nquit\n");
+			MatchCollection times = Regex.Matches(output, "RestTime .* text=\"(\\d+)%\"");
+			Assert.True(int.Parse(times[1].Groups[1].Value) < int.Parse(times[0].Groups[1].Value));
 		}
 
 		[Fact]
@@ -249,6 +289,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheEndlessResultOpensWithAnAdListThatLacksTheLaterResultAdEntries()
+		{
+			string file = Path.Combine(StartRunner.NewDataDir(), "server.json");
+			File.WriteAllText(file, "{ \"adList\": [ { \"id\": 5 } ] }");
+			using var server = GameServer.Start(0, file, null, TextWriter.Null);
+			string output = StartRunner.Run("wait\nclick PlayButton\nwait\nframes 60\nclick LoginBonusCloseButton\nframes 10\nclick EndlessButton\nwait\nframes 30\nclick EndButton\nframes 60\nshow ResultWindow\nquit\n",
+				null, "http://127.0.0.1:" + server.Port);
+			Assert.Contains("ResultInner (320,480) [Window]", output);
+			Assert.DoesNotContain("[Error]", output);
+		}
+
+		[Fact]
 		public void StageStartInformationDialogGrantsItsHammer()
 		{
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
@@ -256,6 +308,8 @@ namespace Tests
 			Assert.Contains("Title (320,640) text=\"Good luck!\"", output);
 			Assert.Contains("RestHammer (110,720) text=\"x2\"", output);
 			Assert.Contains(server.Requests, r => r.Endpoint == "user/loadIncentiveFlgResource" && r.Form["disp_type"] == "1");
+			// The stage manager initialises once: one dialog request, one ad roll.
+			Assert.Single(Regex.Matches(output.Substring(output.IndexOf("[Engine] scene Stage")), "OpenInformationDialog"));
 		}
 	}
 }
