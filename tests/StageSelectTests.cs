@@ -121,22 +121,11 @@ namespace Tests
 		public void APresentWhoseClaimFailsIsNotGranted()
 		{
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
-			var info = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-			info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
-			info.Environment["GAME_DATA_DIR"] = StartRunner.NewDataDir();
-			info.Environment["GAME_SERVER"] = "http://127.0.0.1:" + server.Port;
-			using var p = System.Diagnostics.Process.Start(info);
+			using var game = new StageTests.Session("http://127.0.0.1:" + server.Port);
 			// The list is read, then the server goes away before the lives are claimed.
-			p.StandardInput.Write(ToStageSelect + "click GiftButton\nframes 2\nshow Listed\n");
-			p.StandardInput.Flush();
-			string line;
-			while ((line = p.StandardOutput.ReadLine()) != null && line != "(no active object named Listed)") { }
+			game.Run(ToStageSelect + "click GiftButton\nframes 2");
 			server.Stop();
-			p.StandardInput.Write("click GetButton\nclick GetButton\nwait\nshow LifePlusText\nquit\n");
-			p.StandardInput.Close();
-			string output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
-			Assert.Contains("LifePlusText (160,900) text=\"+1\"", output);
+			Assert.Contains("LifePlusText (160,900) text=\"+1\"", game.Run("click GetButton\nclick GetButton\nwait\nshow LifePlusText"));
 		}
 
 		[Fact]

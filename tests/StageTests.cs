@@ -40,7 +40,7 @@ namespace Tests
 		/// The start run as a person plays: commands typed one batch at a time, each answer read before the next,
 		/// so that a drag can follow the hint the game shows.
 		/// </summary>
-		private sealed class Session : IDisposable
+		internal sealed class Session : IDisposable
 		{
 			private readonly Process p;
 
