@@ -558,21 +558,21 @@ public class BlockManager : MonoBehaviour
 			attribute.lineYReleaseFlag = true;
 			attribute.autoRelease = true;
 			attribute.onSpriteName = onSpriteNameLineYRelease;
-			for (int num = 0; num < spriteNames.Count; num++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num]);
-				attribute.particleMaterialList.Add(particleMaterials[num]);
-				attribute.bonusParticleMaterialList.Add(particleMaterials[num]);
+				attribute.spriteNames.Add(spriteNames[color]);
+				attribute.particleMaterialList.Add(particleMaterials[color]);
+				attribute.bonusParticleMaterialList.Add(particleMaterials[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
 			attribute.lineXReleaseFlag = true;
 			attribute.lineYReleaseFlag = true;
 			attribute.onSpriteName = onSpriteNameCrossRelease;
-			for (int num2 = 0; num2 < spriteNames.Count; num2++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num2]);
-				attribute.particleMaterialList.Add(particleMaterials[num2]);
+				attribute.spriteNames.Add(spriteNames[color]);
+				attribute.particleMaterialList.Add(particleMaterials[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
@@ -580,21 +580,21 @@ public class BlockManager : MonoBehaviour
 			attribute.lineYReleaseFlag = true;
 			attribute.autoRelease = true;
 			attribute.onSpriteName = onSpriteNameCrossRelease;
-			for (int num3 = 0; num3 < spriteNames.Count; num3++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num3]);
-				attribute.particleMaterialList.Add(particleMaterials[num3]);
-				attribute.bonusParticleMaterialList.Add(particleMaterials[num3]);
+				attribute.spriteNames.Add(spriteNames[color]);
+				attribute.particleMaterialList.Add(particleMaterials[color]);
+				attribute.bonusParticleMaterialList.Add(particleMaterials[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
 			attribute.autoCreateProbability = addTimeBlockProbability;
 			attribute.releaseFinishMethodList.Add(new CallMethod(base.gameObject, "AddTimeBlockBonus", string.Empty));
 			attribute.onSpriteName = spriteNameAddTime;
-			for (int num4 = 0; num4 < spriteNames.Count; num4++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num4]);
-				attribute.particleMaterialList.Add(particleMaterials[num4]);
+				attribute.spriteNames.Add(spriteNames[color]);
+				attribute.particleMaterialList.Add(particleMaterials[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
@@ -602,9 +602,9 @@ public class BlockManager : MonoBehaviour
 			attribute.sameCheckFlag = false;
 			attribute.swapPossible = false;
 			attribute.releasePossible = false;
-			for (int num5 = 0; num5 < spriteNamesClearBlock.Count; num5++)
+			for (int color = 0; color < spriteNamesClearBlock.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNamesClearBlock[num5]);
+				attribute.spriteNames.Add(spriteNamesClearBlock[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
@@ -640,9 +640,9 @@ public class BlockManager : MonoBehaviour
 			attribute.releaseChangeType.Add(0);
 			attribute.onSpriteName = spriteNameLockBlock;
 			attribute.explosionMaterial = lockExplosionMaterial;
-			for (int num6 = 0; num6 < spriteNames.Count; num6++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num6]);
+				attribute.spriteNames.Add(spriteNames[color]);
 			}
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
@@ -710,10 +710,10 @@ public class BlockManager : MonoBehaviour
 			blockAttributeList.Add(attribute);
 			attribute = new Block.Attribute();
 			attribute.autoColorChangeFlag = true;
-			for (int num7 = 0; num7 < spriteNames.Count; num7++)
+			for (int color = 0; color < spriteNames.Count; color++)
 			{
-				attribute.spriteNames.Add(spriteNames[num7]);
-				attribute.particleMaterialList.Add(particleMaterials[num7]);
+				attribute.spriteNames.Add(spriteNames[color]);
+				attribute.particleMaterialList.Add(particleMaterials[color]);
 				attribute.bonusParticleMaterialList.Add(autoColorChangeBlockExplosionMaterial);
 			}
 			blockAttributeList.Add(attribute);
@@ -755,9 +755,9 @@ public class BlockManager : MonoBehaviour
 			attribute.autoMoveFlag = true;
 			attribute.swapPossible = true;
 			attribute.sameCheckFlag = true;
-			for (int num8 = 0; num8 < colorEnemySpriteNames.Length; num8++)
+			for (int color = 0; color < colorEnemySpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemySpriteNames[num8]);
+				attribute.spriteNames.Add(colorEnemySpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.explosionMaterial = autoLongSwapBlockExplosionMaterial;
@@ -771,7 +771,7 @@ public class BlockManager : MonoBehaviour
 			attribute.throughFlag = true;
 			// Because onlyColor is set, the colour reroll in this method skips this type.
 			attribute.onlyColor = 3;
-			for (int num9 = 0; num9 < 5; num9++)
+			for (int color = 0; color < 5; color++)
 			{
 				attribute.spriteNames.Add(colorEnemy2SpriteName);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
@@ -786,9 +786,9 @@ public class BlockManager : MonoBehaviour
 			attribute.swapPossible = true;
 			attribute.sameCheckFlag = true;
 			attribute.onlyColor = 1;
-			for (int num10 = 0; num10 < colorEnemyBossSpriteNames.Length; num10++)
+			for (int color = 0; color < colorEnemyBossSpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemyBossSpriteNames[num10]);
+				attribute.spriteNames.Add(colorEnemyBossSpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.explosionMaterial = autoLongSwapBlockExplosionMaterial;
@@ -802,9 +802,9 @@ public class BlockManager : MonoBehaviour
 			attribute.sameCheckFlag = true;
 			attribute.fallFlag = false;
 			attribute.onlyColor = 2;
-			for (int num11 = 0; num11 < colorEnemyBossSpriteNames.Length; num11++)
+			for (int color = 0; color < colorEnemyBossSpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemyBossSpriteNames[num11]);
+				attribute.spriteNames.Add(colorEnemyBossSpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
@@ -818,9 +818,9 @@ public class BlockManager : MonoBehaviour
 			attribute.swapPossible = false;
 			attribute.sameCheckFlag = true;
 			attribute.onlyColor = 0;
-			for (int num12 = 0; num12 < colorEnemyBossSpriteNames.Length; num12++)
+			for (int color = 0; color < colorEnemyBossSpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemyBossSpriteNames[num12]);
+				attribute.spriteNames.Add(colorEnemyBossSpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
@@ -834,9 +834,9 @@ public class BlockManager : MonoBehaviour
 			attribute.swapPossible = true;
 			attribute.sameCheckFlag = true;
 			attribute.onlyColor = 4;
-			for (int num13 = 0; num13 < colorEnemyBossSpriteNames.Length; num13++)
+			for (int color = 0; color < colorEnemyBossSpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemyBossSpriteNames[num13]);
+				attribute.spriteNames.Add(colorEnemyBossSpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
@@ -851,9 +851,9 @@ public class BlockManager : MonoBehaviour
 			attribute.sameCheckFlag = true;
 			attribute.fallFlag = false;
 			attribute.onlyColor = 3;
-			for (int num14 = 0; num14 < colorEnemyBossSpriteNames.Length; num14++)
+			for (int color = 0; color < colorEnemyBossSpriteNames.Length; color++)
 			{
-				attribute.spriteNames.Add(colorEnemyBossSpriteNames[num14]);
+				attribute.spriteNames.Add(colorEnemyBossSpriteNames[color]);
 				attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
 			}
 			attribute.particleMaterialList.Add(autoLongSwapBlockExplosionMaterial);
@@ -888,94 +888,94 @@ public class BlockManager : MonoBehaviour
 			clearBlockCTotal = int.Parse(stageData[(stageNumber - 1) * 13 + 5]);
 			enemyTotal = 0;
 		}
-		for (int num15 = 0; num15 < blockTotalY; num15++)
+		for (int y = 0; y < blockTotalY; y++)
 		{
-			for (int num16 = 0; num16 < blockTotalX; num16++)
+			for (int x = 0; x < blockTotalX; x++)
 			{
-				if (blocks[num15, num16] == null)
+				if (blocks[y, x] == null)
 				{
-					blocks[num15, num16] = ((GameObject)Object.Instantiate(blockBase.gameObject)).GetComponent<Block>();
-					blocks[num15, num16].transform.parent = blockBase.transform.parent;
-					blocks[num15, num16].name = "Block" + num15 + "_" + num16;
+					blocks[y, x] = ((GameObject)Object.Instantiate(blockBase.gameObject)).GetComponent<Block>();
+					blocks[y, x].transform.parent = blockBase.transform.parent;
+					blocks[y, x].name = "Block" + y + "_" + x;
 				}
-				Vector3 localPosition = blocks[num15, num16].transform.localPosition;
-				localPosition.x = blockBase.transform.localPosition.x + blockOffsetX * (float)num16;
-				localPosition.y = blockBase.transform.localPosition.y - blockOffsetY * (float)num15;
-				blocks[num15, num16].transform.localPosition = localPosition;
-				blocks[num15, num16].transform.localScale = blockBase.transform.localScale;
-				blocks[num15, num16].sprite.transform.localEulerAngles = Vector3.zero;
-				blocks[num15, num16].releaseFlag = false;
-				blocks[num15, num16].status = Block.Status.Wait;
-				blocks[num15, num16].indexX = num16;
-				blocks[num15, num16].indexY = num15;
-				blocks[num15, num16].blockPos = Vector3.zero;
+				Vector3 localPosition = blocks[y, x].transform.localPosition;
+				localPosition.x = blockBase.transform.localPosition.x + blockOffsetX * x;
+				localPosition.y = blockBase.transform.localPosition.y - blockOffsetY * y;
+				blocks[y, x].transform.localPosition = localPosition;
+				blocks[y, x].transform.localScale = blockBase.transform.localScale;
+				blocks[y, x].sprite.transform.localEulerAngles = Vector3.zero;
+				blocks[y, x].releaseFlag = false;
+				blocks[y, x].status = Block.Status.Wait;
+				blocks[y, x].indexX = x;
+				blocks[y, x].indexY = y;
+				blocks[y, x].blockPos = Vector3.zero;
 				if (firstCreate)
 				{
-					blocks[num15, num16].SetType(0);
+					blocks[y, x].SetType(0);
 				}
 				// Rerolls the colour until neither the four cells to the left nor the four above
 				// all share it, so the board never starts with a ready-made line. Only left and up
 				// are checked because cells to the right and below are filled later. After 100
 				// tries the last colour stays.
-				int num17 = 0;
+				int tries = 0;
 				while (true)
 				{
-					if (num17 > 100)
+					if (tries > 100)
 					{
 						Debug.Log("error");
 						break;
 					}
-					num17++;
+					tries++;
 					// Types with three sprites or fewer, and types with a fixed onlyColor, keep
 					// their colour.
-					if (blockAttributeList[blocks[num15, num16].type].spriteNames.Count <= 3)
+					if (blockAttributeList[blocks[y, x].type].spriteNames.Count <= 3)
 					{
 						break;
 					}
-					if (blockAttributeList[blocks[num15, num16].type].onlyColor != -1)
+					if (blockAttributeList[blocks[y, x].type].onlyColor != -1)
 					{
 						break;
 					}
-					int num18 = blockAttributeList[blocks[num15, num16].type].spriteNames.Count;
+					int colorCount = blockAttributeList[blocks[y, x].type].spriteNames.Count;
 					// Colours drawn run from 0 to blockColorTotal - 1, even when the type has more
 					// sprites.
-					if (num18 > blockColorTotal)
+					if (colorCount > blockColorTotal)
 					{
-						num18 = blockColorTotal;
+						colorCount = blockColorTotal;
 					}
-					blocks[num15, num16].ChangeBlockColor(Random.Range(0, num18));
-					bool flag = false;
-					// With blockReleaseCount 5, j runs from 1 to 4, and flag is set only when all
+					blocks[y, x].ChangeBlockColor(Random.Range(0, colorCount));
+					bool lineFormed = false;
+					// With blockReleaseCount 5, j runs from 1 to 4, and lineFormed is set only when all
 					// four cells share the colour.
 					for (int j = 1; j < blockReleaseCount; j++)
 					{
-						if (num16 - j >= 0 && blocks[num15, num16].blockColor == blocks[num15, num16 - j].blockColor)
+						if (x - j >= 0 && blocks[y, x].blockColor == blocks[y, x - j].blockColor)
 						{
 							if (j >= blockReleaseCount - 1)
 							{
-								flag = true;
+								lineFormed = true;
 							}
 							continue;
 						}
 						break;
 					}
-					if (flag)
+					if (lineFormed)
 					{
 						continue;
 					}
 					for (int k = 1; k < blockReleaseCount; k++)
 					{
-						if (num15 - k >= 0 && blocks[num15, num16].blockColor == blocks[num15 - k, num16].blockColor)
+						if (y - k >= 0 && blocks[y, x].blockColor == blocks[y - k, x].blockColor)
 						{
 							if (k >= blockReleaseCount - 1)
 							{
-								flag = true;
+								lineFormed = true;
 							}
 							continue;
 						}
 						break;
 					}
-					if (!flag)
+					if (!lineFormed)
 					{
 						break;
 					}
@@ -986,7 +986,7 @@ public class BlockManager : MonoBehaviour
 					// on a Hinder, '6' to '8' on a Lock, and 'd' to 'f' on a Hinder2. 'a' to 'c'
 					// place a Clear block of colour 0 to 2. Characters not listed leave the Normal
 					// block.
-					char c = stageData[(stageNumber - 1) * 13 + 12][num16 + num15 * blockTotalX];
+					char c = stageData[(stageNumber - 1) * 13 + 12][x + y * blockTotalX];
 					switch (c)
 					{
 					case '0':
@@ -995,9 +995,9 @@ public class BlockManager : MonoBehaviour
 					{
 						// Subtracting the first code of each group gives the plate life; for
 						// example, '4' - 51 = 1.
-						int num22 = c - 48;
-						blocks[num15, num16].SetPlateLife(num22);
-						if (num22 > 0)
+						int plateLife = c - 48;
+						blocks[y, x].SetPlateLife(plateLife);
+						if (plateLife > 0)
 						{
 							plateTotal++;
 						}
@@ -1007,35 +1007,35 @@ public class BlockManager : MonoBehaviour
 					case '4':
 					case '5':
 					{
-						int num21 = c - 51;
-						blocks[num15, num16].SetPlateLife(num21);
-						if (num21 > 0)
+						int plateLife = c - 51;
+						blocks[y, x].SetPlateLife(plateLife);
+						if (plateLife > 0)
 						{
 							plateTotal++;
 						}
-						blocks[num15, num16].SetType(14);
+						blocks[y, x].SetType(14);
 						break;
 					}
 					case '6':
 					case '7':
 					case '8':
 					{
-						int num20 = c - 54;
-						blocks[num15, num16].SetPlateLife(num20);
-						if (num20 > 0)
+						int plateLife = c - 54;
+						blocks[y, x].SetPlateLife(plateLife);
+						if (plateLife > 0)
 						{
 							plateTotal++;
 						}
-						blocks[num15, num16].SetType(17);
+						blocks[y, x].SetType(17);
 						break;
 					}
 					case 'a':
 					case 'b':
 					case 'c':
 					{
-						int num23 = c - 97;
-						blocks[num15, num16].ChangeBlockColor(num23);
-						blocks[num15, num16].SetType(13);
+						int blockColor = c - 97;
+						blocks[y, x].ChangeBlockColor(blockColor);
+						blocks[y, x].SetType(13);
 						switch (c)
 						{
 						case 'a':
@@ -1060,13 +1060,13 @@ public class BlockManager : MonoBehaviour
 					case 'e':
 					case 'f':
 					{
-						int num19 = c - 100;
-						blocks[num15, num16].SetPlateLife(num19);
-						if (num19 > 0)
+						int plateLife = c - 100;
+						blocks[y, x].SetPlateLife(plateLife);
+						if (plateLife > 0)
 						{
 							plateTotal++;
 						}
-						blocks[num15, num16].SetType(15);
+						blocks[y, x].SetType(15);
 						break;
 					}
 					case 'q':
@@ -1079,63 +1079,63 @@ public class BlockManager : MonoBehaviour
 					{
 						// 'q' gives 28 (ColorEnemy) and 'w' gives 34 (ColorEnemyBoss5).
 						int type = c - 113 + 28;
-						blocks[num15, num16].SetType(type);
+						blocks[y, x].SetType(type);
 						break;
 					}
 					default:
 						switch (c)
 						{
 						case 'g':
-							blocks[num15, num16].SetType(19);
+							blocks[y, x].SetType(19);
 							break;
 						case 'h':
-							blocks[num15, num16].SetType(20);
+							blocks[y, x].SetType(20);
 							break;
 						case 'i':
-							blocks[num15, num16].SetType(21);
+							blocks[y, x].SetType(21);
 							break;
 						case 'j':
-							blocks[num15, num16].SetType(22);
+							blocks[y, x].SetType(22);
 							break;
 						case 'k':
-							blocks[num15, num16].SetType(1);
+							blocks[y, x].SetType(1);
 							break;
 						case 'l':
-							blocks[num15, num16].SetType(23);
+							blocks[y, x].SetType(23);
 							break;
 						case 'm':
-							blocks[num15, num16].SetType(24);
+							blocks[y, x].SetType(24);
 							break;
 						case 'n':
-							blocks[num15, num16].SetType(25);
+							blocks[y, x].SetType(25);
 							break;
 						case 'o':
-							blocks[num15, num16].SetType(26);
+							blocks[y, x].SetType(26);
 							bossFlag = true;
 							break;
 						case 'p':
-							blocks[num15, num16].SetType(27);
+							blocks[y, x].SetType(27);
 							bossFlag = true;
 							break;
 						case '*':
-							blocks[num15, num16].SetType(18);
+							blocks[y, x].SetType(18);
 							break;
 						case ' ':
-							blocks[num15, num16].SetType(16);
+							blocks[y, x].SetType(16);
 							break;
 						}
 						break;
 					}
 					// Counted after the type is final. ReleaseFinish subtracts one for each enemy
 					// released.
-					if (blockAttributeList[blocks[num15, num16].type].enemyFlag)
+					if (blockAttributeList[blocks[y, x].type].enemyFlag)
 					{
 						enemyTotal++;
 					}
 				}
 				// Checkerboard: (x + y % 2) % 2 flips on every cell and every row. So (0,0) and
 				// (1,1) get bg_block, and (1,0) gets bg_block_2.
-				blocks[num15, num16].background.transform.FindChild("Background").GetComponent<UISprite>().spriteName = (((num16 + num15 % 2) % 2 == 0) ? "bg_block" : "bg_block_2");
+				blocks[y, x].background.transform.FindChild("Background").GetComponent<UISprite>().spriteName = (((x + y % 2) % 2 == 0) ? "bg_block" : "bg_block_2");
 			}
 		}
 		blockBase.gameObject.SetActive(false);
@@ -1144,15 +1144,15 @@ public class BlockManager : MonoBehaviour
 		// from placing the items again.
 		for (int l = 0; l < startCreateBlocks.Count; l++)
 		{
-			for (int m = 0; m < 1000; m++)
+			for (int tries = 0; tries < 1000; tries++)
 			{
-				int num24 = Random.Range(0, blockTotalX);
-				int num25 = Random.Range(0, blockTotalY);
-				if (blocks[num25, num24].type != 0)
+				int x = Random.Range(0, blockTotalX);
+				int y = Random.Range(0, blockTotalY);
+				if (blocks[y, x].type != 0)
 				{
 					continue;
 				}
-				blocks[num25, num24].SetType((int)startCreateBlocks[l]);
+				blocks[y, x].SetType((int)startCreateBlocks[l]);
 				switch (startCreateBlocks[l])
 				{
 				case Type.SameColorRelease:
@@ -1207,16 +1207,16 @@ public class BlockManager : MonoBehaviour
 		{
 			// The hit radius is the on-screen distance between two neighbouring cells, so a press
 			// farther than that from every block catches nothing.
-			float num = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[0, 0].transform.position), eyeCamera.WorldToScreenPoint(blocks[0, 1].transform.position));
+			float nearestDistance = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[0, 0].transform.position), eyeCamera.WorldToScreenPoint(blocks[0, 1].transform.position));
 			Block block = null;
 			for (int i = 0; i < blockTotalX; i++)
 			{
 				for (int j = 0; j < blockTotalY; j++)
 				{
-					float num2 = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), Input.mousePosition);
-					if (num2 < num)
+					float distance = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), Input.mousePosition);
+					if (distance < nearestDistance)
 					{
-						num = num2;
+						nearestDistance = distance;
 						block = blocks[j, i];
 					}
 				}
@@ -1287,10 +1287,10 @@ public class BlockManager : MonoBehaviour
 					{
 						continue;
 					}
-					float num3 = Vector3.Distance(blocks[m, l].transform.localPosition, catchBlock.transform.localPosition + catchBlock.blockPos);
+					float distance = Vector3.Distance(blocks[m, l].transform.localPosition, catchBlock.transform.localPosition + catchBlock.blockPos);
 					// The distance of 27 is in local units, measured from the dragged sprite. The
 					// target must be idle and swappable.
-					if (num3 < 27f && blocks[m, l].status == Block.Status.Wait && blockAttributeList[blocks[m, l].type].swapPossible)
+					if (distance < 27f && blocks[m, l].status == Block.Status.Wait && blockAttributeList[blocks[m, l].type].swapPossible)
 					{
 						swapBlock = blocks[m, l];
 						BlockSwap(catchBlock, swapBlock);
@@ -1317,16 +1317,16 @@ public class BlockManager : MonoBehaviour
 	private void Catch()
 	{
 		Vector3 mousePosition = Input.mousePosition;
-		float num = 1000000f;
+		float nearestDistance = 1000000f;
 		Block block = null;
 		for (int i = 0; i < blockTotalX; i++)
 		{
 			for (int j = 0; j < blockTotalY; j++)
 			{
-				float num2 = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), mousePosition);
-				if (num2 < num)
+				float distance = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), mousePosition);
+				if (distance < nearestDistance)
 				{
-					num = num2;
+					nearestDistance = distance;
 					block = blocks[j, i];
 				}
 			}
@@ -1337,10 +1337,10 @@ public class BlockManager : MonoBehaviour
 		}
 		if (catchBlock != null)
 		{
-			int num3 = Mathf.Abs(block.indexX - catchBlock.indexX) + Mathf.Abs(block.indexY - catchBlock.indexY);
-			if (num3 <= 1)
+			int cellDistance = Mathf.Abs(block.indexX - catchBlock.indexX) + Mathf.Abs(block.indexY - catchBlock.indexY);
+			if (cellDistance <= 1)
 			{
-				if (num3 == 0)
+				if (cellDistance == 0)
 				{
 					return;
 				}
@@ -1351,7 +1351,7 @@ public class BlockManager : MonoBehaviour
 		}
 		catchPos = mousePosition;
 		catchBlock = block;
-		if (catchBlock.status != 0 || catchBlock.releaseFlag || num > blockOffsetX)
+		if (catchBlock.status != Block.Status.Wait || catchBlock.releaseFlag || nearestDistance > blockOffsetX)
 		{
 			catchBlock = null;
 		}
@@ -1363,16 +1363,16 @@ public class BlockManager : MonoBehaviour
 		if (swapBlock == null)
 		{
 			Vector3 mousePosition = Input.mousePosition;
-			float num = 1000000f;
+			float nearestDistance = 1000000f;
 			Block block = null;
 			for (int i = 0; i < blockTotalX; i++)
 			{
 				for (int j = 0; j < blockTotalY; j++)
 				{
-					float num2 = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), mousePosition);
-					if (num2 < num)
+					float distance = Vector2.Distance(eyeCamera.WorldToScreenPoint(blocks[j, i].transform.position), mousePosition);
+					if (distance < nearestDistance)
 					{
-						num = num2;
+						nearestDistance = distance;
 						block = blocks[j, i];
 					}
 				}
@@ -1383,10 +1383,10 @@ public class BlockManager : MonoBehaviour
 			}
 			// The direction comes from the larger drag axis. Screen y grows upward while row index
 			// grows downward, so an upward drag targets indexY - 1.
-			Vector3 vector = Input.mousePosition - catchPos;
-			if (Mathf.Abs(vector.x) > Mathf.Abs(vector.y))
+			Vector3 drag = Input.mousePosition - catchPos;
+			if (Mathf.Abs(drag.x) > Mathf.Abs(drag.y))
 			{
-				if (vector.x < 0f)
+				if (drag.x < 0f)
 				{
 					if (catchBlock.indexX - 1 < 0)
 					{
@@ -1406,7 +1406,7 @@ public class BlockManager : MonoBehaviour
 					swapBlock = blocks[catchBlock.indexY, catchBlock.indexX + 1];
 				}
 			}
-			else if (vector.y > 0f)
+			else if (drag.y > 0f)
 			{
 				if (catchBlock.indexY - 1 < 0)
 				{
@@ -1440,8 +1440,8 @@ public class BlockManager : MonoBehaviour
 				}
 				// SwapStart runs in either case, but the contents change only when the swap
 				// succeeds.
-				bool flag = SwapSuccess(catchBlock, swapBlock);
-				if (flag)
+				bool success = SwapSuccess(catchBlock, swapBlock);
+				if (success)
 				{
 					BlockSwap(catchBlock, swapBlock);
 					for (int k = 0; k < swapSuccessCallMethodList.Count; k++)
@@ -1449,8 +1449,8 @@ public class BlockManager : MonoBehaviour
 						swapSuccessCallMethodList[k].Send();
 					}
 				}
-				catchBlock.SwapStart(swapBlock, flag);
-				swapBlock.SwapStart(catchBlock, flag);
+				catchBlock.SwapStart(swapBlock, success);
+				swapBlock.SwapStart(catchBlock, success);
 			}
 		}
 		catchBlock.sprite.transform.localScale = blockAttributeList[catchBlock.type].spriteScale;
@@ -1470,16 +1470,16 @@ public class BlockManager : MonoBehaviour
 		{
 			return false;
 		}
-		for (int num = 0; num < blockAttributeList[blockA.type].swapPossibleTypeList.Count; num++)
+		for (int i = 0; i < blockAttributeList[blockA.type].swapPossibleTypeList.Count; i++)
 		{
-			if (blockAttributeList[blockA.type].swapPossibleTypeList[num] == blockB.type)
+			if (blockAttributeList[blockA.type].swapPossibleTypeList[i] == blockB.type)
 			{
 				return true;
 			}
 		}
-		for (int num2 = 0; num2 < blockAttributeList[blockB.type].swapPossibleTypeList.Count; num2++)
+		for (int j = 0; j < blockAttributeList[blockB.type].swapPossibleTypeList.Count; j++)
 		{
-			if (blockAttributeList[blockB.type].swapPossibleTypeList[num2] == blockA.type)
+			if (blockAttributeList[blockB.type].swapPossibleTypeList[j] == blockA.type)
 			{
 				return true;
 			}
@@ -1502,57 +1502,57 @@ public class BlockManager : MonoBehaviour
 	/// </summary>
 	private bool SameCheck(Block center)
 	{
-		int num = 0;
-		int num2 = 0;
-		int indexX = center.indexX - blockReleaseCount;
-		int indexX2 = center.indexX + blockReleaseCount;
-		int indexY = center.indexY - blockReleaseCount;
-		int indexY2 = center.indexY + blockReleaseCount;
-		if (indexX < 0)
+		int sameX = 0;
+		int sameY = 0;
+		int startX = center.indexX - blockReleaseCount;
+		int endX = center.indexX + blockReleaseCount;
+		int startY = center.indexY - blockReleaseCount;
+		int endY = center.indexY + blockReleaseCount;
+		if (startX < 0)
 		{
-			indexX = 0;
+			startX = 0;
 		}
-		if (indexX2 >= blockTotalX)
+		if (endX >= blockTotalX)
 		{
-			indexX2 = blockTotalX - 1;
+			endX = blockTotalX - 1;
 		}
-		if (indexY < 0)
+		if (startY < 0)
 		{
-			indexY = 0;
+			startY = 0;
 		}
-		if (indexY2 >= blockTotalY)
+		if (endY >= blockTotalY)
 		{
-			indexY2 = blockTotalY - 1;
+			endY = blockTotalY - 1;
 		}
-		for (int i = indexX; i <= indexX2; i++)
+		for (int i = startX; i <= endX; i++)
 		{
 			Block block = blocks[center.indexY, i];
 			if (block.blockColor == center.blockColor && block.status == Block.Status.Wait && blockAttributeList[block.type].sameCheckFlag && !block.releaseFlag)
 			{
-				num++;
+				sameX++;
 				continue;
 			}
-			if (num >= blockReleaseCount)
+			if (sameX >= blockReleaseCount)
 			{
 				break;
 			}
-			num = 0;
+			sameX = 0;
 		}
-		for (int j = indexY; j <= indexY2; j++)
+		for (int j = startY; j <= endY; j++)
 		{
-			Block block2 = blocks[j, center.indexX];
-			if (block2.blockColor == center.blockColor && block2.status == Block.Status.Wait && blockAttributeList[block2.type].sameCheckFlag && !block2.releaseFlag)
+			Block block = blocks[j, center.indexX];
+			if (block.blockColor == center.blockColor && block.status == Block.Status.Wait && blockAttributeList[block.type].sameCheckFlag && !block.releaseFlag)
 			{
-				num2++;
+				sameY++;
 				continue;
 			}
-			if (num2 >= blockReleaseCount)
+			if (sameY >= blockReleaseCount)
 			{
 				break;
 			}
-			num2 = 0;
+			sameY = 0;
 		}
-		if (num >= blockReleaseCount || num2 >= blockReleaseCount)
+		if (sameX >= blockReleaseCount || sameY >= blockReleaseCount)
 		{
 			return true;
 		}
@@ -1623,31 +1623,31 @@ public class BlockManager : MonoBehaviour
 	/// </summary>
 	private void UpdateJudge()
 	{
-		bool flag = false;
+		bool spanElapsed = false;
 		judgeTimer += Time.deltaTime;
 		if (judgeTimer >= judgeSpan)
 		{
 			judgeTimer = 0f;
-			flag = true;
+			spanElapsed = true;
 		}
-		if (flag || judgeFlag)
+		if (spanElapsed || judgeFlag)
 		{
 			for (int i = 0; i < blockTotalX; i++)
 			{
 				// Goes bottom-up in each column so lower holes fill before the ones above them.
-				for (int num = blockTotalY - 1; num >= 0; num--)
+				for (int y = blockTotalY - 1; y >= 0; y--)
 				{
-					if (blockAttributeList[blocks[num, i].type].emptyFlag && blocks[num, i].status == Block.Status.Wait)
+					if (blockAttributeList[blocks[y, i].type].emptyFlag && blocks[y, i].status == Block.Status.Wait)
 					{
-						BlockReleaseAndCreate(i, num);
+						BlockReleaseAndCreate(i, y);
 					}
 				}
 			}
 			for (int j = 0; j < blockTotalX; j++)
 			{
-				for (int num2 = blockTotalY - 1; num2 >= 0; num2--)
+				for (int y = blockTotalY - 1; y >= 0; y--)
 				{
-					if (!blockAttributeList[blocks[num2, j].type].fallFlag || num2 >= blockTotalY - 1)
+					if (!blockAttributeList[blocks[y, j].type].fallFlag || y >= blockTotalY - 1)
 					{
 						continue;
 					}
@@ -1658,25 +1658,25 @@ public class BlockManager : MonoBehaviour
 					// first.
 					if (j < blockTotalX - 1 && Random.Range(0, 2) == 0)
 					{
-						block = blocks[num2 + 1, j + 1];
-						if (blockAttributeList[block.type].emptyFlag && block.status == Block.Status.Wait && blocks[num2, j + 1].status != Block.Status.Fall)
+						block = blocks[y + 1, j + 1];
+						if (blockAttributeList[block.type].emptyFlag && block.status == Block.Status.Wait && blocks[y, j + 1].status != Block.Status.Fall)
 						{
 							slide = true;
 						}
 					}
 					if (!slide && j > 0 && Random.Range(0, 2) == 0)
 					{
-						block = blocks[num2 + 1, j - 1];
-						if (blockAttributeList[block.type].emptyFlag && block.status == Block.Status.Wait && blocks[num2, j - 1].status != Block.Status.Fall)
+						block = blocks[y + 1, j - 1];
+						if (blockAttributeList[block.type].emptyFlag && block.status == Block.Status.Wait && blocks[y, j - 1].status != Block.Status.Fall)
 						{
 							slide = true;
 						}
 					}
-					if (slide && blocks[num2, j].status == Block.Status.Wait && block.status == Block.Status.Wait)
+					if (slide && blocks[y, j].status == Block.Status.Wait && block.status == Block.Status.Wait)
 					{
-						BlockSwap(blocks[num2, j], block);
-						blocks[num2, j].SwapStart(block, true, iTween.EaseType.linear);
-						block.SwapStart(blocks[num2, j], true, iTween.EaseType.linear);
+						BlockSwap(blocks[y, j], block);
+						blocks[y, j].SwapStart(block, true, iTween.EaseType.linear);
+						block.SwapStart(blocks[y, j], true, iTween.EaseType.linear);
 					}
 				}
 			}
@@ -1711,12 +1711,12 @@ public class BlockManager : MonoBehaviour
 		// After 20 seconds of waiting, all tweens stop and every cell is forced idle, so a lost
 		// counter cannot stall the board.
 		fallWaitTime += Time.deltaTime;
-		float num3 = 20f;
-		if (!(fallWaitTime > num3))
+		float fallWaitLimit = 20f;
+		if (!(fallWaitTime > fallWaitLimit))
 		{
 			return;
 		}
-		Debug.LogError("fallWaitTime > " + num3);
+		Debug.LogError("fallWaitTime > " + fallWaitLimit);
 		fallTotal = 0;
 		swapTotal = 0;
 		for (int l = 0; l < blockTotalX; l++)
@@ -1735,8 +1735,8 @@ public class BlockManager : MonoBehaviour
 	/// </summary>
 	private void Judge()
 	{
-		int num = 0;
-		int num2 = 0;
+		int same = 0;
+		int sameColor = 0;
 		for (int i = 0; i < blockTotalY; i++)
 		{
 			for (int j = 0; j < blockTotalX; j++)
@@ -1759,63 +1759,63 @@ public class BlockManager : MonoBehaviour
 		{
 			for (int l = 0; l < blockTotalX; l++)
 			{
-				if (num == 0)
+				if (same == 0)
 				{
-					num2 = blocks[k, l].blockColor;
+					sameColor = blocks[k, l].blockColor;
 				}
-				if (blocks[k, l].blockColor == num2 && blocks[k, l].status == Block.Status.Wait && blockAttributeList[blocks[k, l].type].sameCheckFlag)
+				if (blocks[k, l].blockColor == sameColor && blocks[k, l].status == Block.Status.Wait && blockAttributeList[blocks[k, l].type].sameCheckFlag)
 				{
-					num++;
+					same++;
 					continue;
 				}
-				// l is the first cell after the run, so the run occupies columns l - num to l - 1.
+				// l is the first cell after the run, so the run occupies columns l - same to l - 1.
 				// The block that broke the run starts a new run of 1 only if it is matchable.
-				BlockReleaseStartX(l, k, num);
-				num = ((!blockAttributeList[blocks[k, l].type].sameCheckFlag) ? 0 : 1);
-				num2 = blocks[k, l].blockColor;
+				BlockReleaseStartX(l, k, same);
+				same = ((!blockAttributeList[blocks[k, l].type].sameCheckFlag) ? 0 : 1);
+				sameColor = blocks[k, l].blockColor;
 			}
 			// Flushes a run that reaches the end of the row.
-			BlockReleaseStartX(blockTotalX, k, num);
-			num = 0;
+			BlockReleaseStartX(blockTotalX, k, same);
+			same = 0;
 		}
 		for (int m = 0; m < blockTotalX; m++)
 		{
 			for (int n = 0; n < blockTotalY; n++)
 			{
-				if (num == 0)
+				if (same == 0)
 				{
-					num2 = blocks[n, m].blockColor;
+					sameColor = blocks[n, m].blockColor;
 				}
-				if (blocks[n, m].blockColor == num2 && blocks[n, m].status == Block.Status.Wait && blockAttributeList[blocks[n, m].type].sameCheckFlag)
+				if (blocks[n, m].blockColor == sameColor && blocks[n, m].status == Block.Status.Wait && blockAttributeList[blocks[n, m].type].sameCheckFlag)
 				{
-					num++;
+					same++;
 					continue;
 				}
-				BlockReleaseStartY(m, n, num);
-				num = ((!blockAttributeList[blocks[n, m].type].sameCheckFlag) ? 0 : 1);
-				num2 = blocks[n, m].blockColor;
+				BlockReleaseStartY(m, n, same);
+				same = ((!blockAttributeList[blocks[n, m].type].sameCheckFlag) ? 0 : 1);
+				sameColor = blocks[n, m].blockColor;
 			}
-			BlockReleaseStartY(m, blockTotalY, num);
-			num = 0;
+			BlockReleaseStartY(m, blockTotalY, same);
+			same = 0;
 		}
 		// Row results are applied only after the column pass. That lets BlockReleaseStartY turn a
 		// cell that sits in both a row run and a column run into the cross type and cancel its row
 		// mark.
-		for (int num3 = 0; num3 < blockTotalY; num3++)
+		for (int i = 0; i < blockTotalY; i++)
 		{
-			for (int num4 = 0; num4 < blockTotalX; num4++)
+			for (int j = 0; j < blockTotalX; j++)
 			{
-				if (blocks[num3, num4].specialCreateSameXType != -1)
+				if (blocks[i, j].specialCreateSameXType != -1)
 				{
-					blocks[num3, num4].TypeChangeTweenStart(blocks[num3, num4].specialCreateSameXType);
-					blocks[num3, num4].xReleaseFlag = false;
+					blocks[i, j].TypeChangeTweenStart(blocks[i, j].specialCreateSameXType);
+					blocks[i, j].xReleaseFlag = false;
 				}
-				if (blocks[num3, num4].xReleaseFlag)
+				if (blocks[i, j].xReleaseFlag)
 				{
-					blocks[num3, num4].ReleaseTweenStart();
+					blocks[i, j].ReleaseTweenStart();
 				}
-				blocks[num3, num4].xReleaseFlag = false;
-				blocks[num3, num4].specialCreateSameXType = -1;
+				blocks[i, j].xReleaseFlag = false;
+				blocks[i, j].specialCreateSameXType = -1;
 			}
 		}
 		judgeFlag = false;
@@ -1830,7 +1830,7 @@ public class BlockManager : MonoBehaviour
 	/// </summary>
 	private void BlockReleaseStartX(int x, int y, int same)
 	{
-		bool flag = false;
+		bool specialCreated = false;
 		if (same < blockReleaseCount)
 		{
 			return;
@@ -1839,11 +1839,11 @@ public class BlockManager : MonoBehaviour
 		{
 			for (int j = 0; j < blockAttributeList.Count; j++)
 			{
-				if (blockAttributeList[j].specialCreateSameX <= same && !flag && ((swapBlockPrev != null && blocks[y, x - i - 1].indexX == swapBlockPrev.indexX && blocks[y, x - i - 1].indexY == swapBlockPrev.indexY) || (catchBlockPrev != null && blocks[y, x - i - 1].indexX == catchBlockPrev.indexX && blocks[y, x - i - 1].indexY == catchBlockPrev.indexY) || i == same - 1))
+				if (blockAttributeList[j].specialCreateSameX <= same && !specialCreated && ((swapBlockPrev != null && blocks[y, x - i - 1].indexX == swapBlockPrev.indexX && blocks[y, x - i - 1].indexY == swapBlockPrev.indexY) || (catchBlockPrev != null && blocks[y, x - i - 1].indexX == catchBlockPrev.indexX && blocks[y, x - i - 1].indexY == catchBlockPrev.indexY) || i == same - 1))
 				{
 					blocks[y, x - i - 1].specialCreateSameXType = j;
 					blocks[y, x - i - 1].xReleaseFlag = true;
-					flag = true;
+					specialCreated = true;
 					break;
 				}
 			}
@@ -1858,7 +1858,7 @@ public class BlockManager : MonoBehaviour
 	/// </summary>
 	private void BlockReleaseStartY(int x, int y, int same)
 	{
-		bool flag = false;
+		bool specialCreated = false;
 		if (same < blockReleaseCount)
 		{
 			return;
@@ -1875,14 +1875,14 @@ public class BlockManager : MonoBehaviour
 					blocks[y - i - 1, x].TypeChangeTweenStart(j);
 					blocks[y - i - 1, x].specialCreateSameXType = -1;
 					blocks[y - i - 1, x].xReleaseFlag = false;
-					flag = true;
+					specialCreated = true;
 					typeChanged = true;
 					break;
 				}
-				if (blockAttributeList[j].specialCreateSameY <= same && !flag && ((swapBlockPrev != null && blocks[y - i - 1, x].indexX == swapBlockPrev.indexX && blocks[y - i - 1, x].indexY == swapBlockPrev.indexY) || (catchBlockPrev != null && blocks[y - i - 1, x].indexX == catchBlockPrev.indexX && blocks[y - i - 1, x].indexY == catchBlockPrev.indexY) || i == same - 1))
+				if (blockAttributeList[j].specialCreateSameY <= same && !specialCreated && ((swapBlockPrev != null && blocks[y - i - 1, x].indexX == swapBlockPrev.indexX && blocks[y - i - 1, x].indexY == swapBlockPrev.indexY) || (catchBlockPrev != null && blocks[y - i - 1, x].indexX == catchBlockPrev.indexX && blocks[y - i - 1, x].indexY == catchBlockPrev.indexY) || i == same - 1))
 				{
 					blocks[y - i - 1, x].TypeChangeTweenStart(j);
-					flag = true;
+					specialCreated = true;
 					typeChanged = true;
 					break;
 				}
@@ -2018,31 +2018,31 @@ public class BlockManager : MonoBehaviour
 				}
 			}
 		}
-		for (int num = 0; num < blockTotalX; num++)
+		for (int x = 0; x < blockTotalX; x++)
 		{
 			// Works bottom-up, and repeats because the content pulled down into a cell may itself
 			// be releasing.
-			for (int num2 = blockTotalY - 1; num2 >= 0; num2--)
+			for (int y = blockTotalY - 1; y >= 0; y--)
 			{
-				if (blocks[num2, num].releaseFlag)
+				if (blocks[y, x].releaseFlag)
 				{
-					BlockReleaseAndCreate(num, num2);
-					while (blocks[num2, num].releaseFlag)
+					BlockReleaseAndCreate(x, y);
+					while (blocks[y, x].releaseFlag)
 					{
-						BlockReleaseAndCreate(num, num2);
+						BlockReleaseAndCreate(x, y);
 					}
 				}
 			}
 		}
-		for (int num3 = 0; num3 < blockReleaseFuncs.Count; num3++)
+		for (int i = 0; i < blockReleaseFuncs.Count; i++)
 		{
-			blockReleaseFuncs[num3].Invoke();
+			blockReleaseFuncs[i].Invoke();
 		}
 		if (!SaveData.instance.data.muteFlag)
 		{
 			// Pitch rises with the combo: combo 1 gives 0.8, combo 3 gives 1.0, and combo 6 or
 			// more is capped at 1.3.
-			releaseSound.pitch = 0.7f + 0.1f * (float)comboCount;
+			releaseSound.pitch = 0.7f + 0.1f * comboCount;
 			if (releaseSound.pitch > 1.3f)
 			{
 				releaseSound.pitch = 1.3f;
@@ -2057,9 +2057,9 @@ public class BlockManager : MonoBehaviour
 		judgeFlag = true;
 		if (releaseSpecialBlockList != null)
 		{
-			for (int num4 = 0; num4 < releaseSpecialBlockList.Count; num4++)
+			for (int i = 0; i < releaseSpecialBlockList.Count; i++)
 			{
-				releaseSpecialBlockList[num4].ReleaseTweenStart();
+				releaseSpecialBlockList[i].ReleaseTweenStart();
 			}
 		}
 	}
@@ -2124,7 +2124,7 @@ public class BlockManager : MonoBehaviour
 			block.status = Block.Status.Fall;
 			// The sprite is offset by the rows dropped so it starts where it was and then falls.
 			// For example, a drop of 2 rows with blockOffsetY 10 adds 20.
-			block.blockPosY += blockOffsetY * (float)(block.indexY - j);
+			block.blockPosY += blockOffsetY * (block.indexY - j);
 			block.sprite.transform.localEulerAngles = Vector3.zero;
 			block.sprite.transform.localScale = blockAttributeList[block.type].spriteScale;
 			block.sprite.transform.localPosition = block.blockPos;
@@ -2216,48 +2216,48 @@ public class BlockManager : MonoBehaviour
 			{
 				if (blockAttributeList[blocks[j, i].type].autoMoveFlag && blocks[j, i].status == Block.Status.Wait)
 				{
-					for (int k = 0; k < 10; k++)
+					for (int tries = 0; tries < 10; tries++)
 					{
 						Block block = blocks[j, i];
-						Block block2 = null;
+						Block neighbour = null;
 						switch (Random.Range(0, 4))
 						{
 						case 0:
 							if (j > 0)
 							{
-								block2 = blocks[j - 1, i];
+								neighbour = blocks[j - 1, i];
 							}
 							break;
 						case 1:
 							if (j < blockTotalY - 1)
 							{
-								block2 = blocks[j + 1, i];
+								neighbour = blocks[j + 1, i];
 							}
 							break;
 						case 2:
 							if (i > 0)
 							{
-								block2 = blocks[j, i - 1];
+								neighbour = blocks[j, i - 1];
 							}
 							break;
 						case 3:
 							if (i < blockTotalX - 1)
 							{
-								block2 = blocks[j, i + 1];
+								neighbour = blocks[j, i + 1];
 							}
 							break;
 						}
-						if (block2 == null)
+						if (neighbour == null)
 						{
 							continue;
 						}
-						if (block2.status != 0 || !blockAttributeList[block2.type].swapPossible)
+						if (neighbour.status != Block.Status.Wait || !blockAttributeList[neighbour.type].swapPossible)
 						{
 							continue;
 						}
-						BlockSwap(block, block2);
-						block.SwapStart(block2, true);
-						block2.SwapStart(block, true);
+						BlockSwap(block, neighbour);
+						block.SwapStart(neighbour, true);
+						neighbour.SwapStart(block, true);
 						break;
 					}
 				}
@@ -2271,23 +2271,23 @@ public class BlockManager : MonoBehaviour
 					blocks[j, i].particle.Play();
 					judgeFlag = true;
 				}
-				if (!blockAttributeList[blocks[j, i].type].autoLongSwapFlag || blocks[j, i].status != 0)
+				if (!blockAttributeList[blocks[j, i].type].autoLongSwapFlag || blocks[j, i].status != Block.Status.Wait)
 				{
 					continue;
 				}
-				for (int l = 0; l < 10; l++)
+				for (int tries = 0; tries < 10; tries++)
 				{
-					Block block3 = blocks[j, i];
-					Block block4 = blocks[Random.Range(0, blockTotalY), Random.Range(0, blockTotalX)];
-					if (block4.status != 0 || !blockAttributeList[block4.type].swapPossible)
+					Block block = blocks[j, i];
+					Block target = blocks[Random.Range(0, blockTotalY), Random.Range(0, blockTotalX)];
+					if (target.status != Block.Status.Wait || !blockAttributeList[target.type].swapPossible)
 					{
 						continue;
 					}
-					block3.particle.renderer.material = blockAttributeList[block3.type].particleMaterialList[block3.blockColor];
-					block3.particle.Play();
-					BlockSwap(block3, block4);
-					block3.SwapStart(block4, true);
-					block4.SwapStart(block3, true);
+					block.particle.renderer.material = blockAttributeList[block.type].particleMaterialList[block.blockColor];
+					block.particle.Play();
+					BlockSwap(block, target);
+					block.SwapStart(target, true);
+					target.SwapStart(block, true);
 					break;
 				}
 			}
@@ -2325,7 +2325,7 @@ public class BlockManager : MonoBehaviour
 		{
 			if (cantSameCheckFlag)
 			{
-				bool flag = false;
+				bool hintFound = false;
 				for (int i = 1; i < blockTotalY; i++)
 				{
 					for (int j = 0; j < blockTotalX; j++)
@@ -2334,7 +2334,7 @@ public class BlockManager : MonoBehaviour
 						{
 							hintBlockAList.Add(blocks[i, j]);
 							hintBlockBList.Add(blocks[i - 1, j]);
-							flag = true;
+							hintFound = true;
 						}
 					}
 				}
@@ -2346,11 +2346,11 @@ public class BlockManager : MonoBehaviour
 						{
 							hintBlockAList.Add(blocks[k, l]);
 							hintBlockBList.Add(blocks[k, l - 1]);
-							flag = true;
+							hintFound = true;
 						}
 					}
 				}
-				if (flag)
+				if (hintFound)
 				{
 					int index = Random.Range(0, hintBlockAList.Count);
 					hintBlockA = hintBlockAList[index];
@@ -2396,10 +2396,10 @@ public class BlockManager : MonoBehaviour
 			}
 			// The sine runs from -1 to 1, giving a sprite scale of 0.75 to 1.25 and a mark alpha
 			// of 0 to 1.
-			float num = Mathf.Sin(catchCurve);
-			hintBlockA.sprite.transform.localScale = blockAttributeList[hintBlockA.type].spriteScale * (1f + num * 0.25f);
-			hintBlockB.sprite.transform.localScale = blockAttributeList[hintBlockB.type].spriteScale * (1f + num * 0.25f);
-			hintMark.color = new Color(1f, 1f, 1f, 0.5f + num * 0.5f);
+			float pulse = Mathf.Sin(catchCurve);
+			hintBlockA.sprite.transform.localScale = blockAttributeList[hintBlockA.type].spriteScale * (1f + pulse * 0.25f);
+			hintBlockB.sprite.transform.localScale = blockAttributeList[hintBlockB.type].spriteScale * (1f + pulse * 0.25f);
+			hintMark.color = new Color(1f, 1f, 1f, 0.5f + pulse * 0.5f);
 		}
 		else
 		{
