@@ -129,15 +129,15 @@ public class GameManager : MonoBehaviour {
 
 #region Admob
 	void InitAdmob () {
-		MainManager.AdList.Ad showAdFlag = MainManager.instance.GetAdFlag(6);
-		if (showAdFlag != null) {
-			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < showAdFlag.percentage) {
+		MainManager.AdList.Ad ad = MainManager.instance.GetAdFlag(6);
+		if (ad != null) {
+			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < ad.percentage) {
 				InterstitialAdManager.Instance.AutoShowCreate();
 			}
 		}
 		else {
-			var temp = 10;	//10%
-			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < temp) {
+			var defaultPercentage = 10;	//10%
+			if ( InterstitialAdManager.Instance != null && Random.Range(0, 100) < defaultPercentage) {
 				InterstitialAdManager.Instance.AutoShowCreate();
 			}
 		}

@@ -6,7 +6,7 @@ public class Score : MonoBehaviour
 
 	public int currentValue;
 
-	private float workValue;
+	private float displayValue;
 
 	// Use this for initialization
 	void Start()
@@ -18,13 +18,13 @@ public class Score : MonoBehaviour
 	{
 		// Eases halfway to the target each frame, for example 0 → 50 → 75 toward 100, and snaps
 		// once within 1.
-		workValue += (currentValue - workValue) * 0.5f;
+		displayValue += (currentValue - displayValue) * 0.5f;
 		// Only works counting upward; when the value decreases this check is true at once and it
 		// snaps.
-		if (currentValue - 1 <= workValue)
+		if (currentValue - 1 <= displayValue)
 		{
-			workValue = currentValue;
+			displayValue = currentValue;
 		}
-		numberLabel.text = ((int)(workValue)).ToString();
+		numberLabel.text = ((int)(displayValue)).ToString();
 	}
 }

@@ -325,7 +325,7 @@ public class StageModeManager : GameManager {
 	/// <summary>
 	/// 実際に発光した星オブジェクトを格納したリスト
 	/// </summary>
-	List<GameObject> startList = new List<GameObject>();
+	List<GameObject> starList = new List<GameObject>();
 
 	/// <summary>
 	/// 最新のステージを初めてクリアした時に立つフラグ
@@ -580,16 +580,16 @@ public class StageModeManager : GameManager {
 	void	CheckGameOver( ) {
 		
 		//現在盤面にあるブロックの中に「動くブロック」があったら立てるフラグ
-		bool moveChk = false;
+		bool autoReleaseFound = false;
 		
 		// The outer condition ends the row scan after the inner break finds a block, so the whole
 		// search stops at the first auto-releasing block.
-		for( int a = 0, aiMax = blockManager.blockTotalY; a < aiMax && !moveChk; a ++ ) {
-			for( int b = 0, biMax = blockManager.blockTotalX; b < biMax; b ++ ) {
+		for( int y = 0, yMax = blockManager.blockTotalY; y < yMax && !autoReleaseFound; y ++ ) {
+			for( int x = 0, xMax = blockManager.blockTotalX; x < xMax; x ++ ) {
 				//ブロックが削れるタイプだったら
-				if( blockManager.blockAttributeList[ blockManager.blocks[ a, b ].type ].autoRelease ) {
+				if( blockManager.blockAttributeList[ blockManager.blocks[ y, x ].type ].autoRelease ) {
 					//フラグON
-					moveChk = true;
+					autoReleaseFound = true;
 					// Any block with autoRelease on the board postpones game over even at zero
 					// moves, presumably so pending automatic releases can still change the board
 					// first.
@@ -599,7 +599,7 @@ public class StageModeManager : GameManager {
 		}
 		
 		//残り回数が0以下 かつ クリアページが開かれていない かつ クリアページに遷移していない かつ 「動くブロック」を現在盤面に持ってない場合
-		if( restTouch <= 0 && !resultWindow.gameObject.activeSelf && !resultFlag && !moveChk ) {
+		if( restTouch <= 0 && !resultWindow.gameObject.activeSelf && !resultFlag && !autoReleaseFound ) {
 			//ゲームオーバーを表示
 			continueWindow.openFlag = true;
 			
@@ -691,7 +691,7 @@ public class StageModeManager : GameManager {
 			colorRestLabels.Add( colorIcons[ i ].transform.FindChild( "Label" ).GetComponent<UILabel>() );
 			
 			//ステージ情報から、現在のステージに設定された色ノルマをセット
-			colorRestTotals.Add( int.Parse( WorldManager.GetStageData( WorldManager.GetStageNumber() - 1, ( StageData.DataOffset )( 6 + i ) ) ) );
+			colorRestTotals.Add( int.Parse( WorldManager.GetStageData( WorldManager.GetStageNumber() - 1, StageData.DataOffset.ColorRelease0 + i ) ) );
 		}
 	}
 	
@@ -813,12 +813,12 @@ public class StageModeManager : GameManager {
 		//色ブロック数だけ繰り返し
 		for( int i = 0, iMax = blockManager.spriteNames.Count; i < iMax; i ++ ) {
 			//色ノルマから消した数を引いた残りの数を表示
-			int num = colorRestTotals[ i ] - blockManager.colorReleaseCounts[ i ];
+			int rest = colorRestTotals[ i ] - blockManager.colorReleaseCounts[ i ];
 			// Can go negative when more than the quota are removed. Anything at or below 0 is
 			// treated as done and hides the icon.
-			colorRestLabels[ i ].text = "x" + num.ToString();
+			colorRestLabels[ i ].text = "x" + rest.ToString();
 			//残数が０より大きいかどうか
-			numOverFlag = num > 0;
+			numOverFlag = rest > 0;
 			//色ブロックのオブジェクトがアクティブか NOT 残数が０より大きいかどうか
 			if( colorIcons[ i ].activeSelf != numOverFlag ) {
 				//色ブロックのオブジェクトをアクティブ化
@@ -873,7 +873,7 @@ public class StageModeManager : GameManager {
 		int stageStarsCount = WorldManager.GetStageStarsCount();
 
 		//ステージ別で設定された獲得できる所得星数のリストを取得
-		List<int> starss = WorldManager.GetStageStars();
+		List<int> savedStars = WorldManager.GetStageStars();
 		
 		//現在のステージが現在のステージの獲得できる星の数に等しいか
 		if( WorldManager.GetStageNumber() - 1 == stageStarsCount ) {
@@ -904,7 +904,7 @@ public class StageModeManager : GameManager {
 			}
 			//現在のステージの獲得できる星の数より少ない場合
 			else if( i < stageStarsCount ) {
-				stars.Add( starss[ i ] );
+				stars.Add( savedStars[ i ] );
 			}
 			// Continues while i is still inside the list being built; the first index that adds
 			// nothing ends the loop.
@@ -1497,7 +1497,7 @@ public class StageModeManager : GameManager {
 				}
 				
 				//倒れて変形するアニメーションを再生
-				blockManager.blocks[ y, x ].TypeChangeTweenStart( 2 );
+				blockManager.blocks[ y, x ].TypeChangeTweenStart( (int)BlockManager.Type.SameColorRelease );
 				
 				//ブロックの位置にパーティクルを再生させる
 				hammerParticle.transform.position = blockManager.blocks[ y, x ].transform.position;
@@ -1563,11 +1563,11 @@ public class StageModeManager : GameManager {
 			starWaku.SetActive( false );//星の後ろの光のエフェクトを出現させるため
 		}
 		
-		// Always makes exactly three clones. starTotal is at most 3, so startList[starCount] stays
+		// Always makes exactly three clones. starTotal is at most 3, so starList[starCount] stays
 		// in range.
 		for( int i = 0; i < 3; i ++ ) {
 			//変数星のリストにインスタンスを格納
-			startList.Add( ( GameObject )Instantiate( starBase ) );
+			starList.Add( ( GameObject )Instantiate( starBase ) );
 			
 			//星の初期位置を基準に、x座標を星ごとにずらす
 			pos = starBase.transform.localPosition;
@@ -1577,19 +1577,19 @@ public class StageModeManager : GameManager {
 			pos.x = pos.x * ( 1 - i );
 			
 			//インスタンスの親を星の初期位置の親に
-			startList[ i ].transform.parent = starBase.transform.parent;
+			starList[ i ].transform.parent = starBase.transform.parent;
 			
 			//インスタンスのスケールを星の初期位置のスケールに
-			startList[ i ].transform.localScale = starBase.transform.localScale;
+			starList[ i ].transform.localScale = starBase.transform.localScale;
 			
 			//インスタンスのローテーションを星の初期位置のローテーションに
-			startList[ i ].transform.localRotation = starBase.transform.localRotation;
+			starList[ i ].transform.localRotation = starBase.transform.localRotation;
 			
 			//インスタンスの位置をクリア演出時の星３つが出現位置（現在ステージクリア時）に
-			startList[ i ].transform.localPosition = pos;
+			starList[ i ].transform.localPosition = pos;
 			
 			//名前を「star_番号」に
-			startList[ i ].name = "star_" + ( i + 1 );
+			starList[ i ].name = "star_" + ( i + 1 );
 		}
 	}
 	
@@ -1605,14 +1605,14 @@ public class StageModeManager : GameManager {
 			//タイマーが星を発行する間隔を超えたら
 			if( starTimer > starDiray ) {
 				//リストに格納してる星が非表示なら
-				if( !startList[ starCount ].activeSelf ) {
+				if( !starList[ starCount ].activeSelf ) {
 					//格納した星を表示
-					startList[ starCount ].SetActive( true );
+					starList[ starCount ].SetActive( true );
 				}
 				//Mute機能（音を出すかどうか）設定がONになっていなかった場合
 				if( !SaveData.instance.data.muteFlag ) {
 					//リストに格納した星が出現したタイミングで効果音
-					startList[ starCount ].GetComponentInChildren<AudioSource>().Play();
+					starList[ starCount ].GetComponentInChildren<AudioSource>().Play();
 				}
 				//カウントに1を足す
 				starCount ++;

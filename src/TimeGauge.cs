@@ -61,13 +61,13 @@ public class TimeGauge : MonoBehaviour
         gaugeScl = timeGaugePrefab.transform.localScale;
         // Adding 0.01 stops the target scale from reaching exactly zero, e.g. maxTime 100 and
         // restTime 0 gives 0.0001 of the default width.
-        float val = timeGaugeDefScl.x * (restTime + 0.01f) / maxTime;
+        float targetScaleX = timeGaugeDefScl.x * (restTime + 0.01f) / maxTime;
         int cnt;
         // Eases 10% toward the target once per 1/60 s elapsed, so the easing speed stays roughly
         // the same at any frame rate. At 60 fps this runs once; at 30 fps it runs twice.
         for (cnt = 0; cnt < Time.smoothDeltaTime * 60; ++cnt)
         {
-            gaugeScl.x += (val - gaugeScl.x) * 0.1f;
+            gaugeScl.x += (targetScaleX - gaugeScl.x) * 0.1f;
         }
         timeGaugePrefab.transform.localScale = gaugeScl;
 

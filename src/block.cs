@@ -490,7 +490,7 @@ public class Block : MonoBehaviour
 						if (blockManager.blocks[i, j].type == blockManager.blockAttributeList[type].specialBlockToHinderList[k])
 						{
 							blockManager.blocks[i, j].particleFlag = false;
-							blockManager.blocks[i, j].TypeChangeTweenStart(14, false);
+							blockManager.blocks[i, j].TypeChangeTweenStart((int)BlockManager.Type.Hinder, false);
 							slowStartFlag = true;
 						}
 					}
