@@ -124,22 +124,22 @@ public class GameFeatManager : DontDestroyAndroidSingleton<GameFeatManager> {
 			iconTarget.SetActive(false);
 			
 			//座標と横幅高さを設定.
-			Vector3 p1 = new Vector3(iconTarget.transform.position.x - (iconTarget.transform.lossyScale.x*0.5f),iconTarget.transform.position.y + (iconTarget.transform.lossyScale.y*0.5f),iconTarget.transform.position.z);
+			Vector3 topLeft = new Vector3(iconTarget.transform.position.x - (iconTarget.transform.lossyScale.x*0.5f),iconTarget.transform.position.y + (iconTarget.transform.lossyScale.y*0.5f),iconTarget.transform.position.z);
 			// Corners come from position plus or minus half of lossyScale, so the placeholder's
 			// world scale must equal its on-screen size.
-			Vector3 p2 = new Vector3(iconTarget.transform.position.x + (iconTarget.transform.lossyScale.x*0.5f),iconTarget.transform.position.y - (iconTarget.transform.lossyScale.y*0.5f),iconTarget.transform.position.z);
+			Vector3 bottomRight = new Vector3(iconTarget.transform.position.x + (iconTarget.transform.lossyScale.x*0.5f),iconTarget.transform.position.y - (iconTarget.transform.lossyScale.y*0.5f),iconTarget.transform.position.z);
 			
 			//スクリーン座標に変換.
-			p1 = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(p1));
-			p2 = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(p2));
+			topLeft = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(topLeft));
+			bottomRight = camera.ViewportToScreenPoint(camera.WorldToViewportPoint(bottomRight));
 			
-			int left = (int)p1.x;
+			int left = (int)topLeft.x;
 			// Unity's screen y grows upward while the plugin expects top-left origin; on a
 			// 1280-high screen, y 1000 becomes top 280.
-			int top = (int)(Screen.height-p1.y);
+			int top = (int)(Screen.height-topLeft.y);
 			
-			int right = (int)p2.x;
-			int bottom = (int)(Screen.height-p2.y);
+			int right = (int)bottomRight.x;
+			int bottom = (int)(Screen.height-bottomRight.y);
 			
 			// Abs keeps width and height positive even if the corners swap under a flipped camera.
 			int width = Mathf.Abs(right-left);

@@ -433,22 +433,22 @@ public class MainManager:MonoBehaviour
 	{
 		//ゲーム終了時から経過した時間を
 		//チャンスポイント追加タイマーから引く
-		SaveData.instance.data.addChanceTimer -= (System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000;
+		SaveData.instance.data.addChanceTimer -= (System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / System.TimeSpan.TicksPerSecond;
 		
 		//チャンスポイントが最大値以下だったら再度追加の処理を行う
 		while(SaveData.instance.data.addChanceTimer < 0)
 		{
 			//チャンスポイントが最大値以下だったら
-			if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance)
+			if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
 			{
 				//チャンスポイントを追加し追加タイマーをリセット
 				SaveData.instance.data.chancePoint++;
-				SaveData.instance.data.addChanceTimer += 600;
+				SaveData.instance.data.addChanceTimer += SaveData.addChanceTime;
 			}
 			//チャンスポイントが最大値以上だったら抜ける
 			else
 			{
-				SaveData.instance.data.addChanceTimer = 600;
+				SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 				break;
 			}
 		}
@@ -460,20 +460,20 @@ public class MainManager:MonoBehaviour
 	private void UpdateChancePoint()
 	{
 		//チャンスポイントが最大値以下しか増えない
-		if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance)
+		if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
 		{
 			//チャンスポイントの増分処理
 			SaveData.instance.data.addChanceTimer -= Time.deltaTime;
 			if (SaveData.instance.data.addChanceTimer < 0)
 			{
 				SaveData.instance.data.chancePoint++;
-				SaveData.instance.data.addChanceTimer = 600;
+				SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 			}
 		}
 		//チャンスポイントが最大だったら止める
 		else
 		{
-			SaveData.instance.data.addChanceTimer = 600;
+			SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
 		}
 	}
 	
@@ -526,8 +526,7 @@ public class MainManager:MonoBehaviour
 		operationList.Remove(operationList[0]);
 		if (operationList.Count > 0)
 		{
-			JsonOperation operation = operationList[0];
-			operation.Start();
+			operationList[0].Start();
 		}
 	}
 	
@@ -907,34 +906,34 @@ public class MainManager:MonoBehaviour
 		}
 
 		//データを作りやすいように取得しておく
-		IncentiveFlag.Attribute tempIncentiveFlag = incentiveFlag.incentive_list[attributeIndex];
+		IncentiveFlag.Attribute attribute = incentiveFlag.incentive_list[attributeIndex];
 		
 		//ログイン回数をチェックして抜けるかどうか判定
-		if (tempIncentiveFlag.intervalVolume > 0 && SaveData.instance.data.loginTotal % tempIncentiveFlag.intervalVolume != 0)
+		if (attribute.intervalVolume > 0 && SaveData.instance.data.loginTotal % attribute.intervalVolume != 0)
 		{
 			return;
 		}
 		
 		//ユーザーごとに一度しか表示しないかどうか
-		if (tempIncentiveFlag.isOneTimeOnly == -1)
+		if (attribute.isOneTimeOnly == -1)
 		{
-			if (SaveData.instance.GetDialogOkIdList(tempIncentiveFlag.id) == true)
+			if (SaveData.instance.GetDialogOkIdList(attribute.id) == true)
 			{
 				return;
 			}
 		}
 		
 		//ユーザーステージ数チェックして抜けるかどうか判定
-		if (tempIncentiveFlag.intervalType > SaveData.instance.data.stageStars.Count)
+		if (attribute.intervalType > SaveData.instance.data.stageStars.Count)
 		{
 			return;
 		}
 		
 		//情報を入れる
-		informationDialogTitle.text = tempIncentiveFlag.title;
-		informationDialog.text = tempIncentiveFlag.message;
-		informationDialogPositiveLabel.text = tempIncentiveFlag.textOk;
-		informationDialogNegativeLabel.text = tempIncentiveFlag.textNg;
+		informationDialogTitle.text = attribute.title;
+		informationDialog.text = attribute.message;
+		informationDialogPositiveLabel.text = attribute.textOk;
+		informationDialogNegativeLabel.text = attribute.textNg;
 		
 		//ダイアログを表示させる
 		informationDialog.Open();
@@ -955,23 +954,23 @@ public class MainManager:MonoBehaviour
 	private void InformationDialogPositive()
 	{
 		//データを作りやすいように取得しておく
-		IncentiveFlag.Attribute tempIncentiveFlag = incentiveFlag.incentive_list[attributeIndex];
+		IncentiveFlag.Attribute attribute = incentiveFlag.incentive_list[attributeIndex];
 
 		//ユーザー毎で1度のみのトリガがある場合はユーザーデータに書き込む
-		if (tempIncentiveFlag.isOneTimeOnly == -1)
+		if (attribute.isOneTimeOnly == -1)
 		{
-			SaveData.instance.SaveDialogOkIdList(tempIncentiveFlag.id, true);
+			SaveData.instance.SaveDialogOkIdList(attribute.id, true);
 		}
 		
 		//インセンティブを決める
-		switch(tempIncentiveFlag.incentiveType)
+		switch(attribute.incentiveType)
 		{
-			case 1:	SaveData.instance.data.continuePoint += tempIncentiveFlag.incentiveVolume;	break;	//コンティニュー
-			case 2:	SaveData.instance.data.hammerPoint += tempIncentiveFlag.incentiveVolume;	break;	//ハンマー
-			case 3:	SaveData.instance.data.chancePoint += tempIncentiveFlag.incentiveVolume;	break;	//挑戦
+			case 1:	SaveData.instance.data.continuePoint += attribute.incentiveVolume;	break;	//コンティニュー
+			case 2:	SaveData.instance.data.hammerPoint += attribute.incentiveVolume;	break;	//ハンマー
+			case 3:	SaveData.instance.data.chancePoint += attribute.incentiveVolume;	break;	//挑戦
 		}
 
-		Application.OpenURL(tempIncentiveFlag.url);	//しっかりと書き込みが掛かったら、ブラウザを飛ばす
+		Application.OpenURL(attribute.url);	//しっかりと書き込みが掛かったら、ブラウザを飛ばす
 	}
 	
 	/// <summary>
@@ -1042,9 +1041,9 @@ public class MainManager:MonoBehaviour
 	{
 		if (MyNotificationManager.Instance != null)
 		{
-			if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance && SaveData.instance.data.notificationFlag == false)
+			if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance && SaveData.instance.data.notificationFlag == false)
 			{
-				MyNotificationManager.Instance.SetOneTimeNotificationFromApp(0, (int)((5 + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 600 + SaveData.instance.data.addChanceTimer) * 1000);
+				MyNotificationManager.Instance.SetOneTimeNotificationFromApp(0, (int)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 600 + SaveData.instance.data.addChanceTimer) * 1000);
 			}
 		}
 	}
@@ -1080,7 +1079,7 @@ public class MainManager:MonoBehaviour
 	{
 		if (SaveData.instance.data.playLockTimer > 0)
 		{
-			SaveData.instance.data.playLockTimer -= (System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000;
+			SaveData.instance.data.playLockTimer -= (System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / System.TimeSpan.TicksPerSecond;
 			if (SaveData.instance.data.playLockTimer <= 0)
 			{
 				SaveData.instance.data.playLockTimer = 1;
@@ -1100,15 +1099,15 @@ public class MainManager:MonoBehaviour
 			if (SaveData.instance.data.playLockTimer <= 0)
 			{
 				SaveData.instance.data.playLockTimer = -1;
-				SaveData.instance.data.playLockStage += 50;
+				SaveData.instance.data.playLockStage += SaveData.playLockStageSpan;
 				if (MainManager.sendTimePlayUnlockFlag == false)
 				{
 					JsonOperation operation = JsonManager.Create("http://203.0.113.10:8080/jewels10freeweb/rest/history/insertUserAction",
 																	"device_id", Global.deviceId,
 																	"action_state01", "" + SaveData.instance.data.stageStars.Count,
 																	"action_state02", "" + SaveData.instance.data.playLockStage,
-																	"action_category", "7".ToString(),
-																	"app_ver", "3".ToString());
+																	"action_category", "7",
+																	"app_ver", "3");
 					operation.Start();
 				}
 			}
@@ -1118,7 +1117,7 @@ public class MainManager:MonoBehaviour
 			SaveData.instance.data.playLockTimer < 0 &&
 			Mathf.Abs(SaveData.instance.data.stageStars.Count - SaveData.instance.data.playLockStage) < 1)
 		{
-			SaveData.instance.data.playLockTimer = 172800;
+			SaveData.instance.data.playLockTimer = SaveData.playLockTime;
 		}
 	}
 	

@@ -32,23 +32,23 @@ public class ModeSelectManager : MonoBehaviour {
 		window.gameObject.SetActive(false);
 
 		// GameFeatTarget
-		bool flag = UserDataManager.GetCountry() == "JP" && 
+		bool showIconAd = UserDataManager.GetCountry() == "JP" && 
 			MainManager.instance.GetAdFlag(15) != null && 
 				MainManager.instance.GetAdFlag(15).percentage > Random.Range(0, 100);
 		
 		// The roll has to beat Random.Range(0, 100), which yields 0 to 99, so a percentage
 		// of 0 never wins and 100 always wins.
-		if(flag)
+		if(showIconAd)
 		{
 			GameFeatManager.instance.VisibleIconAd();
 		}
 
 
-		bool flag2 = UserDataManager.GetCountry() == "JP" && 
+		bool showTarget = UserDataManager.GetCountry() == "JP" && 
 						MainManager.instance.GetAdFlag(16) != null &&
 							MainManager.instance.GetAdFlag(16).percentage > Random.Range(0, 100);
 		
-		gameFeatTarget.gameObject.SetActive(flag2);
+		gameFeatTarget.gameObject.SetActive(showTarget);
 	}
 	
 	// Update is called once per frame

@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class ProgressBar : MonoBehaviour {
 	public const float SPEED = -1f;
-	private bool start = false;
+	private bool spinning = false;
 
 	void Awake() {
 	}
 
 	// Use this for initialization
 	void Start () {
-		start = true;
+		spinning = true;
 	}
 
 	// Update is called once per frame
 	void Update () {
-		if(start) {
+		if(spinning) {
 			// SPEED -1 spins one full turn per second clockwise, about 6 degrees per frame at 60
 			// fps.
 			gameObject.transform.eulerAngles = new Vector3(0f,0f,gameObject.transform.eulerAngles.z + (Time.deltaTime * 360 * SPEED));
@@ -28,21 +28,21 @@ public class ProgressBar : MonoBehaviour {
 	/// 進行を停止する.
 	/// </summary>
 	public void Stop() {
-		start = false;
+		spinning = false;
 	}
 
 	/// <summary>
 	/// 進行を再開する.
 	/// </summary>
 	public void ReStart() {
-		start = true;
+		spinning = true;
 	}
 
 	/// <summary>
 	/// 進行を初期化して開始する.
 	/// </summary>
 	public void InitStart() {
-		start = true;
+		spinning = true;
 	}
 
 	/// <summary>
@@ -50,7 +50,7 @@ public class ProgressBar : MonoBehaviour {
 	/// </summary>
 	public void Finish() {
 		// Only stops the spin; no end state is run.
-		start = false;
+		spinning = false;
 	}
 
 }

@@ -176,10 +176,10 @@ public class SceneManager:MonoBehaviour
 		{
 			if (sceneObject[i] != null)
 			{
-				GameObject gameObject = sceneObject[i].IsChange(scene);
-				if (gameObject != null)
+				GameObject sceneBody = sceneObject[i].IsChange(scene);
+				if (sceneBody != null)
 				{
-					ChangeSceneObject(gameObject);
+					ChangeSceneObject(sceneBody);
 					scene = sceneObject[i].scene;
 					return;
 				}
@@ -190,7 +190,7 @@ public class SceneManager:MonoBehaviour
 	/// <summary>
 	/// シーン本体を非表示からシーンに表示する
 	/// </summary>
-	private void ChangeSceneObject(GameObject gameObject)
+	private void ChangeSceneObject(GameObject sceneBody)
 	{
 		//配置されたシーンを新しく呼ぶので消すっす
 		if (current != null)
@@ -201,10 +201,10 @@ public class SceneManager:MonoBehaviour
 		}
 		
 		//新しいシーンの登場だお
-		gameObject.transform.parent = null;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.SetActive(true);
-		current = gameObject;
+		sceneBody.transform.parent = null;
+		sceneBody.transform.localScale = Vector3.one;
+		sceneBody.SetActive(true);
+		current = sceneBody;
 	}
 	
 	/// <summary>

@@ -12,7 +12,7 @@ public class StageSelectManager : MonoBehaviour
 
     public const int difficultUnlockStage = 50;
     public const int eventUnlockStage = 15;
-    private Vector3 vecTemp;
+    private Vector3 dragAreaScale;
 
     public UISprite		background;						// Draggableパネル
 	public UISprite		backButton;						// 戻るボタン
@@ -139,13 +139,13 @@ public class StageSelectManager : MonoBehaviour
 		}
 					
 		// StageSelect画面のみ幅の倍数をかえる 幅x1.5 大きくしたサイズをはみ出るように設定
-		vecTemp = cameraDragCollider.transform.localScale;
-		vecTemp.x = Screen.width * 1.5f;
+		dragAreaScale = cameraDragCollider.transform.localScale;
+		dragAreaScale.x = Screen.width * 1.5f;
 		// The drag area grows with the number of icon rows. For example, 10 templates and 100
 		// created icons give 10 * (100 / 100) = 10 offsets. It must run after InitStageIcon has
 		// filled stageIconsAll.
-		vecTemp.y += copyOffsetY * (stageIcons.Count * (stageIconsAll.Count/100f));
-		cameraDragCollider.transform.localScale = vecTemp;
+		dragAreaScale.y += copyOffsetY * (stageIcons.Count * (stageIconsAll.Count/100f));
+		cameraDragCollider.transform.localScale = dragAreaScale;
 		// 選んだコレクションボタンの位置をターゲットに設定
 		GameObject targetObj = GameObject.Find(WorldManager.GetStageNumber().ToString("000"));
 		// If no icon has that name, the camera keeps its position, for example for a stage outside
@@ -159,9 +159,9 @@ public class StageSelectManager : MonoBehaviour
 		dragCamera.transform.localPosition = cameraPos;
 	}
 	
-	void SetCameraTargetIcon(string index)
+	void SetCameraTargetIcon(string iconName)
 	{
-		WorldManager.SetStageNumber(int.Parse(index));
+		WorldManager.SetStageNumber(int.Parse(iconName));
 	}
 	
 	//ライフ設定
@@ -198,11 +198,11 @@ public class StageSelectManager : MonoBehaviour
 	{
 		for (int i=0; i<shopLifeText.Count; i++)
 		{
-			if (SaveData.instance.data.chancePoint > 5)
+			if (SaveData.instance.data.chancePoint > SaveData.chanceMax)
 			{
 				// Only lives above the base of 5 are shown as extra. For example, 7 shows "+2",
 				// and 5 or fewer shows a blank.
-				shopLifeText[i].text = "+"+(SaveData.instance.data.chancePoint-5);
+				shopLifeText[i].text = "+"+(SaveData.instance.data.chancePoint-SaveData.chanceMax);
 			}
 			else
 			{
@@ -228,7 +228,7 @@ public class StageSelectManager : MonoBehaviour
 		for (int i=0; i<shopLifeLimitPlusText.Count; i++)
 		{
 			// The limit is shown as the base of 5 plus purchased extra lives.
-			shopLifeLimitPlusText[i].text = "x"+(5+SaveData.instance.data.addChance);
+			shopLifeLimitPlusText[i].text = "x"+(SaveData.chanceMax+SaveData.instance.data.addChance);
 		}
 
 		for (int i = 0; i < shopSlowText.Count; i++)
@@ -311,16 +311,16 @@ public class StageSelectManager : MonoBehaviour
 		{
 			for (int j=0; j < stageIcons.Count; j++)
 			{
-				StageIcon si = (Instantiate(stageIcons[j].gameObject) as GameObject).GetComponent<StageIcon>();
-				si.transform.parent = stageIcons[j].transform.parent;
-				si.transform.localScale = stageIcons[j].transform.localScale;
-				si.transform.localPosition = stageIcons[j].transform.localPosition + Vector3.up * copyOffsetY * i;
+				StageIcon icon = (Instantiate(stageIcons[j].gameObject) as GameObject).GetComponent<StageIcon>();
+				icon.transform.parent = stageIcons[j].transform.parent;
+				icon.transform.localScale = stageIcons[j].transform.localScale;
+				icon.transform.localPosition = stageIcons[j].transform.localPosition + Vector3.up * copyOffsetY * i;
 				// The name is the global stage number padded to three digits. For example, world
 				// 1, row 0, template 0 gives "101". StartDragCamera finds the icon by this same
 				// "000" format, so both must stay in step.
-				si.name = (i*stageIcons.Count+j+1+100 * WorldManager.GetWorldNumber()).ToString("000");
-				si.Init();
-				stageIconsAll.Add(si);
+				icon.name = (i*stageIcons.Count+j+1+100 * WorldManager.GetWorldNumber()).ToString("000");
+				icon.Init();
+				stageIconsAll.Add(icon);
 			}
 		}
 		
@@ -517,10 +517,10 @@ public class StageSelectManager : MonoBehaviour
 			}
         	// The lock lifts at 2.4 stars per locked stage. For example, playLockStage 50 needs
         	// 120 stars. The lock then moves 50 stages further on and the timer is set to -1.
-        	if (totalStars >= (int)(SaveData.instance.data.playLockStage * 2.4f))
+        	if (totalStars >= (int)(SaveData.instance.data.playLockStage * SaveData.playLockStageUnlockStar))
             {
 				playLockFlag = false;
-				SaveData.instance.data.playLockStage += difficultUnlockStage;
+				SaveData.instance.data.playLockStage += SaveData.playLockStageSpan;
 				SaveData.instance.data.playLockTimer = -1;
 				
 				JsonOperation json = JsonManager.Create("http://203.0.113.10:8080/jewels10freeweb/rest/history/insertUserAction",
@@ -575,9 +575,9 @@ public class StageSelectManager : MonoBehaviour
 			else
 			{
 	            treasureSprite.spriteName = "frame_6_5";	// クローズの宝箱にして
-				Vector3 vecT = Vector3.zero;
-				vecT.x = -64;
-	            treasureSprite.transform.localPosition = vecT;
+				Vector3 chestPosition = Vector3.zero;
+				chestPosition.x = -64;
+	            treasureSprite.transform.localPosition = chestPosition;
 				if (!treasureItem.gameObject.activeSelf)
 				{
 					treasureItem.gameObject.SetActive(true);
@@ -614,7 +614,7 @@ public class StageSelectManager : MonoBehaviour
 		}
 	}
 		
-    private void checkItemLock(GameObject itemObject, int unlockStageNum, int itemNum, BlockManager.Type itemNo)
+    private void checkItemLock(GameObject itemObject, int unlockStageNum, int itemNum, BlockManager.Type itemType)
     {
         titleLabel = itemObject.transform.FindChild("Title").transform.GetComponent<UILabel>();
         itemSprite = itemObject.transform.FindChild("Sprite").GetComponent<UISprite>();
@@ -639,7 +639,7 @@ public class StageSelectManager : MonoBehaviour
 			{
 				// An item with no stock, or a locked item, is taken out of the start list so a
 				// game never starts with it.
-				BlockManager.startCreateBlocks.Remove(itemNo); // リストに入っていたら削除（何故必要なのか）
+				BlockManager.startCreateBlocks.Remove(itemType); // リストに入っていたら削除（何故必要なのか）
 				if (checkSprite.gameObject.activeSelf)
 				{
 					checkSprite.gameObject.SetActive(false);
@@ -654,7 +654,7 @@ public class StageSelectManager : MonoBehaviour
 			{
 				lockSprite.gameObject.SetActive(true);
 			}
-			BlockManager.startCreateBlocks.Remove(itemNo); // リストに入っていたら削除（何故必要なのか）
+			BlockManager.startCreateBlocks.Remove(itemType); // リストに入っていたら削除（何故必要なのか）
 			if (checkSprite.gameObject.activeSelf)
 			{
 				checkSprite.gameObject.SetActive(false);
@@ -789,14 +789,14 @@ public class StageSelectManager : MonoBehaviour
 		autoNextStageOpen = false;
 		int stageNo = WorldManager.GetStageNumber();
 		// ステージをロックする
-		StageIcon si = stageIconsAll[(stageNo-1) % 100];
-		if (!si.lockIcon.gameObject.activeSelf)
+		StageIcon icon = stageIconsAll[(stageNo-1) % 100];
+		if (!icon.lockIcon.gameObject.activeSelf)
 		{
-			si.lockIcon.gameObject.SetActive(true);
+			icon.lockIcon.gameObject.SetActive(true);
 		}
-		if (si.sprite.gameObject.activeSelf)
+		if (icon.sprite.gameObject.activeSelf)
 		{
-			si.sprite.gameObject.SetActive(false);
+			icon.sprite.gameObject.SetActive(false);
 		}
 		//プレイ不可能にする
 		if (!animeFilter.activeSelf)
@@ -805,13 +805,13 @@ public class StageSelectManager : MonoBehaviour
 		}
 	
 		// アイコンを回転させて
-		iTween.RotateTo( si.lockIcon.gameObject, iTween.Hash( "z", 720, // 回転
+		iTween.RotateTo( icon.lockIcon.gameObject, iTween.Hash( "z", 720, // 回転
             "time", 1f,
 			"delay", 0.5f,
             "oncomplete", "PlayStageParticle",
             "oncompletetarget", gameObject
 			));
-		iTween.ScaleTo( si.lockIcon.gameObject, iTween.Hash( "x", 0, 
+		iTween.ScaleTo( icon.lockIcon.gameObject, iTween.Hash( "x", 0, 
 			"y", 0, 
 			"z", 0, 
 			"time",1.5f,
@@ -826,25 +826,25 @@ public class StageSelectManager : MonoBehaviour
 	{
 		int stageNo = WorldManager.GetStageNumber();
 		// ステージアイコンを取得
-		StageIcon si= stageIconsAll[(stageNo-1) % 100];
+		StageIcon icon= stageIconsAll[(stageNo-1) % 100];
 		// パーティクル発射源をロック画像に移動して
-		stageParticle.transform.localPosition = si.transform.localPosition;
+		stageParticle.transform.localPosition = icon.transform.localPosition;
 		// パーティクルスタート
 		stageParticle.Play();
 		
 		//ステージアイコンのスプライトをアクティブ
-		if (!si.sprite.gameObject.activeSelf)
+		if (!icon.sprite.gameObject.activeSelf)
 		{
-			si.sprite.gameObject.SetActive(true);
+			icon.sprite.gameObject.SetActive(true);
 		}
         // The scale is kept before zeroing so the bounce tween can restore the icon to its
         // original size.
-        Vector3 siVec3 = si.sprite.transform.localScale;
-        si.sprite.transform.localScale = Vector3.zero;
+        Vector3 iconScale = icon.sprite.transform.localScale;
+        icon.sprite.transform.localScale = Vector3.zero;
 
-        iTween.ScaleTo( si.sprite.gameObject, iTween.Hash( "x", siVec3.x, 
-			"y", siVec3.y, 
-			"z", siVec3.z, 
+        iTween.ScaleTo( icon.sprite.gameObject, iTween.Hash( "x", iconScale.x, 
+			"y", iconScale.y, 
+			"z", iconScale.z, 
 			"time",1.5f, 
 			"oncomplete", "SetNextStageReadyWindow",
 			"oncompletetarget", gameObject,
@@ -907,7 +907,7 @@ public class StageSelectManager : MonoBehaviour
 		
 		switch (stageNo)
 		{
-		case 20:
+		case UNLOCK_RAINBOW_BLOCK:
 			if (Global.country == "JP")
 			{
 				item = "レインボーブロック";
@@ -922,7 +922,7 @@ public class StageSelectManager : MonoBehaviour
 			SaveData.instance.data.rainbowPoint ++;
 			OpenUnlockWindow("block_19_1", item, text);
 			break;
-		case 25:
+		case UNLOCK_SLOW_BLOCK:
 			if (Global.country == "JP") {
 				item = "スローブロック";
 				text = "スローになりMovesが減らなくなります";
@@ -935,7 +935,7 @@ public class StageSelectManager : MonoBehaviour
 			SaveData.instance.data.slowPoint ++;
 			OpenUnlockWindow("block_21_1", item, text);
 			break;
-		case 5:
+		case UNLOCK_BOMB_BLOCK:
 			if (Global.country == "JP") {
 				item = "爆弾ブロック";
 				text = "消えると周りのブロックを巻き込みます";
@@ -948,7 +948,7 @@ public class StageSelectManager : MonoBehaviour
 			SaveData.instance.data.bombPoint ++;
 			OpenUnlockWindow("block_16_1", item, text);
 			break;
-		case 10:
+		case UNLOCK_CROSS_BLOCK:
 			if (Global.country == "JP") {
 				item = "クロスブロック";
 				text = "十字にブロックを破壊します";
@@ -961,7 +961,7 @@ public class StageSelectManager : MonoBehaviour
 			SaveData.instance.data.crossPoint ++;
 			OpenUnlockWindow("block_14_1", item, text);
 			break;
-		case 50:
+		case difficultUnlockStage:
 			if (Global.country == "JP") {
 				item = "スペシャルステージ開放！";
 				text = "クリア報酬のある\nスペシャルステージが開放されました！";
@@ -1017,13 +1017,13 @@ public class StageSelectManager : MonoBehaviour
 				playLockWindow.text = "[FF0000]ステージをアンロック！[FFFFFF]" +
 					"\n\n[FFFF00]時間でアンロック[FFFFFF]\n" + timer +
 					"\n\n[FFFF00]スターでアンロック[FFFFFF]\n" + WorldManager.getStageStarsNum() +
-					"/" + SaveData.instance.data.playLockStage * 2.4f +
+					"/" + SaveData.instance.data.playLockStage * SaveData.playLockStageUnlockStar +
 					"\n\n[FFFF00]にんじんでアンロック[FFFFFF]";
 			} else {
 				playLockWindow.text = "[FF0000]Stage unlock！[FFFFFF]" +
 					"\n\n[FFFF00]Unlock time[FFFFFF]\n" + timer +
 					"\n\n[FFFF00]Unlock stars[FFFFFF]\n" + WorldManager.getStageStarsNum() +
-					"/" + SaveData.instance.data.playLockStage * 2.4f +
+					"/" + SaveData.instance.data.playLockStage * SaveData.playLockStageUnlockStar +
 					"\n\n[FFFF00]UnlockCarrot[FFFFFF]";
 			}
 			

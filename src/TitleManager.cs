@@ -160,11 +160,10 @@ public class TitleManager : MonoBehaviour {
 			{
 				if(string.IsNullOrEmpty(www.error))
 				{
-					string newflg = www.text;
 					// Text that is not a plain integer reads as 0 and enables MoreButton.
-					int flg;
-					int.TryParse(newflg, out flg);
-					switch(flg){
+					int moreMode;
+					int.TryParse(www.text, out moreMode);
+					switch(moreMode){
 					case 1:
 						editIcon1.GetComponent<MoreButton>().enabled = true;
 						break;

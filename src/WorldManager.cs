@@ -47,70 +47,70 @@ public class WorldManager : MonoBehaviour
     /// only if worldMode is outside the enum.
     /// </summary>
     public static int getStageStarsNum() {
-        int starTemp = 0;
+        int starTotal = 0;
 
         switch (worldMode) {
             case Mode.Normal:
             for (int i = 0; i < SaveData.instance.data.stageStars.Count; ++i) {
 
-                starTemp += SaveData.instance.data.stageStars[i];
+                starTotal += SaveData.instance.data.stageStars[i];
             }
 
             break;
             case Mode.Difficult:
             for (int i = 0; i < SaveData.instance.stageStarsData.difficult.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.difficult[i];
+                starTotal += SaveData.instance.stageStarsData.difficult[i];
             }
 
             break;
             case Mode.Saturday_Sunday:
             for (int i = 0; i < SaveData.instance.stageStarsData.saturday_sunday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.saturday_sunday[i];
+                starTotal += SaveData.instance.stageStarsData.saturday_sunday[i];
             }
 
             break;
             case Mode.Monday:
             for (int i = 0; i < SaveData.instance.stageStarsData.monday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.monday[i];
+                starTotal += SaveData.instance.stageStarsData.monday[i];
             }
 
             break;
             case Mode.Tuesday:
             for (int i = 0; i < SaveData.instance.stageStarsData.tuesday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.tuesday[i];
+                starTotal += SaveData.instance.stageStarsData.tuesday[i];
             }
 
             break;
             case Mode.Wednesday:
             for (int i = 0; i < SaveData.instance.stageStarsData.wednesday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.wednesday[i];
+                starTotal += SaveData.instance.stageStarsData.wednesday[i];
             }
 
             break;
             case Mode.Thursday:
             for (int i = 0; i < SaveData.instance.stageStarsData.thursday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.thursday[i];
+                starTotal += SaveData.instance.stageStarsData.thursday[i];
             }
             break;
             case Mode.Friday:
             for (int i = 0; i < SaveData.instance.stageStarsData.friday.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.friday[i];
+                starTotal += SaveData.instance.stageStarsData.friday[i];
             }
 
             break;
             case Mode.Event1:
             for (int i = 0; i < SaveData.instance.stageStarsData.eventStage1.Count; ++i) {
-                starTemp += SaveData.instance.stageStarsData.eventStage1[i];
+                starTotal += SaveData.instance.stageStarsData.eventStage1[i];
             }
 
             break;
 
             default:
-            starTemp = -1;
+            starTotal = -1;
             break;
         }
 
-        return starTemp;
+        return starTotal;
     }
 
     /// <summary>
@@ -118,55 +118,55 @@ public class WorldManager : MonoBehaviour
     /// mode is not selected.
     /// </summary>
     public static int getStageStarsNumAll() {
-        int starTemp = 0;
+        int starTotal = 0;
 
         for (int i = 0; i < SaveData.instance.data.stageStars.Count; ++i) {
 
-            starTemp += SaveData.instance.data.stageStars[i];
+            starTotal += SaveData.instance.data.stageStars[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.difficult.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.difficult[i];
+            starTotal += SaveData.instance.stageStarsData.difficult[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.saturday_sunday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.saturday_sunday[i];
+            starTotal += SaveData.instance.stageStarsData.saturday_sunday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.monday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.monday[i];
+            starTotal += SaveData.instance.stageStarsData.monday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.tuesday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.tuesday[i];
+            starTotal += SaveData.instance.stageStarsData.tuesday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.wednesday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.wednesday[i];
+            starTotal += SaveData.instance.stageStarsData.wednesday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.thursday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.thursday[i];
+            starTotal += SaveData.instance.stageStarsData.thursday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.friday.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.friday[i];
+            starTotal += SaveData.instance.stageStarsData.friday[i];
         }
 
 
         for (int i = 0; i < SaveData.instance.stageStarsData.eventStage1.Count; ++i) {
-            starTemp += SaveData.instance.stageStarsData.eventStage1[i];
+            starTotal += SaveData.instance.stageStarsData.eventStage1[i];
         }
 
 
-        return starTemp;
+        return starTotal;
     }
 
     /// <summary>
@@ -501,7 +501,7 @@ public class WorldManager : MonoBehaviour
     public static string GetStageData(int stageNumber, StageData.DataOffset offset) {
         // Each stage takes 13 consecutive strings in the flat data array, e.g. stage 2 with offset
         // 4 reads index 30. No bounds check is done, so an out-of-range stage throws.
-        return GetStageData()[stageNumber * 13 + (int)offset];
+        return GetStageData()[stageNumber * (int)StageData.DataOffset.Total + (int)offset];
     }
     //-----------------------------------------------------------------------
     //  ステージナンバーをセット
