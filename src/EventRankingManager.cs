@@ -475,8 +475,8 @@ public class EventRankingManager : MonoBehaviour
 		{
 				// Japanese shows ranges as "1位 ～ 10位"; other regions show "Rank.1 ～ 10". The
 				// numbers come from ptNeededStart and ptNeededEnd.
-				string en = Global.country == "JP" ? "" : "Rank.";
-				string jp = Global.country == "JP" ? "位" : string.Empty;
+				string rankPrefix = Global.country == "JP" ? "" : "Rank.";
+				string rankSuffix = Global.country == "JP" ? "位" : string.Empty;
 			
 				for (int i = 0; i < data.EventRewardBeanList.Length; i++) {
 						
@@ -494,7 +494,7 @@ public class EventRankingManager : MonoBehaviour
 					
 					clone.getCountLabel.text = clone.elementVolume.ToString ();
 					clone.getRankLabel.text = 
-									en + data.EventRewardBeanList[i].ptNeededStart + jp + " ～ " + data.EventRewardBeanList[i].ptNeededEnd + jp;
+									rankPrefix + data.EventRewardBeanList[i].ptNeededStart + rankSuffix + " ～ " + data.EventRewardBeanList[i].ptNeededEnd + rankSuffix;
 					if (Global.country == "JP") {
 							clone.itemNameLabel.text = data.EventRewardBeanList[i].description;
 					} else {

@@ -105,7 +105,7 @@ public class EventWindow : MonoBehaviour
             SetWeekActive(wednesdayButton, adFlag.state03 == 0 ? false : true);
             SetWeekActive(thursdayButton, adFlag.state04 == 0 ? false : true);
             SetWeekActive(fridayButton, adFlag.state05 == 0 ? false : true);
-            SetWeekActive(saturdaySundayButton, adFlag.state06 == 0 && adFlag.state06 == 0 ? false : true);
+            SetWeekActive(saturdaySundayButton, adFlag.state06 == 0 ? false : true);
         }
         else
         {
@@ -329,32 +329,32 @@ public class EventWindow : MonoBehaviour
 		if (eventEndTime != "non" && eventOpenFlag)
 		{
 			// The times hold two-digit month, day and hour at offsets 0, 3 and 6.
-			int m = int.Parse(eventEndTime.Substring(0, 2));
-			int d = int.Parse(eventEndTime.Substring(3, 2));
-			int h = int.Parse(eventEndTime.Substring(6, 2));
-			DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), m, d);
+			int endMonth = int.Parse(eventEndTime.Substring(0, 2));
+			int endDay = int.Parse(eventEndTime.Substring(3, 2));
+			int endHour = int.Parse(eventEndTime.Substring(6, 2));
+			DateTime endDate = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
 			// An open event that ends before today ends in the next year.
-			if (time < dateTime) time = time.AddYears(1);
+			if (endDate < dateTime) endDate = endDate.AddYears(1);
 
-			var span = time - dateTime;
+			var span = endDate - dateTime;
 			int days = span.Days;
 			// Whole days times 24, plus the end hour, minus the current hour. E.g. 3 days ahead,
 			// ending at 18, now 10 gives 80, shown as "3 days". Same day, ending at 18, now 10
 			// gives 8 hours.
-			int i_h = days * 24 + h - int.Parse(serverDateTime.dt_h);
+			int timeLeft = days * 24 + endHour - int.Parse(serverDateTime.dt_h);
 			string unit = Global.country == "JP" ? "時間" : " hours left";
-			if (i_h >= 24)
+			if (timeLeft >= 24)
 			{
 				unit = Global.country == "JP" ? "日" : " days left";
-				i_h = days;
+				timeLeft = days;
 			}
 			if (Global.country == "JP")
 			{
-				event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = "残り" + i_h + unit;
+				event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = "残り" + timeLeft + unit;
 			}
 			else
 			{
-				event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = i_h + unit;
+				event1Button.transform.FindChild("Date").GetComponent<UILabel>().text = timeLeft + unit;
 			}
 
 			event1Button.transform.FindChild("Icon").GetComponent<UISprite>().spriteName = "frame_9_2";
@@ -407,14 +407,14 @@ public class EventWindow : MonoBehaviour
 		for (int i = 0; i < buttonList.Count; i++)
 		{
 			// Stacks the buttons 80 units apart from topButtonPosition.
-			buttonList[i].transform.localPosition = topButtonPosition + Vector3.down * i * 80f;
+			buttonList[i].transform.localPosition = topButtonPosition + Vector3.down * i * buttonHeight;
         }
         // The clip height grows 80 per extra button, capped at 3 extras (4 visible), and the
         // centre moves down by half of that. E.g. 3 buttons give height +160 and y -80, and 6
         // buttons give +240 and y -120. With an empty list the extra count is -1.
-        draggablePanel.clipRange = new Vector4(defaultClipRange.x, defaultClipRange.y - 80f * (buttonList.Count - 1 >= 4 ? 3 : (buttonList.Count - 1)) * 0.5f, defaultClipRange.z, defaultClipRange.w + 80f * (buttonList.Count - 1 >= 4 ? 3 : (buttonList.Count - 1)));
+        draggablePanel.clipRange = new Vector4(defaultClipRange.x, defaultClipRange.y - buttonHeight * (buttonList.Count - 1 >= 4 ? 3 : (buttonList.Count - 1)) * 0.5f, defaultClipRange.z, defaultClipRange.w + buttonHeight * (buttonList.Count - 1 >= 4 ? 3 : (buttonList.Count - 1)));
 		// Not capped, so dragging can reach every button.
-		dragFillter.transform.localScale = defaultDragFillterScale + Vector3.up * (buttonList.Count - 1) * 80f;
+		dragFillter.transform.localScale = defaultDragFillterScale + Vector3.up * (buttonList.Count - 1) * buttonHeight;
     }
 
     /// <summary>
@@ -519,7 +519,7 @@ public class EventWindow : MonoBehaviour
             this.eventDispEndTime = info.EventInfoBean.eventEndDatetime;
             this.eventDispStartTime = info.EventInfoBean.eventStartDatetime;
 
-            LoadWebDateTime2();
+            LoadEventDateTime();
         }
     }
 
@@ -534,14 +534,14 @@ public class EventWindow : MonoBehaviour
         eventEndTime = "non";
     }
 
-    private void LoadWebDateTime2()
+    private void LoadEventDateTime()
     {
-        operation = JsonManager.Create("http://203.0.113.10:8080/jewels10freeweb/rest/battle/loadDateTime", LoadWebDateTimeSuccess2, LoadWebDateTimeFailure2,
+        operation = JsonManager.Create("http://203.0.113.10:8080/jewels10freeweb/rest/battle/loadDateTime", LoadEventDateTimeSuccess, LoadEventDateTimeFailure,
             "device_id", Global.deviceId);
         operation.Start();
     }
 
-    private void LoadWebDateTimeSuccess2()
+    private void LoadEventDateTimeSuccess()
     {
         if (operation.GetJson<ServerDateTime>() == null)
         {
@@ -573,7 +573,7 @@ public class EventWindow : MonoBehaviour
         }
     }
 
-    private void LoadWebDateTimeFailure2()
+    private void LoadEventDateTimeFailure()
     {
         SetEventNon();
     }
@@ -584,31 +584,31 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     private bool CheckEventBetween()
     {
-        var s_m = int.Parse(eventEndTime.Substring(0, 2));
-        var s_d = int.Parse(eventEndTime.Substring(3, 2));
-        var s_h = int.Parse(eventEndTime.Substring(6, 2));
+        var endMonth = int.Parse(eventEndTime.Substring(0, 2));
+        var endDay = int.Parse(eventEndTime.Substring(3, 2));
+        var endHour = int.Parse(eventEndTime.Substring(6, 2));
 
-        var s_m2 = int.Parse(eventStartTime.Substring(0, 2));
-        var s_d2 = int.Parse(eventStartTime.Substring(3, 2));
-        var s_h2 = int.Parse(eventStartTime.Substring(6, 2));
+        var startMonth = int.Parse(eventStartTime.Substring(0, 2));
+        var startDay = int.Parse(eventStartTime.Substring(3, 2));
+        var startHour = int.Parse(eventStartTime.Substring(6, 2));
 
-        DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), s_m, s_d);
-        DateTime time2 = new DateTime(int.Parse(serverDateTime.dt_y), s_m2, s_d2);
-        DateTime time4 = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        DateTime endDate = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
+        DateTime startDate = new DateTime(int.Parse(serverDateTime.dt_y), startMonth, startDay);
+        DateTime today = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
         // An event over the new year ends before it starts: in December its end is in the next year,
         // in January its start in the last one.
-        if (time < time2)
+        if (endDate < startDate)
         {
-            if (time4 >= time2) time = time.AddYears(1); else time2 = time2.AddYears(-1);
+            if (today >= startDate) endDate = endDate.AddYears(1); else startDate = startDate.AddYears(-1);
         }
 
-        if (time4 >= time2 && time4 <= time)
+        if (today >= startDate && today <= endDate)
         {
-            if(time4 == time2 && s_h2 > int.Parse(serverDateTime.dt_h))
+            if(today == startDate && startHour > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (time4 == time && s_h <= int.Parse(serverDateTime.dt_h))
+            if (today == endDate && endHour <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
@@ -625,31 +625,31 @@ public class EventWindow : MonoBehaviour
     /// </summary>
     private bool CheckEventDispBetween()
     {
-        var s_m = int.Parse(eventDispEndTime.Substring(0, 2));
-        var s_d = int.Parse(eventDispEndTime.Substring(3, 2));
-        var s_h = int.Parse(eventDispEndTime.Substring(6, 2));
+        var endMonth = int.Parse(eventDispEndTime.Substring(0, 2));
+        var endDay = int.Parse(eventDispEndTime.Substring(3, 2));
+        var endHour = int.Parse(eventDispEndTime.Substring(6, 2));
 
-        var s_m2 = int.Parse(eventDispStartTime.Substring(0, 2));
-        var s_d2 = int.Parse(eventDispStartTime.Substring(3, 2));
-        var s_h2 = int.Parse(eventDispStartTime.Substring(6, 2));
+        var startMonth = int.Parse(eventDispStartTime.Substring(0, 2));
+        var startDay = int.Parse(eventDispStartTime.Substring(3, 2));
+        var startHour = int.Parse(eventDispStartTime.Substring(6, 2));
 
-        DateTime time = new DateTime(int.Parse(serverDateTime.dt_y), s_m, s_d);
-        DateTime time2 = new DateTime(int.Parse(serverDateTime.dt_y), s_m2, s_d2);
-        DateTime time4 = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
+        DateTime endDate = new DateTime(int.Parse(serverDateTime.dt_y), endMonth, endDay);
+        DateTime startDate = new DateTime(int.Parse(serverDateTime.dt_y), startMonth, startDay);
+        DateTime today = new DateTime(int.Parse(serverDateTime.dt_y), int.Parse(serverDateTime.dt_M), int.Parse(serverDateTime.dt_d));
         // An event over the new year ends before it starts: in December its end is in the next year,
         // in January its start in the last one.
-        if (time < time2)
+        if (endDate < startDate)
         {
-            if (time4 >= time2) time = time.AddYears(1); else time2 = time2.AddYears(-1);
+            if (today >= startDate) endDate = endDate.AddYears(1); else startDate = startDate.AddYears(-1);
         }
 
-        if (time4 >= time2 && time4 <= time)
+        if (today >= startDate && today <= endDate)
         {
-            if (time4 == time2 && s_h2 > int.Parse(serverDateTime.dt_h))
+            if (today == startDate && startHour > int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }
-            if (time4 == time && s_h <= int.Parse(serverDateTime.dt_h))
+            if (today == endDate && endHour <= int.Parse(serverDateTime.dt_h))
             {
                 return false;
             }

@@ -236,7 +236,7 @@ public class LoginBonus : MonoBehaviour
 		
 		// Columns per row, rounded up: with 7 items and bonusTotalY of 2 this gives 4, so every
 		// item gets a cell and the 8th cell stays empty.
-		int yx = (items.Count + bonusTotalY - 1) / bonusTotalY;
+		int columns = (items.Count + bonusTotalY - 1) / bonusTotalY;
 		
 		particleFlag = false;
 		
@@ -275,19 +275,19 @@ public class LoginBonus : MonoBehaviour
 		
 		for(int j = 0;j < bonusTotalY;j++)
 		{
-			for(int i = 0; i < yx;i++)
+			for(int i = 0; i < columns;i++)
 			{
 				bonusList.Add((GameObject)Instantiate(bonusBase));
 				
 				//コレクション
-				index = i + j*yx;
+				index = i + j*columns;
 				
 				//ベースから位置を指定した分だけずらす
 				pos = Vector3.zero;
 				
-				// Centres the row on bonusBase. With yx of 3 the offsets are -1, 0 and +1 times
+				// Centres the row on bonusBase. With columns of 3 the offsets are -1, 0 and +1 times
 				// offsetPos.x.
-				pos.x = (float)(offsetPos.x * (i - Math.Floor(yx/2f))) + bonusBase.transform.localPosition.x;
+				pos.x = (float)(offsetPos.x * (i - Math.Floor(columns/2f))) + bonusBase.transform.localPosition.x;
 				// The sign is flipped so that row 0 sits at the top; with 2 rows Floor(1) gives
 				// offsets +1 and 0.
 				pos.y = (float)(offsetPos.y * - (j - Math.Floor(bonusTotalY/2f))) + bonusBase.transform.localPosition.y;

@@ -133,8 +133,8 @@ public class RankingManager : MonoBehaviour
 				}
 			
 				// Star rows read like "★12" and world rows like "1200pt".
-				string word = !starRankingFlag ? string.Empty : "★";
-				string word2 = !starRankingFlag ? "pt" : string.Empty;
+				string pointPrefix = !starRankingFlag ? string.Empty : "★";
+				string pointSuffix = !starRankingFlag ? "pt" : string.Empty;
 			
 				//表示する上限人数分だけ表示する
 				for (int i = 0; i < rankList.rankList.Length; i++) {
@@ -156,7 +156,7 @@ public class RankingManager : MonoBehaviour
 							indexList [row].playerName.text = rankList.rankList [i].userName;
 							indexList [row].rank.text = (i + 1).ToString () + "th";
 							indexList [row].date.text = rankList.rankList[i].insertTime;
-							indexList [row].point.text = word + rankList.rankList[i].point.ToString () + word2;
+							indexList [row].point.text = pointPrefix + rankList.rankList[i].point.ToString () + pointSuffix;
 							indexList [row].country.text = rankList.rankList[i].countryCode;
 							indexList[row].countrySprite.spriteName = rankList.rankList[i].countryCode.ToLower();
 						}

@@ -65,7 +65,7 @@ public class SaveData : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// The numeric values are the database row ids and must match the case numbers in Load. Add
+	/// The numeric values are the database row ids that Load and Save both use. Add
 	/// entries only before total.
 	/// </summary>
 	public enum tbl_data_int_index
@@ -222,139 +222,139 @@ public class SaveData : MonoBehaviour
 		}
 		
 		// Rows missing from the table keep the field initialisers, for example chancePoint of 5.
-		Data dat = new Data();
-		List<Tbl_Data_Int> rr = oRMAccess.GetDataInt();
-		for ( int i = 0; i < rr.Count; ++i )
+		Data loaded = new Data();
+		List<Tbl_Data_Int> intRows = oRMAccess.GetDataInt();
+		for ( int i = 0; i < intRows.Count; ++i )
 		{
-			switch( rr[i].Id)
+			switch( intRows[i].Id)
 			{
-			case 0:
-				dat.user_id = rr[i].Data;
+			case (int)tbl_data_int_index.user_id:
+				loaded.user_id = intRows[i].Data;
 				break;
-			case 1:
-				dat.loginTotal = rr[i].Data;
+			case (int)tbl_data_int_index.loginTotal:
+				loaded.loginTotal = intRows[i].Data;
 				break;
-			case 2:
-				dat.chancePoint = rr[i].Data;
+			case (int)tbl_data_int_index.chancePoint:
+				loaded.chancePoint = intRows[i].Data;
 				break;
-			case 3:
-				dat.continuePoint = rr[i].Data;
+			case (int)tbl_data_int_index.continuePoint:
+				loaded.continuePoint = intRows[i].Data;
 				break;
-			case 4:
-				dat.endressScore = rr[i].Data;
+			case (int)tbl_data_int_index.endressScore:
+				loaded.endressScore = intRows[i].Data;
 				break;
-			case 5:
-				dat.hammerPoint = rr[i].Data;
+			case (int)tbl_data_int_index.hammerPoint:
+				loaded.hammerPoint = intRows[i].Data;
 				break;
-			case 6:
-				dat.rainbowPoint = rr[i].Data;
+			case (int)tbl_data_int_index.rainbowPoint:
+				loaded.rainbowPoint = intRows[i].Data;
 				break;
-			case 7:
-				dat.continueLoginTotal = rr[i].Data;
+			case (int)tbl_data_int_index.continueLoginTotal:
+				loaded.continueLoginTotal = intRows[i].Data;
 				break;
-			case 8:
-				dat.totalLoginDay = rr[i].Data;
+			case (int)tbl_data_int_index.totalLoginDay:
+				loaded.totalLoginDay = intRows[i].Data;
 				break;
-			case 9:
+			case (int)tbl_data_int_index.muteFlag:
 				{
 					//DBの型がint型なので、代入の時に直してる
-					if(rr[i].Data == 0)
+					if(intRows[i].Data == 0)
 					{
 						// Inverted storage: 0 means true and 1 means false, matching Save.
-						dat.muteFlag = true;
+						loaded.muteFlag = true;
 					}
 					else
 					{
-						dat.muteFlag = false;
+						loaded.muteFlag = false;
 					}
 				}
 				break;
-			case 10:
+			case (int)tbl_data_int_index.notificationFlag:
 				{
 					//DBの型がint型なので、代入の時に直してる
-					if(rr[i].Data == 0)
+					if(intRows[i].Data == 0)
 					{
-						dat.notificationFlag = true;
+						loaded.notificationFlag = true;
 					}
 					else
 					{
-						dat.notificationFlag = false;
+						loaded.notificationFlag = false;
 					}
 				}
 				break;
-			case 11:
+			case (int)tbl_data_int_index.addchance:
 				{
-					dat.addChance = rr[i].Data;
+					loaded.addChance = intRows[i].Data;
 				}
 				break;
-			case 12:
+			case (int)tbl_data_int_index.diamondPoint:
 				{
-					dat.diamondPoint = rr[i].Data;
+					loaded.diamondPoint = intRows[i].Data;
 				}
 				break;
-			case 13:
+			case (int)tbl_data_int_index.slowPoint:
 				{
-					dat.slowPoint = rr[i].Data;
+					loaded.slowPoint = intRows[i].Data;
 				}
 				break;
-			case 14:
+			case (int)tbl_data_int_index.bombPoint:
 				{
-					dat.bombPoint = rr[i].Data;
+					loaded.bombPoint = intRows[i].Data;
 				}
 				break;
-			case 15:
+			case (int)tbl_data_int_index.crossPoint:
 				{
-					dat.crossPoint = rr[i].Data;
+					loaded.crossPoint = intRows[i].Data;
 				}
 				break;
-			case 16:
-				dat.playLockStage = rr[i].Data;
+			case (int)tbl_data_int_index.playLockStage:
+				loaded.playLockStage = intRows[i].Data;
 
 				break;
-			case 17:
-				dat.playLockTimer = rr[i].Data;
+			case (int)tbl_data_int_index.playLockTimer:
+				loaded.playLockTimer = intRows[i].Data;
 			
 				break;
 			
 			}
 		}
 		
-		List<Tbl_Data_Str> rr2 = oRMAccess.GetDataStr();
-		for ( int i = 0; i < rr2.Count; ++i )
+		List<Tbl_Data_Str> strRows = oRMAccess.GetDataStr();
+		for ( int i = 0; i < strRows.Count; ++i )
 		{
-			switch( rr2[i].Id )
+			switch( strRows[i].Id )
 			{
-			case 0:
-				dat.deviceId = rr2[i].Data;
+			case (int)tbl_data_str_index.deviceId:
+				loaded.deviceId = strRows[i].Data;
 				break;
 				
-			case 1:
-				dat.userName = rr2[i].Data;
+			case (int)tbl_data_str_index.userName:
+				loaded.userName = strRows[i].Data;
 				break;
 				
-			case 2:
+			case (int)tbl_data_str_index.playTime:
 				// The invariant culture, as in Save, so a change of the device's locale reads the
 				// same number.
-				dat.playTime = double.Parse(rr2[i].Data, System.Globalization.CultureInfo.InvariantCulture);
+				loaded.playTime = double.Parse(strRows[i].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
-			case 3:
-				dat.addChanceTimer = float.Parse(rr2[i].Data, System.Globalization.CultureInfo.InvariantCulture);
+			case (int)tbl_data_str_index.addChanceTimer:
+				loaded.addChanceTimer = float.Parse(strRows[i].Data, System.Globalization.CultureInfo.InvariantCulture);
 				break;
 				
-			case 4:
+			case (int)tbl_data_str_index.logoutTime:
 				// The stored value is the DateTime.Now ticks at the last save, not
 				// data.logoutTime.
-				dat.logoutTime = long.Parse(rr2[i].Data);
+				loaded.logoutTime = long.Parse(strRows[i].Data);
 				break;
 			}
 		}
 		
-		// dat is never null here, so the assignment always runs.
-		if (dat != null)
+		// loaded is never null here, so the assignment always runs.
+		if (loaded != null)
 		{
 			// プレイデータを保存させて.
-			instance.data = dat;
+			instance.data = loaded;
 			
 		}
 		

@@ -8,8 +8,8 @@ public class Tutorial : MonoBehaviour {
 	public MessageWindow messageWindow;
 	public GameObject fillter;
 	private Vector3 vecTemp;
-	private int count;
-	private bool flag;
+	private int comboFinishCount;
+	private bool highlightPending;
 	
 	private ObveZa.MonoBehaviour.WWW.Json.JsonOperation operation;
 	
@@ -66,7 +66,7 @@ public class Tutorial : MonoBehaviour {
 		}
 		// After the first completed combo the hint delay goes back to 5 and the tutorial stops
 		// raising the hint blocks.
-		if(count >= 1){
+		if(comboFinishCount >= 1){
 			blockManager.hintTime = 5;
 			return;
 		}
@@ -94,12 +94,12 @@ public class Tutorial : MonoBehaviour {
 		}
 		messageWindow.openFlag = true;
 		messageWindow.text = Global.country == "JP" ? "後ろのパネルを壊そう" : "Break the background panel.";
-		flag = true;
+		highlightPending = true;
 	}
 	
 	private void UpdateTutorial001_02 () 
 	{
-		if(flag)
+		if(highlightPending)
 		{
 			for(int i = 0 ; i < blockManager.blockTotalY ; i++)
 			{
@@ -114,7 +114,7 @@ public class Tutorial : MonoBehaviour {
 					}
 				}
 			}
-			flag = false;
+			highlightPending = false;
 		}
 		// Any tap closes the message and puts the raised depths back to normal.
 		if(messageWindow.openFlag && Input.GetMouseButtonDown(0))
@@ -150,7 +150,7 @@ public class Tutorial : MonoBehaviour {
 	}
 	
 	private void ComboFinishTutorial001() {
-		count++;
+		comboFinishCount++;
 	}
 	
 	private void FinishTutorial001() {
@@ -199,13 +199,13 @@ public class Tutorial : MonoBehaviour {
 		updateFunc = UpdateTutorial003;
 		messageWindow.openFlag = true;
 		messageWindow.text = Global.country == "JP" ? "アイテムを一番下に落とそう" : "Drop the items to the bottom.";
-		flag = true;
+		highlightPending = true;
 		stageModeManager.clearCallMethodList.Add(new CallMethod(gameObject,"FinishTutorial003",string.Empty));
 	}
 	
 	private void UpdateTutorial003 () 
 	{
-		if(flag)
+		if(highlightPending)
 		{
 			for(int i = 0 ; i < blockManager.blockTotalY ; i++)
 			{
@@ -219,7 +219,7 @@ public class Tutorial : MonoBehaviour {
 					}
 				}
 			}
-			flag = false;
+			highlightPending = false;
 		}
 		if(messageWindow.openFlag && Input.GetMouseButtonDown(0))
 		{
@@ -255,12 +255,12 @@ public class Tutorial : MonoBehaviour {
 		updateFunc = UpdateTutorial004;
 		messageWindow.openFlag = true;
 		messageWindow.text = Global.country == "JP" ? "敵の隣のブロックを壊そう" : "Let's break the block next to the enemy.";
-		flag = true;
+		highlightPending = true;
 	}
 	
 	private void UpdateTutorial004 () 
 	{
-		if(flag)
+		if(highlightPending)
 		{
 			for(int i = 0 ; i < blockManager.blockTotalY ; i++)
 			{
@@ -290,7 +290,7 @@ public class Tutorial : MonoBehaviour {
 					}
 				}
 			}
-			flag = false;
+			highlightPending = false;
 		}
 		if(messageWindow.openFlag && Input.GetMouseButtonDown(0))
 		{
