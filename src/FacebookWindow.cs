@@ -122,60 +122,60 @@ public class FacebookWindow : MonoBehaviour
 	/// </summary>
 	private void CreateFriendIndex(int i)
 	{
-		bool find = false;
+		bool alreadyListed = false;
 		for (int j = 0; j < friendIndexList.Count; j++)
 		{
             if (friendIndexList[j].userId == SimpleFacebookManager.instance.friendsGraph[i].id)
 			{
-                find = true;
+                alreadyListed = true;
 				break;
 			}
 		}
-        if (find) return;
+        if (alreadyListed) return;
 
         // The template is enabled so the clone starts active, then hidden again below.
         if (!friendIndexOriginal.gameObject.activeSelf) friendIndexOriginal.gameObject.SetActive(true);
-        var instance = Instantiate(friendIndexOriginal) as FriendIndex;
-		instance.transform.parent = friendIndexOriginal.transform.parent;
-		instance.transform.localScale = friendIndexOriginal.transform.localScale;
-		instance.transform.localPosition = friendIndexOriginal.transform.localPosition;
-        instance.userName.text = SimpleFacebookManager.instance.friendsGraph[i].name;
-        instance.userId = SimpleFacebookManager.instance.friendsGraph[i].id;
+        var friendIndex = Instantiate(friendIndexOriginal) as FriendIndex;
+		friendIndex.transform.parent = friendIndexOriginal.transform.parent;
+		friendIndex.transform.localScale = friendIndexOriginal.transform.localScale;
+		friendIndex.transform.localPosition = friendIndexOriginal.transform.localPosition;
+        friendIndex.userName.text = SimpleFacebookManager.instance.friendsGraph[i].name;
+        friendIndex.userId = SimpleFacebookManager.instance.friendsGraph[i].id;
 		TouchMessage.SendObject touchMessage = new TouchMessage.SendObject();
 		touchMessage.sendObject = this.gameObject;
 		touchMessage.methodName = "AppRequest";
         touchMessage.stringParam = SimpleFacebookManager.instance.friendsGraph[i].id;
-		instance.button.sendObjects.Add(touchMessage);
+		friendIndex.button.sendObjects.Add(touchMessage);
 		
 		if (friendIndexOriginal.gameObject.activeSelf) friendIndexOriginal.gameObject.SetActive(false);
 
-		bool find2 = false;
+		bool invited = false;
 		if (SimpleFacebookManager.instance.friendsGraph[i].scores != null && SimpleFacebookManager.instance.friendsGraph[i].scores.data != null)
 		{
 			for (int j = 0; j < SimpleFacebookManager.instance.friendsGraph[i].scores.data.Length; j++)
 			{
 				if (SimpleFacebookManager.instance.friendsGraph[i].scores.data[j].application.id == appId)
 				{
-					find2 = true;
+					invited = true;
 					break;
 				}
 			}
 		}
         // A friend counts as invited if they have a score for appId or a locally saved invite
         // flag.
-        find2 |= PlayerPrefs.GetInt("AppRequestFriend_" + instance.userId, 0) == 1;
-		if (find2)
+        invited |= PlayerPrefs.GetInt("AppRequestFriend_" + friendIndex.userId, 0) == 1;
+		if (invited)
 		{
-			if (!instance.checkMark.gameObject.activeSelf) instance.checkMark.gameObject.SetActive(true);
-			if (instance.buttonText.gameObject.activeSelf) instance.buttonText.gameObject.SetActive(false);
+			if (!friendIndex.checkMark.gameObject.activeSelf) friendIndex.checkMark.gameObject.SetActive(true);
+			if (friendIndex.buttonText.gameObject.activeSelf) friendIndex.buttonText.gameObject.SetActive(false);
 			// Clearing the messages makes the row untappable.
-			instance.button.sendObjects.Clear();
+			friendIndex.button.sendObjects.Clear();
 		}
 
 		// Placed by i, so a skipped duplicate leaves a 120-unit gap.
-		instance.transform.localPosition = friendIndexOriginal.transform.localPosition + Vector3.down * i * 120f;
-		instance.icon.material = SimpleFacebookManager.instance.friendIconMaterialList[i];
-		friendIndexList.Add(instance);
+		friendIndex.transform.localPosition = friendIndexOriginal.transform.localPosition + Vector3.down * i * 120f;
+		friendIndex.icon.material = SimpleFacebookManager.instance.friendIconMaterialList[i];
+		friendIndexList.Add(friendIndex);
 	}
 	
 	

@@ -87,8 +87,7 @@ public class GiftWinodw : MonoBehaviour
 		
 		// ----- New Label処理 ----- 
 		var existPresent = (indexList.Count > 0); // プレゼントが存在する
-		var flag = newLabel.gameObject.activeSelf;
-		if(flag != existPresent) 
+		if(newLabel.gameObject.activeSelf != existPresent) 
 			newLabel.gameObject.SetActive(existPresent);
 		
 		if(indexList.Count>0){PlayerPrefs.SetInt("plesentIconActive",1);}

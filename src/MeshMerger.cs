@@ -13,9 +13,9 @@ public class MeshMerger : MonoBehaviour {
 		//登録していない場合、ここでやってしまう
 		if(meshFilters.Length == 0) {
 			meshFilters = new MeshFilter[comps.Length];
-			int cnt = 0;
+			int filterIndex = 0;
 			foreach(MeshFilter comp in comps) {
-				meshFilters[cnt++] = comp;
+				meshFilters[filterIndex++] = comp;
 			}
 		}
 
@@ -53,10 +53,10 @@ public class MeshMerger : MonoBehaviour {
 		int boneOffset = 0;
 		
 		foreach(MeshFilter meshFilter in meshFilters) {
-			foreach(int idx in meshFilter.mesh.triangles) {
+			foreach(int vertexIndex in meshFilter.mesh.triangles) {
 				// Indices shift by the vertices already copied: a second mesh after a 24-vertex
 				// mesh has index 0 become 24.
-				triangles[triangleOffset++] = idx + vertexOffset;
+				triangles[triangleOffset++] = vertexIndex + vertexOffset;
 			}
 
 			bones[boneOffset] = meshFilter.transform;
@@ -97,9 +97,9 @@ public class MeshMerger : MonoBehaviour {
 		//------------------------------------------------------------ 
 		// Create SkinnedMeshRenderer 
 		//------------------------------------------------------------ 
-		SkinnedMeshRenderer smr = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
-		smr.sharedMesh	= mesh;
-		smr.bones		= bones;
+		SkinnedMeshRenderer skinnedMeshRenderer = gameObject.AddComponent(typeof(SkinnedMeshRenderer)) as SkinnedMeshRenderer;
+		skinnedMeshRenderer.sharedMesh	= mesh;
+		skinnedMeshRenderer.bones		= bones;
 		// Expects a Renderer on this object after the renderer is added.
 		renderer.material = material;
 	}

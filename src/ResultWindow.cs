@@ -169,17 +169,17 @@ public class ResultWindow : MonoBehaviour
 		{
 			// With no ad entry the defaults are a 10% interstitial, then a second roll of 0 to 89
 			// below 10.
-			int i = 10;
+			int defaultPercentage = 10;
 
 			// インタースティシャル広告が登録されていたら.
 			if (InterstitialAdManager.Instance != null)
 			{
-				if(UnityEngine.Random.Range(0, 100) < i)
+				if(UnityEngine.Random.Range(0, 100) < defaultPercentage)
 				{
 					// インタースティシャル広告の表示.
 					InterstitialAdManager.Instance.AutoShowCreate();
 				}
-				else if(UnityEngine.Random.Range(0, 100-i) < i)
+				else if(UnityEngine.Random.Range(0, 100-defaultPercentage) < defaultPercentage)
 				{
 					ExchangerPluginAndroid.ShowFullScreen(false, false);
 				}

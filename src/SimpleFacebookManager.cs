@@ -139,12 +139,12 @@ public class SimpleFacebookManager : MonoBehaviour {
 	void Login_FriendGraphRequest (string error, object result) {
 		if (string.IsNullOrEmpty(error) && result != null) {
 			string tempJson = JsonFx.Json.JsonWriter.Serialize(result);
-			Attribute _attribute = JsonFx.Json.JsonReader.Deserialize<Attribute>(tempJson);
+			Attribute friendGraph = JsonFx.Json.JsonReader.Deserialize<Attribute>(tempJson);
 			
-			Material _material = new Material(friendIconMaterialOriginal);
-			friendIconMaterialList.Add(_material);
+			Material iconMaterial = new Material(friendIconMaterialOriginal);
+			friendIconMaterialList.Add(iconMaterial);
 			
-			friendsGraph.Add(_attribute);
+			friendsGraph.Add(friendGraph);
 		}
 		
 		if (friendCounter < userGraph.friends.data.Length) {

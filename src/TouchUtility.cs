@@ -25,9 +25,9 @@ public class TouchUtility : MonoBehaviour {
 	
 	public bool GetClick(){
 		// Reading the click clears it, so each tap is reported to one poll only.
-		bool copy = isClick;
+		bool clicked = isClick;
 		isClick = false;
-		return copy;
+		return clicked;
 	}
 	
 	void OnClick(){
@@ -43,7 +43,7 @@ public class TouchUtility : MonoBehaviour {
 			Global.scene.SceneChange(scene);
 			return;
 		}
-		if(sendGameObject != null && sendGameObject != null){
+		if(sendGameObject != null){
 			for(int i = 0; i < sendGameObject.Length; i++){
 				if(sendGameObject[i] != null && sendGameObject[i].gameObject && !string.IsNullOrEmpty(sendGameObject[i].methodName)){
 					// Passes this component so receivers can read index and name.

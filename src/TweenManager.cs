@@ -56,9 +56,9 @@ public class TweenManager : MonoBehaviour
 	/// <summary>
 	/// Walks all descendants depth-first and plays each particle system, but not this object's own.
 	/// </summary>
-	public void OnActiveParticleAllPlayRoop(GameObject gameObject) {
-		for (int i = 0; i < gameObject.transform.childCount; i++) {
-			Transform child = gameObject.transform.GetChild(i);
+	public void OnActiveParticleAllPlayRoop(GameObject parent) {
+		for (int i = 0; i < parent.transform.childCount; i++) {
+			Transform child = parent.transform.GetChild(i);
 
 			if (child != null)
 			{
@@ -79,17 +79,17 @@ public class TweenManager : MonoBehaviour
 	/// <summary>
 	/// Children are visited before their own TweenManager, so the deepest tweens start first.
 	/// </summary>
-	public void OnActiveTweenAllRoop(GameObject gameObject) {
-		for (int i = 0; i < gameObject.transform.childCount; i++) {
-			Transform child = gameObject.transform.GetChild(i);
+	public void OnActiveTweenAllRoop(GameObject parent) {
+		for (int i = 0; i < parent.transform.childCount; i++) {
+			Transform child = parent.transform.GetChild(i);
 			
 			if (child != null)
 			{
 				OnActiveTweenAllRoop(child.gameObject);
-				TweenManager tm = child.GetComponent<TweenManager>();
-				if(tm!= null)
+				TweenManager childTweenManager = child.GetComponent<TweenManager>();
+				if(childTweenManager!= null)
 				{
-					tm.OnActiveAll();
+					childTweenManager.OnActiveAll();
 				}
 			}
 		}
@@ -103,9 +103,9 @@ public class TweenManager : MonoBehaviour
 	/// Skipped by setting duration to 0, so an enabled tween finishes on its next update; the root
 	/// itself is not skipped.
 	/// </summary>
-	public static void TweenSkipAllRoop(GameObject gameObject) {
-		for (int i = 0; i < gameObject.transform.childCount; i++) {
-			Transform child = gameObject.transform.GetChild(i);
+	public static void TweenSkipAllRoop(GameObject parent) {
+		for (int i = 0; i < parent.transform.childCount; i++) {
+			Transform child = parent.transform.GetChild(i);
 			
 			if (child != null) {
 				TweenSkipAllRoop(child.gameObject);
@@ -124,14 +124,14 @@ public class TweenManager : MonoBehaviour
 		}
 
 		// Only the first TweenScale on each transform is skipped.
-		TweenScale ts = transform.GetComponent<TweenScale>();
-		if (ts == null)
+		TweenScale tweenScale = transform.GetComponent<TweenScale>();
+		if (tweenScale == null)
 		{
 			return;
 		}
 		else
 		{
-			ts.duration = 0;
+			tweenScale.duration = 0;
 		}
 	}
 
@@ -142,14 +142,14 @@ public class TweenManager : MonoBehaviour
 			return;
 		}
 		
-		TweenPosition tp = transform.GetComponent<TweenPosition>();
-		if (tp == null)
+		TweenPosition tweenPosition = transform.GetComponent<TweenPosition>();
+		if (tweenPosition == null)
 		{
 			return;
 		}
 		else
 		{
-			tp.duration = 0;
+			tweenPosition.duration = 0;
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace ObveZa.Android
 		/// <summary>
 		/// ダイアログを開く
 		/// </summary>
-		public void Open(string positiveText, string positiveGameObject, string positivelMethod,
+		public void Open(string positiveText, string positiveGameObject, string positiveMethod,
 			string parameter, string neutralText, string negativeText, string neutralURL)
 		{
 			// Without a plugin the call is skipped silently, as happens off Android.
@@ -32,7 +32,7 @@ namespace ObveZa.Android
 			{
 				CallStaticAction("Open",
 					spotID, apiKey,
-					positiveText, positiveGameObject, positivelMethod, parameter, 
+					positiveText, positiveGameObject, positiveMethod, parameter, 
 					neutralText, negativeText, neutralURL);
 			}
 		}
