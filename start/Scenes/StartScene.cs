@@ -65,8 +65,8 @@ namespace Start
 		private static void BuildMainManager(GameObject system)
 		{
 			GameObject main = Kit.Obj("MainManager", system);
-			// The BGM loops: one play lasts as long as the game runs.
-			main.AddComponent<AudioSource>().clipLength = float.MaxValue;
+			// The BGM loops until it is stopped.
+			main.AddComponent<AudioSource>().loop = true;
 			MainManager mainManager = main.AddComponent<MainManager>();
 			GameObject save = Kit.Obj("SaveData", system);
 			SaveData saveData = save.AddComponent<SaveData>();

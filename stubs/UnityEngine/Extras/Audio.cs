@@ -1,12 +1,15 @@
 // Stand-in for Unity's UnityEngine.AudioSource: nothing is heard and nothing is printed. A sound counts
-// as playing from Play/PlayDelayed until clipLength seconds of unscaled time (Time.realtimeSinceStartup)
-// after its (delayed) start, so isPlaying checks behave as with a short clip.
+// as playing from Play/PlayDelayed until it is stopped if it loops, else until ClipLength seconds of
+// unscaled time (Time.realtimeSinceStartup) after its (delayed) start, so isPlaying checks behave as with
+// a short clip.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
 		[SerializeField] private float sourcePitch = 1f;
-		[SerializeField] private float sourceClipLength = 0.5f;
+		[SerializeField] private bool sourceLoop;
+		/// <summary>Seconds one play of a clip lasts.</summary>
+		private const float ClipLength = 0.5f;
 		private bool playing;
 		private float playStart;
 
@@ -16,18 +19,17 @@ namespace UnityEngine
 			set { sourcePitch = value; }
 		}
 
-		/// <summary>Seconds one play lasts (the clip's length; a scene builder may set it).</summary>
-		public float clipLength
+		public bool loop
 		{
-			get { return sourceClipLength; }
-			set { sourceClipLength = value; }
+			get { return sourceLoop; }
+			set { sourceLoop = value; }
 		}
 
 		public bool isPlaying
 		{
 			get
 			{
-				return playing && Time.realtimeSinceStartup < playStart + sourceClipLength;
+				return playing && (sourceLoop || Time.realtimeSinceStartup < playStart + ClipLength);
 			}
 		}
 
