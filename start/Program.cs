@@ -49,29 +49,29 @@ namespace Start
 		/// </summary>
 		public bool Run(string line)
 		{
-			string[] w = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-			if (w.Length == 0 || w[0].StartsWith("#"))
+			string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#"))
 			{
 				return true;
 			}
 			output.WriteLine("> " + line.Trim());
-			switch (w[0])
+			switch (words[0])
 			{
 			case "frames":
-				Frames(w.Length > 1 ? int.Parse(w[1]) : 1);
+				Frames(words.Length > 1 ? int.Parse(words[1]) : 1);
 				break;
 			case "wait":
 				Wait();
 				break;
 			case "click":
-				Click(Arg(w, 1));
+				Click(Arg(words, 1));
 				break;
 			case "send":
-				Send(Arg(w, 1), Arg(w, 2), w.Length > 3 ? string.Join(" ", w, 3, w.Length - 3) : null);
+				Send(Arg(words, 1), Arg(words, 2), words.Length > 3 ? string.Join(" ", words, 3, words.Length - 3) : null);
 				break;
 			case "down":
 			case "move":
-				Input.SetMousePosition(new Vector3(float.Parse(Arg(w, 1)), float.Parse(Arg(w, 2)), 0));
+				Input.SetMousePosition(new Vector3(float.Parse(Arg(words, 1)), float.Parse(Arg(words, 2)), 0));
 				Input.SetMouseButton(true);
 				Frames(1);
 				break;
@@ -80,11 +80,11 @@ namespace Start
 				Frames(1);
 				break;
 			case "key":
-				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(w, 1), true));
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(words, 1), true));
 				Frames(1);
 				break;
 			case "show":
-				Show.Print(output, w.Length > 1 ? w[1] : null);
+				Show.Print(output, words.Length > 1 ? words[1] : null);
 				break;
 			case "pause":
 				EngineHost.ApplicationPause(true);
@@ -94,14 +94,14 @@ namespace Start
 				Frames(1);
 				break;
 			case "seed":
-				UnityEngine.Random.seed = int.Parse(Arg(w, 1));
+				UnityEngine.Random.seed = int.Parse(Arg(words, 1));
 				break;
 			case "quit":
 				EngineHost.ApplicationQuit();
 				output.WriteLine("[Start] quit");
 				return false;
 			default:
-				output.WriteLine("[Start] unknown command: " + w[0]);
+				output.WriteLine("[Start] unknown command: " + words[0]);
 				break;
 			}
 			if (EngineHost.QuitRequested)
@@ -113,13 +113,13 @@ namespace Start
 			return true;
 		}
 
-		private static string Arg(string[] w, int i)
+		private static string Arg(string[] words, int i)
 		{
-			if (w.Length <= i)
+			if (words.Length <= i)
 			{
-				throw new ArgumentException("missing argument " + i + " of " + w[0]);
+				throw new ArgumentException("missing argument " + i + " of " + words[0]);
 			}
-			return w[i];
+			return words[i];
 		}
 
 		public void Frames(int n)

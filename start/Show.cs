@@ -71,15 +71,15 @@ namespace Start
 				{
 					continue;
 				}
-				string n = c.GetType().Name;
+				string componentName = c.GetType().Name;
 				Behaviour b = c as Behaviour;
 				Collider collider = c as Collider;
 				Renderer renderer = c as Renderer;
 				if ((b != null && !b.enabled) || (collider != null && !collider.enabled) || (renderer != null && !renderer.enabled))
 				{
-					n += "(off)";
+					componentName += "(off)";
 				}
-				names.Add(n);
+				names.Add(componentName);
 				UILabel label = c as UILabel;
 				if (label != null)
 				{

@@ -17,30 +17,30 @@ namespace Tests
 		[Fact]
 		public void TapFadesToBlackSwitchesBodiesAndFadesBackWithTheSpinnerTurning()
 		{
-			string[] s = Shows(StartRunner.Run("wait\nclick StartButton\nframes 4\nshow\nframes 4\nshow\nframes 11\nshow\nwait\nshow\nquit\n", scene: Switcher));
+			string[] shows = Shows(StartRunner.Run("wait\nclick StartButton\nframes 4\nshow\nframes 4\nshow\nframes 11\nshow\nwait\nshow\nquit\n", scene: Switcher));
 			// Fading out: the title body stays, the overlay darkens over real time, the spinner turns.
-			Assert.Contains("Background (320,480) scale=640,960 sprite=black alpha=0.27 [UISprite]", s[1]);
-			Assert.Contains("Spinner (580,60) angle=264 sprite=loading [UISprite, ProgressBar]", s[1]);
-			Assert.Contains("TitleBody", s[1]);
-			Assert.Contains("alpha=0.53", s[2]);
-			Assert.Contains("Spinner (580,60) angle=216", s[2]);
+			Assert.Contains("Background (320,480) scale=640,960 sprite=black alpha=0.27 [UISprite]", shows[1]);
+			Assert.Contains("Spinner (580,60) angle=264 sprite=loading [UISprite, ProgressBar]", shows[1]);
+			Assert.Contains("TitleBody", shows[1]);
+			Assert.Contains("alpha=0.53", shows[2]);
+			Assert.Contains("Spinner (580,60) angle=216", shows[2]);
 			// At full black the game body replaced the title body and the fade back in has begun.
-			Assert.Contains("GameBody (320,480) [CommonBase]", s[3]);
-			Assert.DoesNotContain("TitleBody", s[3]);
-			Assert.Matches("Background \\(320,480\\) scale=640,960 sprite=black alpha=0\\.[0-9]+ \\[UISprite\\]", s[3]);
+			Assert.Contains("GameBody (320,480) [CommonBase]", shows[3]);
+			Assert.DoesNotContain("TitleBody", shows[3]);
+			Assert.Matches("Background \\(320,480\\) scale=640,960 sprite=black alpha=0\\.[0-9]+ \\[UISprite\\]", shows[3]);
 			// Done: the loader is gone and only the game body shows.
-			Assert.DoesNotContain("Load", s[4]);
-			Assert.Contains("BackButton (320,380) text=\"Back\" [BoxCollider, UILabel, TouchUtility]", s[4]);
-			Assert.DoesNotContain("[Error]", s[4]);
+			Assert.DoesNotContain("Load", shows[4]);
+			Assert.Contains("BackButton (320,380) text=\"Back\" [BoxCollider, UILabel, TouchUtility]", shows[4]);
+			Assert.DoesNotContain("[Error]", shows[4]);
 		}
 
 		[Fact]
 		public void ParkedBodyComesBackAtFullScaleAndTheOtherIsParked()
 		{
-			string[] s = Shows(StartRunner.Run("wait\nclick StartButton\nwait\nclick BackButton\nwait\nshow\nquit\n", scene: Switcher));
-			Assert.Contains("TitleBody (320,480) [CommonBase]", s[1]);
-			Assert.DoesNotContain("GameBody", s[1]);
-			Assert.DoesNotContain("Load", s[1]);
+			string[] shows = Shows(StartRunner.Run("wait\nclick StartButton\nwait\nclick BackButton\nwait\nshow\nquit\n", scene: Switcher));
+			Assert.Contains("TitleBody (320,480) [CommonBase]", shows[1]);
+			Assert.DoesNotContain("GameBody", shows[1]);
+			Assert.DoesNotContain("Load", shows[1]);
 		}
 
 		[Fact]
@@ -64,12 +64,12 @@ namespace Tests
 		[Fact]
 		public void MeshMergerMergesTheChildMeshesIntoOneSkinnedMesh()
 		{
-			string[] s = Shows(StartRunner.Run("show Merger\nsend Merger Regist\nshow Merger\nquit\n", scene: "ExampleMeshMerger"));
-			Assert.Contains("Merger (320,480) [MeshMerger]", s[1]);
-			Assert.Contains("Merger (320,480) vertices=12 bones=3 [MeshMerger, SkinnedMeshRenderer]", s[2]);
-			Assert.Contains("Part3 (470,480) [MeshFilter, MeshRenderer]", s[2]);
+			string[] shows = Shows(StartRunner.Run("show Merger\nsend Merger Regist\nshow Merger\nquit\n", scene: "ExampleMeshMerger"));
+			Assert.Contains("Merger (320,480) [MeshMerger]", shows[1]);
+			Assert.Contains("Merger (320,480) vertices=12 bones=3 [MeshMerger, SkinnedMeshRenderer]", shows[2]);
+			Assert.Contains("Part3 (470,480) [MeshFilter, MeshRenderer]", shows[2]);
 			// Shifted triangle indices that ran past the merged vertices would be refused with an error.
-			Assert.DoesNotContain("[Error]", s[2]);
+			Assert.DoesNotContain("[Error]", shows[2]);
 		}
 	}
 }

@@ -41,7 +41,7 @@ namespace Tests
 			return dir;
 		}
 
-		private static string Server(GameServer server)
+		private static string Address(GameServer server)
 		{
 			return "http://127.0.0.1:" + server.Port;
 		}
@@ -64,7 +64,7 @@ namespace Tests
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
 			string output = StartRunner.Run(ToRanking + "show DragPanel\nshow SelfRank\nclick WorldTab\nwait\nshow DragPanel\n"
 				+ "click AllTab\nwait\nshow DragPanel\nclick YesterdayTab\nwait\nshow DragPanel\nclick LocalTab\nwait\nshow DragPanel\n"
-				+ "click StarTab\nwait\nshow DragPanel\nquit\n", PlayedData(4, "3700", 4200, 0, 9500), Server(server));
+				+ "click StarTab\nwait\nshow DragPanel\nquit\n", PlayedData(4, "3700", 4200, 0, 9500), Address(server));
 			string star = After(output, "show DragPanel");
 			Assert.Contains("text=\"Hana\"", star);
 			Assert.Contains("text=\"★9\"", star);
@@ -91,13 +91,13 @@ namespace Tests
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
 			string data = StartRunner.NewDataDir();
 			string output = StartRunner.Run(ToRanking + "show NameWindow\nsend NameWindowInput set_text Alice\nclick NameWindowOKButton\nwait\n"
-				+ "show NameField\nsend NameInput set_text Bob\nclick NameOKButton\nwait\nclick WorldTab\nquit\n", data, Server(server));
+				+ "show NameField\nsend NameInput set_text Bob\nclick NameOKButton\nwait\nclick WorldTab\nquit\n", data, Address(server));
 			Assert.Contains("名前を入力してください", After(output, "show NameWindow"));
 			Assert.Contains("NameText (290,60) text=\"Alice\"", After(output, "show NameField"));
 			string[] names = server.Requests.Where(r => r.Endpoint == "user/updateUserStatus").Select(r => r.Form["user_name"]).ToArray();
 			Assert.Equal(new[] { "Player", "Alice", "Bob" }, names.Distinct());
 			// Saved at once, and the first-visit window does not ask again.
-			string again = StartRunner.Run(ToRanking + "show NameInputWindow\nshow NameField\nquit\n", data, Server(server));
+			string again = StartRunner.Run(ToRanking + "show NameInputWindow\nshow NameField\nquit\n", data, Address(server));
 			Assert.DoesNotContain("NameWindow (", After(again, "show NameInputWindow"));
 			Assert.Contains("input=\"Bob\"", again);
 		}
@@ -121,11 +121,11 @@ namespace Tests
 			using (var http = new HttpClient())
 			{
 				var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "device_id", "player-1" }, { "user_value04", "30" } });
-				Assert.True(http.PostAsync(Server(server) + "/jewels10freeweb/rest/battle/insertEventUserScore", form).Result.IsSuccessStatusCode);
+				Assert.True(http.PostAsync(Address(server) + "/jewels10freeweb/rest/battle/insertEventUserScore", form).Result.IsSuccessStatusCode);
 			}
 			string output = StartRunner.Run("wait\nsend SceneManager2 Load Event\nwait\nshow EventRankingList\nclick GiftTab\nwait\n"
 				+ "show RewardWindow\nclick HowToTab\nwait\nshow InformationWindow\nshow EventRankingList\nclick EventBackButton\nwait\nquit\n",
-				dir, Server(server));
+				dir, Address(server));
 			string ranking = After(output, "show EventRankingList");
 			Assert.Contains("現在の順位 : [2222FF]1位", ranking);
 			Assert.Contains("text=\"★30\"", ranking);
@@ -152,12 +152,12 @@ namespace Tests
 			Assert.Matches("Clear stage\" \\[UILabel\\]\\n\\s+RecordValueText \\S+ text=\"3\"", records);
 			Assert.Contains("text=\"9000\"", records);
 			string trophies = After(output, "click TrophyTab");
-			Assert.Null(Record(output, trophies, "1 hour play"));
-			Assert.Equal("0.3", Record(output, trophies, "3 hour play"));
-			Assert.Null(Record(output, trophies, "5 logins"));
-			Assert.Equal("0.3", Record(output, trophies, "10 logins"));
-			Assert.Null(Record(output, trophies, "3 stage clear"));
-			Assert.Equal("0.3", Record(output, trophies, "5 stage clear"));
+			Assert.Null(TrophyAlpha(output, trophies, "1 hour play"));
+			Assert.Equal("0.3", TrophyAlpha(output, trophies, "3 hour play"));
+			Assert.Null(TrophyAlpha(output, trophies, "5 logins"));
+			Assert.Equal("0.3", TrophyAlpha(output, trophies, "10 logins"));
+			Assert.Null(TrophyAlpha(output, trophies, "3 stage clear"));
+			Assert.Equal("0.3", TrophyAlpha(output, trophies, "5 stage clear"));
 			Assert.DoesNotContain("RecordWindow (", trophies);
 			// Each list stretches its own drag collider, and trophy rows are spaced by the trophy row height.
 			Assert.Contains("RecordDragCollider (320,480) scale=600,604", records);
@@ -168,11 +168,11 @@ namespace Tests
 		/// <summary>
 		/// The alpha shown on a trophy's icon (null when drawn in full).
 		/// </summary>
-		private static string Record(string output, string block, string title)
+		private static string TrophyAlpha(string output, string block, string title)
 		{
-			var m = System.Text.RegularExpressions.Regex.Match(block, "TrophyIcon [^\\n]*?(alpha=(\\S+) )?\\[UISprite\\]\\n\\s+TrophyTitleText \\S+ text=\"" + title + "\"");
-			Assert.True(m.Success, title);
-			return m.Groups[2].Success ? m.Groups[2].Value : null;
+			var match = System.Text.RegularExpressions.Regex.Match(block, "TrophyIcon [^\\n]*?(alpha=(\\S+) )?\\[UISprite\\]\\n\\s+TrophyTitleText \\S+ text=\"" + title + "\"");
+			Assert.True(match.Success, title);
+			return match.Groups[2].Success ? match.Groups[2].Value : null;
 		}
 
 		[Fact]
@@ -182,7 +182,7 @@ namespace Tests
 			string data = StartRunner.NewDataDir();
 			string output = StartRunner.Run("wait\nsend FacebookWindow OpenFriendWindow\nwait\nshow FriendWindow\nclick InviteButton\nwait\n"
 				+ "click InviteButton\nwait\nshow FriendWindow\nsend FriendWindow Close\nsend SimpleFacebookManager Logout\nwait\n"
-				+ "send FacebookWindow OpenFriendWindow\nwait\nshow FriendWindow\nquit\n", data, Server(server));
+				+ "send FacebookWindow OpenFriendWindow\nwait\nshow FriendWindow\nquit\n", data, Address(server));
 			string friends = After(output, "show FriendWindow");
 			Assert.Contains("text=\"Friend One\"", friends);
 			Assert.Contains("text=\"Friend Two\"", friends);

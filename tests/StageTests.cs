@@ -42,7 +42,7 @@ namespace Tests
 		/// </summary>
 		internal sealed class Session : IDisposable
 		{
-			private readonly Process p;
+			private readonly Process process;
 
 			public Session(string server = "http://127.0.0.1:1")
 			{
@@ -50,18 +50,18 @@ namespace Tests
 				info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Start.dll"));
 				info.Environment["GAME_DATA_DIR"] = StartRunner.NewDataDir();
 				info.Environment["GAME_SERVER"] = server;
-				p = Process.Start(info);
-				p.ErrorDataReceived += (s, e) => { };
-				p.BeginErrorReadLine();
+				process = Process.Start(info);
+				process.ErrorDataReceived += (s, e) => { };
+				process.BeginErrorReadLine();
 			}
 
 			public string Run(string commands)
 			{
-				p.StandardInput.Write(commands.Replace("\r", "") + "\nshow EndOfAnswer\n");
-				p.StandardInput.Flush();
+				process.StandardInput.Write(commands.Replace("\r", "") + "\nshow EndOfAnswer\n");
+				process.StandardInput.Flush();
 				var sb = new StringBuilder();
 				string line;
-				while ((line = p.StandardOutput.ReadLine()) != null && line != "(no active object named EndOfAnswer)")
+				while ((line = process.StandardOutput.ReadLine()) != null && line != "(no active object named EndOfAnswer)")
 				{
 					sb.Append(line).Append('\n');
 				}
@@ -94,21 +94,21 @@ namespace Tests
 
 			public void Dispose()
 			{
-				p.StandardInput.Write("quit\n");
-				p.StandardInput.Close();
-				if (!p.WaitForExit(60000))
+				process.StandardInput.Write("quit\n");
+				process.StandardInput.Close();
+				if (!process.WaitForExit(60000))
 				{
-					p.Kill();
+					process.Kill();
 				}
-				p.Dispose();
+				process.Dispose();
 			}
 		}
 
 		[Fact]
 		public void StageRecordLaysOutTheBoardAndTheHintedDragSwapsReleasesAndCountsAMove()
 		{
-			using var s = new Session();
-			string output = s.Run(ToStage(8) + "show Board\nshow HUD");
+			using var game = new Session();
+			string output = game.Run(ToStage(8) + "show Board\nshow HUD");
 			string layout = StageData.Get(7, StageData.DataOffset.Layout);
 			for (int c = 0; c < 9; c++)
 			{
@@ -119,8 +119,8 @@ namespace Tests
 			}
 			Assert.Contains("RestTouch (320,920) text=\"" + StageData.Get(7, StageData.DataOffset.TouchTotal) + "\"", output);
 			Assert.Matches("MissionPlate .*\n.*\n.*text=\"x" + layout.Count(ch => "124578ef".Contains(ch)) + "\"", output);
-			Assert.True(s.PlayHint());
-			output = s.Run("show RestTouch\nshow Score");
+			Assert.True(game.PlayHint());
+			output = game.Run("show RestTouch\nshow Score");
 			Assert.Contains("RestTouch (320,920) text=\"24\"", output);
 			Assert.DoesNotContain("Number (520,920) text=\"0\"", output);
 		}
@@ -142,16 +142,16 @@ namespace Tests
 		public void StageOneTalksTeachesClearsWithStarsSavedAndLeadsToStageTwo()
 		{
 			using var server = GameServer.Start(0, null, null, TextWriter.Null);
-			using var s = new Session("http://127.0.0.1:" + server.Port);
-			string output = s.Run(ToStage(1) + "show TalkEvent");
+			using var game = new Session("http://127.0.0.1:" + server.Port);
+			string output = game.Run(ToStage(1) + "show TalkEvent");
 			Assert.Contains("Face (160,780) sprite=chara_user", output);
 			Assert.Contains("text=\"ここが噂の財宝が隠されている\\nという南国列島か\"", output);
-			output = s.Run("click InformationOKButton\nclick TalkOKButton\nclick TalkOKButton\nclick TalkOKButton\nframes 2\nshow TalkEvent\nshow Tutorial\nshow Missions");
+			output = game.Run("click InformationOKButton\nclick TalkOKButton\nclick TalkOKButton\nclick TalkOKButton\nframes 2\nshow TalkEvent\nshow Tutorial\nshow Missions");
 			Assert.Contains("(no active object named TalkEvent)", output);
 			Assert.Contains("text=\"敵が倒れるまで\\n色を3つそろえよう\"", output);
 			Assert.Contains("MissionEnemy (120,810)", output);
-			s.PlayToResult();
-			output = s.Run("frames 120\nshow ResultWindow\nshow Score");
+			game.PlayToResult();
+			output = game.Run("frames 120\nshow ResultWindow\nshow Score");
 			Assert.Contains("ClearLogo (320,780) sprite=logo_clear [UISprite]", output);
 			Assert.Contains("star_3 (200,580)", output);
 			Assert.Contains("RetryLogo (220,280) sprite=logo_20", output);
@@ -159,7 +159,7 @@ namespace Tests
 			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
 			Assert.Contains(server.Requests, r => r.Endpoint == "history/insertUserAction" && r.Form["action_category"] == "4" && r.Form["action_state02"] == "3");
 			Assert.Contains(server.Requests, r => r.Endpoint == "user/loadIncentiveFlgResource" && r.Form["disp_type"] == "2");
-			output = s.Run("click RetryButton\nwait\nshow 001\nframes 100\nclick PlayButton\nwait\nshow StageNumber\nshow Tutorial");
+			output = game.Run("click RetryButton\nwait\nshow 001\nframes 100\nclick PlayButton\nwait\nshow StageNumber\nshow Tutorial");
 			Assert.Contains("Star3 (140,450) sprite=star", output);
 			Assert.Contains("StageNumber (120,920) text=\"2\"", output);
 			Assert.Contains("text=\"後ろのパネルを壊そう\"", output);
@@ -270,21 +270,21 @@ namespace Tests
 		[Fact]
 		public void EndlessScoreIsKeptAsTheEndlessScoreAndTheResultOpensAndClosesEachTime()
 		{
-			using var s = new Session();
-			s.Run("wait\nsend SceneManager2 Load ModeSelect\nwait\nclick EndlessButton\nwait\nframes 30");
-			Assert.True(s.PlayHint());
-			string output = s.Run("frames 60\nshow Score\nclick EndButton\nframes 60\nshow ResultWindow\nclick ResultCloseButton\nframes 10\nshow ResultWindow");
+			using var game = new Session();
+			game.Run("wait\nsend SceneManager2 Load ModeSelect\nwait\nclick EndlessButton\nwait\nframes 30");
+			Assert.True(game.PlayHint());
+			string output = game.Run("frames 60\nshow Score\nclick EndButton\nframes 60\nshow ResultWindow\nclick ResultCloseButton\nframes 10\nshow ResultWindow");
 			string score = Regex.Match(output, "Number \\(520,920\\) text=\"(\\d+)\"").Groups[1].Value;
 			Assert.NotEqual("0", score);
 			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
 			Assert.Contains("(no active object named ResultWindow)", output);
 			// Play goes on, and a second end opens the result again, in full, with the new score.
-			Assert.True(s.PlayHint());
-			output = s.Run("frames 60\nclick EndButton\nframes 60\nshow ResultWindow\nshow Score");
+			Assert.True(game.PlayHint());
+			output = game.Run("frames 60\nclick EndButton\nframes 60\nshow ResultWindow\nshow Score");
 			score = Regex.Match(output, "Number \\(520,920\\) text=\"(\\d+)\"").Groups[1].Value;
 			Assert.Contains("ResultInner (320,480) [Window]", output);
 			Assert.Contains("ResultScore (360,480) text=\"" + score + "\"", output);
-			output = s.Run("click ResultCloseButton\nframes 10\nclick MenuButton\nframes 20\nclick MenuBackButton\nwait\nclick EndlessButton\nwait\nframes 30\nshow Score");
+			output = game.Run("click ResultCloseButton\nframes 10\nclick MenuButton\nframes 20\nclick MenuBackButton\nwait\nclick EndlessButton\nwait\nframes 30\nshow Score");
 			Assert.Contains("Number (520,920) text=\"" + score + "\"", output);
 		}
 

@@ -32,14 +32,14 @@ namespace Tests
 			}
 			info.Environment["GAME_DATA_DIR"] = dataDir ?? NewDataDir();
 			info.Environment["GAME_SERVER"] = server;
-			using Process p = Process.Start(info);
-			var error = p.StandardError.ReadToEndAsync();
-			p.StandardInput.Write(commands.Replace("\r", ""));
-			p.StandardInput.Close();
-			string output = p.StandardOutput.ReadToEnd();
-			if (!p.WaitForExit(120000))
+			using Process process = Process.Start(info);
+			var error = process.StandardError.ReadToEndAsync();
+			process.StandardInput.Write(commands.Replace("\r", ""));
+			process.StandardInput.Close();
+			string output = process.StandardOutput.ReadToEnd();
+			if (!process.WaitForExit(120000))
 			{
-				p.Kill();
+				process.Kill();
 				throw new TimeoutException(output);
 			}
 			return output + error.Result;

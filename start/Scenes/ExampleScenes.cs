@@ -102,8 +102,8 @@ namespace Start
 		{
 			Kit.Root();
 			GameObject merger = Kit.Obj("Merger");
-			MeshMerger mm = merger.AddComponent<MeshMerger>();
-			mm.meshFilters = new MeshFilter[3];
+			MeshMerger meshMerger = merger.AddComponent<MeshMerger>();
+			meshMerger.meshFilters = new MeshFilter[3];
 			for (int i = 0; i < 3; i++)
 			{
 				GameObject part = Kit.Obj("Part" + (i + 1), merger, -150 + 150 * i, 0);
@@ -118,7 +118,7 @@ namespace Start
 				Material material = new Material();
 				material.name = "block" + (i + 1);
 				part.AddComponent<MeshRenderer>().material = material;
-				mm.meshFilters[i] = filter;
+				meshMerger.meshFilters[i] = filter;
 			}
 		}
 	}

@@ -284,8 +284,8 @@ namespace Start
 			buyWindow.text2 = Kit.Label(confirm.gameObject, "AskText", "", 0, -20);
 			Kit.Label(Kit.Button(confirm.gameObject, "DiamondBuyCancelButton", confirm.gameObject, "Close", "", null, 100, -150).gameObject, "Label", "Cancel");
 			DiamondShop prices = go.AddComponent<DiamondShop>();
-			UILabel[] labels = new UILabel[6];
-			for (int i = 0; i < 6; i++)
+			UILabel[] labels = new UILabel[DiamondPacks.Length];
+			for (int i = 0; i < DiamondPacks.Length; i++)
 			{
 				GameObject pack = Kit.Obj("DiamondPack" + (i + 1), go, 0, 200 - 70 * i);
 				pack.AddComponent<BoxCollider>();
@@ -475,25 +475,25 @@ namespace Start
 			GameObject filter = Kit.Obj("ResultFilter", root);
 			Kit.Sprite(filter, "Black", "black").alpha = 0.5f;
 			GameObject resultObj = Kit.Obj("ResultWindow", root, 0, 0);
-			ResultWindow rw = resultObj.AddComponent<ResultWindow>();
-			rw.Filter = filter;
-			rw.score = score;
+			ResultWindow resultWindow = resultObj.AddComponent<ResultWindow>();
+			resultWindow.Filter = filter;
+			resultWindow.score = score;
 			parts.resultLogo = Kit.Sprite(resultObj, "ResultLogo", "", 0, 300);
 			parts.clearLogo = Kit.Sprite(resultObj, "ClearLogo", "logo_clear", 0, 300);
 			parts.gameOverLogo = Kit.Sprite(resultObj, "GameOverLogo", "logo_gameover", 0, 300);
-			rw.resultLogo = parts.resultLogo;
+			resultWindow.resultLogo = parts.resultLogo;
 			GameObject inner = Kit.Obj("ResultInner", resultObj);
 			Window window = inner.AddComponent<Window>();
 			window.openCloseTime = 0.3f;
-			rw.window = window;
+			resultWindow.window = window;
 			Kit.Label(inner, "ScoreTitle", "Score", -80, 0);
-			rw.scoreLabel = Kit.Label(inner, "ResultScore", "", 40, 0);
+			resultWindow.scoreLabel = Kit.Label(inner, "ResultScore", "", 40, 0);
 			// six icon ad slots; the ad list (id 13) chooses the network of each
-			rw.asterTargets = new List<AsterTarget>();
-			rw.directTapTargets = new List<DirectTapIconTarget>();
-			rw.nendAdIconTarget = new List<NendAdIconTarget>();
-			AdIconSlots(resultObj, -330, rw.asterTargets, rw.directTapTargets, rw.nendAdIconTarget);
-			parts.resultWindow = rw;
+			resultWindow.asterTargets = new List<AsterTarget>();
+			resultWindow.directTapTargets = new List<DirectTapIconTarget>();
+			resultWindow.nendAdIconTarget = new List<NendAdIconTarget>();
+			AdIconSlots(resultObj, -330, resultWindow.asterTargets, resultWindow.directTapTargets, resultWindow.nendAdIconTarget);
+			parts.resultWindow = resultWindow;
 			parts.resultInner = window;
 
 			// the menu window (Escape or the menu button)

@@ -279,8 +279,8 @@ namespace Start
 			buy.text = Kit.Label(buyWindow.gameObject, "PackText", "", 0, 50);
 			buy.text2 = Kit.Label(buyWindow.gameObject, "PackAskText", "", 0, -50);
 			Kit.Button(buyWindow.gameObject, "BuyCloseButton", buyWindow.gameObject, "Close", "", null, 250, 300);
-			UILabel[] labels = new UILabel[6];
-			for (int i = 0; i < 6; i++)
+			UILabel[] labels = new UILabel[DiamondPacks.Length];
+			for (int i = 0; i < DiamondPacks.Length; i++)
 			{
 				GameObject pack = Kit.Obj("Diamond" + (i + 1) + "Button", go, -100, 250 - i * 100);
 				pack.AddComponent<BoxCollider>();
@@ -374,17 +374,17 @@ namespace Start
 			GameObject go = Kit.Obj("Gift", root);
 			GiftWinodw gift = go.AddComponent<GiftWinodw>();
 			MessageWindow window = Kit.Window(go, "GiftWindow");
-			GameObject w = window.gameObject;
+			GameObject windowObject = window.gameObject;
 			TouchMessage open = Kit.Button(header, "GiftButton", go, "ClickOpenButton", "", null, 160, -60);
-			open.sendObjects.Add(new TouchMessage.SendObject { sendObject = w, methodName = "Open", stringParam = "" });
+			open.sendObjects.Add(new TouchMessage.SendObject { sendObject = windowObject, methodName = "Open", stringParam = "" });
 			open.gameObject.AddComponent<UISprite>().spriteName = "gift";
 			gift.openButton = open.gameObject;
 			gift.newLabel = Kit.Label(open.gameObject, "NewLabel", "NEW", 20, 20);
-			gift.giftTabLabel = Kit.Button(w, "GiftTab", go, "GetList", "", null, -100, 350).gameObject.AddComponent<UILabel>();
-			gift.recordTabLabel = Kit.Button(w, "RecordTab", go, "GetHistory", "", null, 100, 350).gameObject.AddComponent<UILabel>();
-			gift.draggablePanel = Kit.Child<UIPanel>(w, "GiftDraggablePanel");
+			gift.giftTabLabel = Kit.Button(windowObject, "GiftTab", go, "GetList", "", null, -100, 350).gameObject.AddComponent<UILabel>();
+			gift.recordTabLabel = Kit.Button(windowObject, "RecordTab", go, "GetHistory", "", null, 100, 350).gameObject.AddComponent<UILabel>();
+			gift.draggablePanel = Kit.Child<UIPanel>(windowObject, "GiftDraggablePanel");
 			gift.draggablePanel.clipRange = new Vector4(0, 0, 560, 525);
-			gift.dragCollider = Kit.Child<UIDragPanelContents>(w, "GiftDragCollider");
+			gift.dragCollider = Kit.Child<UIDragPanelContents>(windowObject, "GiftDragCollider");
 			GameObject row = Kit.Obj("GiftIndex", gift.draggablePanel.gameObject, 0, 250);
 			GiftIndex index = row.AddComponent<GiftIndex>();
 			index.background = Kit.Sprite(row, "RowBackground", "frame_3");
@@ -397,7 +397,7 @@ namespace Start
 			index.getButton = Kit.Button(row, "GetButton", row, "OnClick", "", null, 220, 0);
 			Kit.Label(index.getButton.gameObject, "GetLabel");
 			gift.indexOriginal = index;
-			Kit.Button(w, "GiftCloseButton", w, "Close", "", null, 250, 400);
+			Kit.Button(windowObject, "GiftCloseButton", windowObject, "Close", "", null, 250, 400);
 		}
 
 		/// <summary>
@@ -408,19 +408,19 @@ namespace Start
 			GameObject go = Kit.Obj("Setting", root);
 			Setting setting = go.AddComponent<Setting>();
 			setting.window = Kit.Window(go, "SettingWindow");
-			GameObject w = setting.window.gameObject;
+			GameObject windowObject = setting.window.gameObject;
 			Kit.Button(header, "SettingButton", go, "Open", "", null, -280, -60);
-			GameObject sound = Kit.Button(w, "SoundButton", go, "ToggleMute", "", null, 0, 200).gameObject;
+			GameObject sound = Kit.Button(windowObject, "SoundButton", go, "ToggleMute", "", null, 0, 200).gameObject;
 			setting.soundLabel = sound.AddComponent<UISprite>();
 			setting.SoundCheckSprite = Kit.Sprite(sound, "SoundCheck", "check", 150, 0);
-			GameObject notification = Kit.Button(w, "NotificationButton", go, "ToggleNotification", "", null, 0, 100).gameObject;
+			GameObject notification = Kit.Button(windowObject, "NotificationButton", go, "ToggleNotification", "", null, 0, 100).gameObject;
 			setting.notificationLabel = notification.AddComponent<UISprite>();
 			setting.NotificationCheckSprite = Kit.Sprite(notification, "NotificationCheck", "check", 150, 0);
-			GameObject facebook = Kit.Button(w, "FacebookToggleButton", go, "ToggleFacebook", "", null, 0, 0).gameObject;
+			GameObject facebook = Kit.Button(windowObject, "FacebookToggleButton", go, "ToggleFacebook", "", null, 0, 0).gameObject;
 			facebook.AddComponent<UISprite>().spriteName = "tx_setting_facebook";
 			setting.FacebookCheckSprite = Kit.Sprite(facebook, "FacebookCheck", "check", 150, 0);
-			Kit.Button(w, "PrivacyButton", go, "OpenPlivacyPolicy", "", null, 0, -100);
-			Kit.Button(w, "SettingCloseButton", go, "Close", "", null, 250, 300);
+			Kit.Button(windowObject, "PrivacyButton", go, "OpenPlivacyPolicy", "", null, 0, -100);
+			Kit.Button(windowObject, "SettingCloseButton", go, "Close", "", null, 250, 300);
 		}
 
 		/// <summary>
@@ -431,15 +431,15 @@ namespace Start
 			GameObject go = Kit.Obj("NameInput", root);
 			NameInputWindow nameInput = go.AddComponent<NameInputWindow>();
 			nameInput.window = Kit.Window(go, "NameInputWindow");
-			GameObject w = nameInput.window.gameObject;
-			UIInput input = Kit.Child<UIInput>(w, "NameInputField", 0, 0);
+			GameObject windowObject = nameInput.window.gameObject;
+			UIInput input = Kit.Child<UIInput>(windowObject, "NameInputField", 0, 0);
 			input.label = Kit.Label(input.gameObject, "InputLabel");
-			InputName mirror = Kit.Child<InputName>(w, "NameDisplay", 0, 0);
+			InputName mirror = Kit.Child<InputName>(windowObject, "NameDisplay", 0, 0);
 			mirror.uiLabel = input.label;
 			mirror.textMesh = mirror.gameObject.AddComponent<UILabel>();
 			nameInput.inputName = input;
-			TouchMessage ok = Kit.Button(w, "NameOKButton", go, "SaveUserName", "", null, 0, -150);
-			ok.sendObjects.Add(new TouchMessage.SendObject { sendObject = w, methodName = "Close", stringParam = "" });
+			TouchMessage ok = Kit.Button(windowObject, "NameOKButton", go, "SaveUserName", "", null, 0, -150);
+			ok.sendObjects.Add(new TouchMessage.SendObject { sendObject = windowObject, methodName = "Close", stringParam = "" });
 		}
 	}
 }
